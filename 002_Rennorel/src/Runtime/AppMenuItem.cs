@@ -1,0 +1,13 @@
+namespace Rennorel.Runtime
+{
+    /// <summary>
+    /// Top-level main menu entries.
+    /// </summary>
+    public enum AppMenuItem
+    {
+        File,
+        Edit,
+        Project,
+        Help
+    }
+}

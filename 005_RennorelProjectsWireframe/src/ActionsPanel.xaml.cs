@@ -1,0 +1,73 @@
+using System.Collections.ObjectModel;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using Rennorel.Projects.Wireframe.Proj;
+using Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions;
+using Rennorel.Runtime;
+using Rennorel.Runtime.Dialogs;
+using Rennorel.Runtime.Attributes;
+
+namespace Rennorel.Projects.Wireframe
+{
+    /// <summary>
+    /// Interaction logic for ActionsPanel.xaml
+    /// </summary>
+    public partial class ActionsPanel : UserControl
+    {
+        /// <summary>
+        /// Stored here but not read by any code in this file.
+        /// </summary>
+        WebWireframeProject project = null;
+        ObservableCollection<ItemEvent> events = new ObservableCollection<ItemEvent>();
+
+        internal ActionsPanel(WebWireframeProject project)
+        {
+            InitializeComponent();
+            this.project = project;
+            // The TreeView binds to this collection. It is refilled in place rather than replaced,
+            // so the binding keeps working.
+            this.DataContext = this.Events;
+        }
+
+        public ObservableCollection<ItemEvent> Events 
+        {
+            get { return events; }
+        }
+
+        internal object ObjectToShow
+        {
+            set
+            {
+                // Cleared first, so an object that holds no events leaves the panel empty.
+                events.Clear();
+                if (value is IEventsHolder)
+                {
+                    // The holder's own event objects are listed, not copies, so edits made in the
+                    // editor act on them directly.
+                    ObservableCollection<ItemEvent> actionGroups = (value as IEventsHolder).ObjectEvents;
+                    if (actionGroups != null)
+                    {
+                        foreach (ItemEvent group in actionGroups)
+                        {
+                            this.Events.Add(group);
+                        }
+                    }
+                }
+            }
+        }
+
+
+        private void TreeViewItem_MouseDoubleClick(object sender, MouseEventArgs e)
+        {
+            // Only event nodes open the editor. Marking the event handled stops enclosing
+            // TreeViewItems from handling the same double click.
+            if (items.SelectedItem is ItemEvent)
+            {
+                DialogsService.ShowAsDialog("ActionEditor", items.SelectedItem);
+                e.Handled = true;
+            }
+        }
+
+    }
+}

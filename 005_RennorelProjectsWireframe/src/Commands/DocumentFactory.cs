@@ -1,0 +1,92 @@
+using System.Collections.Generic;
+using Rennorel.Projects.Wireframe.Proj;
+using Rennorel.Runtime.IO;
+
+namespace Rennorel.Projects.Wireframe.Commands
+{
+    /// <summary>
+    /// Undoable removal of one style from the project that was current when the command was built.
+    /// </summary>
+    public class DeleteStyleItemCommand : Runtime.Command
+    {
+        Style child;
+        WebWireframeProject project;
+
+
+        /// <summary>
+        /// Re-adding appends, so the restored style may end up at a different position than before.
+        /// </summary>
+        public override void Undo()
+        {
+            project.Styles.Add(child);
+
+            Runtime.IO.SavingService.SetDocumentToChangedTable(project);
+        }
+
+        public override void Execute()
+        {
+            project.Styles.Remove(child);
+
+            Runtime.IO.SavingService.SetDocumentToChangedTable(project);
+        }
+
+        public override void Redo()
+        {
+            Execute();
+        }
+
+        public DeleteStyleItemCommand(Proj.Style item)
+        {
+            Title = "Delete style";
+            child = item;
+            // Captured once here, so undo and redo keep acting on this project even if the current
+            // project changes later.
+            project = Projects.ProjectsFactory.CurrentProject as WebWireframeProject;
+        }
+    }
+    /// <summary>
+    /// Undoable removal of a screen from the parent it had when the command was built.
+    /// </summary>
+    public class DeleteScreenItemCommand : Runtime.Command
+    {
+        ProjectItem child;
+        ProjectItem parent;
+
+        public override void Undo()
+        {
+            parent.Items.Add(child);
+            Runtime.IO.SavingService.SetDocumentToChangedTable(child.Project as Runtime.IO.ISaveableDocument);
+        }
+
+        public override void Execute()
+        {
+            parent.Items.Remove(child);
+            // The screen's tab is closed by its unique id so no tab stays open for a removed
+            // screen.
+            Runtime.TabsService.CloseTab(child.UniqueId);
+
+            Runtime.IO.SavingService.SetDocumentToChangedTable(child.Project as Runtime.IO.ISaveableDocument);
+
+            // Listeners learn of the deletion only on execute and redo; undo raises no matching
+            // event.
+            Runtime.WeakEventService.RaiseEvent<WeakEvents.ScreenManipulatingWeakEvent>(
+                new WeakEvents.ScreenManipulatingWeakEvent { 
+                    ManipulationType = WeakEvents.ManipulationType.Deleted 
+                });
+        }
+
+        public override void Redo()
+        {
+            Execute();
+        }
+
+        public DeleteScreenItemCommand(ProjectItem item)
+        {
+            Title = "Delete screen";
+            // Read at construction, before removal, because a removed item's parent may no longer
+            // be reachable.
+            parent = item.ParentProjectItem;
+            child = item;
+        }
+    }
+}

@@ -1,0 +1,145 @@
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using Rennorel.Projects.Wireframe.CanvasWFDesigner;
+using Rennorel.Projects.Wireframe.Proj;
+using Rennorel.Runtime.DataAccess;
+using Rennorel.Runtime;
+using System.Windows.Media.Animation;
+using Rennorel.Projects.Designers;
+using Rennorel.Runtime.IO;
+using Style = Rennorel.Projects.Wireframe.Proj.Style;
+
+namespace Rennorel.Projects.Wireframe.Panels
+{
+    /// <summary>
+    /// Interaction logic for StylingPart.xaml
+    /// </summary>
+    internal partial class StylingPart : UserControl
+    {
+        public StylingPart(WebWireframeProject project)
+        {
+            InitializeComponent();
+            // Styles are listed in project order. Index 0 stands for "no style": selecting it
+            // clears an object's style.
+            this.DataContext = project.Styles;
+            cbStyles.SelectedIndex = 0;
+        }
+
+        public object ItemToShow
+        {
+            set
+            {
+                if (value is List<SketchItemBase>)
+                {
+                    List<SketchItemBase> sketchObjects = value as List<SketchItemBase>;
+                    Style commonStyle = null;
+                    bool allTheSame = true;
+
+                    // A mixed selection shows the shared style; if any item differs, the selection
+                    // is cleared to -1.
+                    if (sketchObjects != null)
+                    {
+                        if (sketchObjects.Count > 0)
+                        {
+                            // Every item in the list is cast to IStylable, so every item must
+                            // implement it.
+                            commonStyle = (sketchObjects[0] as IStylable).ObjectStyle;
+                        }
+                        
+                        IStylable objectStyle;
+                        foreach (SketchItemBase item in sketchObjects)
+                        {
+                            objectStyle = item as IStylable;
+                            if (objectStyle.ObjectStyle == commonStyle)
+                            {
+                                commonStyle = objectStyle.ObjectStyle;
+                            }
+                            else
+                            {
+                                allTheSame = false;
+                                break;
+                            }
+                        }
+                        if (allTheSame && commonStyle != null)
+                        {
+                            cbStyles.SelectedValue = commonStyle;
+                        }
+                        else if (allTheSame && commonStyle == null)
+                        {
+                            // If all items have no style, the "no style" entry at index 0 is
+                            // shown.
+                            cbStyles.SelectedIndex = 0;
+                        }
+                        else cbStyles.SelectedIndex = -1;
+                    }
+                    
+                }
+
+                else if (value is IStylable)
+                {   
+                    if((value as IStylable).ObjectStyle == null)
+                    {
+                        cbStyles.SelectedIndex = 0;
+                    }
+                    else cbStyles.SelectedValue = (value as IStylable).ObjectStyle;
+                }
+            }            
+        }
+
+        private void ComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+        }
+
+        private void btnCreateStyleFromSelected_Click(object sender, RoutedEventArgs e)
+        {
+            WebWireframeProject currentProject = Designer.Current.OwnerProjectItem.Project as WebWireframeProject;
+            
+            if(currentProject != null)
+            {
+                DialogsService.ShowAsDialog("CreateStyle", currentProject.PropertyGrid.Item);
+            }
+        }
+
+        private void btnApply_Click(object sender, RoutedEventArgs e)
+        {
+            // With objects selected the style goes on each one; otherwise it goes on the page item
+            // itself, then the property grid reloads to show it.
+            CanvasWFDesigner.CanvasWFDesigner designer = Designer.Current as CanvasWFDesigner.CanvasWFDesigner;
+            if (designer != null)
+            {
+                if (designer.IsObjectSelected)
+                {
+                    foreach (SketchItemBase sketchItem in designer.SelectedObjects)
+                    {
+                        SetObjectStyle(sketchItem);
+                    }
+                }
+                else if (designer.OwnerProjectItem is WFItem)
+                {
+                    SetObjectStyle(designer.OwnerProjectItem as WFItem);
+                }
+                (designer.OwnerProjectItem.Project as WebWireframeProject).PropertyGrid.ForceReload();
+            }             
+        }
+
+        private void SetObjectStyle(IStylable stylableObj)
+        {
+            IStylable so = stylableObj as IStylable;
+            if (so != null)
+            {
+                // Index 0 clears the style rather than assigning the first entry as a style.
+                if (cbStyles.SelectedIndex == 0)
+                {
+                    so.ObjectStyle = null;
+                }
+                else so.ObjectStyle = cbStyles.SelectedItem as Style;
+
+                // Marks the project changed once for each styled object.
+                SavingService.SetDocumentToChangedTable(ProjectsFactory.CurrentProject as ISaveableDocument);
+            }
+            else throw new InvalidOperationException("Trying to set a style to a nonstylable item");
+        }
+    }
+}

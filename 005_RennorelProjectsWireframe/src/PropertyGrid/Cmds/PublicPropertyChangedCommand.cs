@@ -1,0 +1,143 @@
+using System;
+using Rennorel.Runtime;
+using Rennorel.Projects;
+using Rennorel.Runtime.IO;
+using System.Linq.Expressions;
+using System.Reflection;
+
+namespace Rennorel.Projects.Wireframe.PropertyGrid.Cmds
+{
+    /// <summary>
+    /// Sets one named property on the linked element or elements. It keeps the previous and new
+    /// values so the change can be undone and reapplied.
+    /// </summary>
+    public class PublicPropertyChangedCommand : Command
+    {
+        private PropertyGridItem item;
+        private object oldValue;
+        private object newValue;
+        private string propertyName;
+
+        public PublicPropertyChangedCommand (PropertyGridItem item, string propertyName, Object value)
+        {
+            this.Title = "Property changed";
+            this.item = item;
+            this.propertyName = propertyName;
+            this.newValue = value;
+        }
+
+        /// <summary>
+        /// Unlike Undo and Redo, Execute neither sets item.Value nor raises IsUndoOrRedoing.
+        /// </summary>
+        public override void Execute()
+        {
+            // A single linked element takes precedence. The selection collection is used only when
+            // ItemLink is null.
+            if (item.ItemLink != null)
+            {
+                // Only public properties whose name matches propertyName exactly (case-sensitive)
+                // are set. If none match, nothing changes and oldValue stays null.
+                foreach(var link in item.ItemLink.GetType().GetProperties())
+                {
+                    if (link.Name == propertyName)
+                    {
+                        // The current value is read before the write so that Undo has something to
+                        // restore.
+                        oldValue = link.GetValue(item.ItemLink, null);
+                        link.SetValue(item.ItemLink, newValue, null);
+                    }
+                }
+            }
+            else
+            {
+                // Every selected element gets the same newValue.
+                foreach(var link in item.ItemLinkColl)
+                {
+                    foreach (var res in link.GetType().GetProperties())
+                    {
+                        if (res.Name == propertyName)
+                        {
+                            oldValue = res.GetValue(link, null);
+                            res.SetValue(link, newValue, null);
+                        }
+                    }
+                }
+            }
+            // The project is marked as changed on every call, even when no property matched.
+            SavingService.SetDocumentToChangedTable(ProjectsFactory.CurrentProject as ISaveableDocument);
+        }
+
+        public override void Undo()
+        {
+            if (item.ItemLink != null)
+            {
+                foreach(var link in item.ItemLink.GetType().GetProperties())
+                {
+                    if (link.Name == propertyName)
+                    {
+                        // The flag is true only while the element and item.Value are written, so
+                        // code that watches item.Value can tell this write comes from undo or
+                        // redo.
+                        item.IsUndoOrRedoing = true;
+                        link.SetValue(item.ItemLink, oldValue, null);
+                        item.Value = oldValue;
+                        item.IsUndoOrRedoing = false;
+                    }
+                }
+            }
+            else
+            {
+                foreach(var link in item.ItemLinkColl)
+                {
+                    foreach(var res in link.GetType().GetProperties())
+                    {
+                        if (res.Name == propertyName)
+                        {
+                            item.IsUndoOrRedoing = true;
+                            res.SetValue(link, oldValue, null);
+                            item.Value = oldValue;
+                            item.IsUndoOrRedoing = false;
+                        }
+                    }
+                }
+            }
+            // Undo and Redo also mark the project as changed, so the project needs saving after
+            // either one.
+            SavingService.SetDocumentToChangedTable(ProjectsFactory.CurrentProject as ISaveableDocument);
+        }
+
+        public override void Redo()
+        {
+            if (item.ItemLink != null)
+            {
+                foreach(var link in item.ItemLink.GetType().GetProperties())
+                {
+                    if (link.Name == propertyName)
+                    {
+                        item.IsUndoOrRedoing = true;
+                        link.SetValue(item.ItemLink, newValue, null);
+                        item.Value = newValue;
+                        item.IsUndoOrRedoing = false;
+                    }
+                }
+            }
+            else
+            {
+                foreach(var link in item.ItemLinkColl)
+                {
+                    foreach(var res in link.GetType().GetProperties())
+                    {
+                        if (res.Name == propertyName)
+                        {
+                            item.IsUndoOrRedoing = true;
+                            res.SetValue(link, newValue, null);
+                            item.Value = newValue;
+                            item.IsUndoOrRedoing = false;
+                        }
+                    }
+                }
+            }
+            SavingService.SetDocumentToChangedTable(ProjectsFactory.CurrentProject as ISaveableDocument);
+        }
+    }
+}
