@@ -6,7 +6,7 @@ namespace Rennorel
     {
         public delegate void OpenRequestHandler();
         public static event OpenRequestHandler OpenRequest;
-        static void OnOpenRequest() { }
+        static void OnOpenRequest() { if (OpenRequest != null) OpenRequest(); }
 
         static ObservableCollection<string> writes = new ObservableCollection<string>();
         public static ObservableCollection<string> Writes { get { return writes; } }
@@ -34,6 +34,8 @@ namespace Rennorel
         }
         public static void WriteLine(string line)
         {
+            Writes.Add(line);
+            if (!IsShown) OnOpenRequest();
         }
     }
 }

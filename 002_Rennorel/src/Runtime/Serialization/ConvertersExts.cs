@@ -56,7 +56,7 @@ namespace Rennorel.Runtime.Serialization
 
     public static class Converter
     {
-        public static object ConvertToWpf(object value)
+        public static object ConvertToWpf(this object value)
         {
             if (value is OrdinarySolidColorBrush)
             {
@@ -74,7 +74,7 @@ namespace Rennorel.Runtime.Serialization
             return value;
         }
 
-        public static object ConvertToOrdinary(object val)
+        public static object ConvertToOrdinary(this object val)
         {
             if (val is SolidColorBrush)
             {

@@ -13,6 +13,12 @@ namespace Rennorel.Runtime.Serialization
     }
 
     [Serializable]
+    public class OrdinaryFontFamily
+    {
+        public string Name { get; set; }
+    }
+
+    [Serializable]
     public class OrdinaryInlineCollection
     {
         List<string> xamlInlines = new List<string>();
