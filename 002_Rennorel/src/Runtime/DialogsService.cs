@@ -39,4 +39,17 @@ namespace Rennorel.Runtime
         /// </summary>
         public dynamic ResultData { get; private set; }
     }
+
+    /// <summary>
+    /// What the file and folder dialogs hand out; public, so other assemblies can read it.
+    /// </summary>
+    public class DialogResultData
+    {
+        public string Path { get; set; }
+
+        /// <summary>
+        /// Index into the formator list the filter was built from, counted from 0.
+        /// </summary>
+        public int FormatorIndex { get; set; }
+    }
 }
