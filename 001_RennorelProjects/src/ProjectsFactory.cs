@@ -94,9 +94,10 @@ namespace Rennorel.Projects
                 throw new InvalidOperationException("DLL switch!");
             }
 
-            // The project is added before OnLoaded and the event, so handlers already see it in
-            // the list and in IsAnyProjectOpened.
+            // The project is added and shown in the tree before OnLoaded and the event, so
+            // handlers already see it in the list and in IsAnyProjectOpened.
             projects.Add(project);
+            ReloadDataContext();
 
             project.OnLoaded(fromXml);
 

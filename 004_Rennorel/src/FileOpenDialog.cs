@@ -35,7 +35,7 @@ namespace Rennorel
         public object GetDialogData()
         {
             // OpenFileDialog's FilterIndex is one-based, so the second filter gives 1.
-            return new { FilePath = dlg.FileName, FilterIndex = dlg.FilterIndex - 1 };
+            return new Rennorel.Runtime.DialogResultData { Path = dlg.FileName, FormatorIndex = dlg.FilterIndex - 1 };
         }
     }
 }

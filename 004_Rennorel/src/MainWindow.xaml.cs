@@ -51,6 +51,7 @@ namespace Rennorel
 
             // context menu for items
             MenuAvailableProjectItems = new ObservableCollection<System.Windows.Controls.MenuItem>();
+            projectItemsMenu.ItemsSource = MenuAvailableProjectItems;
 
             // The arguments are kept until Window_Loaded, which opens the first rooted path.
             this.args = args;
@@ -280,7 +281,7 @@ namespace Rennorel
 
                 MenuAvailableProjectItems.Clear();
 
-                foreach (Type childType in ProjectItem.GetAvailableChildren(element.GetType(), element.Project, null))
+                foreach (Type childType in ProjectItem.GetAvailableChildren(element.GetType(), element.Project, element.Project.GetType().Assembly))
                 {
                     object[] arr = childType.GetCustomAttributes(false);
                     // Child types without an ItemTitleAttribute get no menu entry.
@@ -310,7 +311,7 @@ namespace Rennorel
                 ProjectItem element = tvProjectTree.SelectedItem as ProjectItem;
                 if (element.DesignerClassType != null)
                 {
-                    object designer = Activator.CreateInstance(element.DesignerClassType);
+                    object designer = element.GetDesignerInstance();
                     if (designer is Designer)
                     {
                         TabsService.AddTab(element.UniqueId, element.Filename, designer as Designer);

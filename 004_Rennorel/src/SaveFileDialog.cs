@@ -32,7 +32,7 @@ namespace Rennorel
         /// </summary>
         public object GetDialogData()
         {
-            return new { FileName = dlg.FileName, FilterIndex = dlg.FilterIndex - 1 };
+            return new DialogResultData { Path = dlg.FileName, FormatorIndex = dlg.FilterIndex - 1 };
         }
     }
 }

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using Rennorel.Projects;
-using Rennorel.Bindings;
-using Rennorel.ViewModels;
 using System.Windows.Controls.Primitives;
 using System.Windows.Automation.Peers;
 using Rennorel.Runtime;
