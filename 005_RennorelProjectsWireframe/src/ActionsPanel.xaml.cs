@@ -5,8 +5,7 @@ using System.Windows.Input;
 using Rennorel.Projects.Wireframe.Proj;
 using Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions;
 using Rennorel.Runtime;
-using Rennorel.Runtime.Dialogs;
-using Rennorel.Runtime.Attributes;
+using Rennorel.Runtime.IO;
 
 namespace Rennorel.Projects.Wireframe
 {
@@ -15,11 +14,13 @@ namespace Rennorel.Projects.Wireframe
     /// </summary>
     public partial class ActionsPanel : UserControl
     {
-        /// <summary>
-        /// Stored here but not read by any code in this file.
-        /// </summary>
         WebWireframeProject project = null;
         ObservableCollection<ItemEvent> events = new ObservableCollection<ItemEvent>();
+
+        static ActionsPanel()
+        {
+            DialogsService.RegisterDialog("ActionEditor", typeof(Dialogs.ActionEditor));
+        }
 
         internal ActionsPanel(WebWireframeProject project)
         {
@@ -64,7 +65,11 @@ namespace Rennorel.Projects.Wireframe
             // TreeViewItems from handling the same double click.
             if (items.SelectedItem is ItemEvent)
             {
-                DialogsService.ShowAsDialog("ActionEditor", items.SelectedItem);
+                // The editor returns true when it changed the event's actions.
+                if (DialogsService.ShowAsDialog("ActionEditor", items.SelectedItem).Result == true)
+                {
+                    SavingService.SetDocumentToChangedTable(project);
+                }
                 e.Handled = true;
             }
         }

@@ -5,8 +5,6 @@ using Rennorel.Projects.Wireframe.Proj;
 using System.Windows;
 using Rennorel.Projects.Designers;
 using Rennorel.Runtime.Serialization;
-using Rennorel.Runtime.Attributes;
-using Rennorel.Runtime.Dialogs;
 using Rennorel.Runtime;
 
 namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Rennorel.Runtime;
-using Rennorel.Projects.Wireframe.CanvasWFDesigner.ActionEditor;
 
 namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions
 {

@@ -1,6 +1,5 @@
 using Rennorel.Projects.Wireframe.Proj;
 using System.Windows;
-using Rennorel.Runtime.Attributes;
 using System.Collections.ObjectModel;
 
 namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions

@@ -13,7 +13,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions
 	[ItemTitle("Open Screen")]
 	[ItemCategory("Navigating")]
 	public class OpenScreen : Action,
-		IWeakEventListener
+		Rennorel.Runtime.IWeakEventListener
 	{
 		/// <summary>
 		/// Held weakly so that a linked screen which is removed from the project can be collected;

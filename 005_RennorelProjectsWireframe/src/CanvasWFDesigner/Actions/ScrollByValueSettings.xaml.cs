@@ -5,12 +5,9 @@ using System.Collections.ObjectModel;
 using SmartFormat;
 using SmartFormat.Core.Extensions;
 
-using Rennorel.Projects.Wireframe.CanvasWFDesigner.Files;
 using Rennorel.Projects.Wireframe.CanvasWFDesigner.Items;
 using Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions;
-using Rennorel.Projects.Wireframe.CanvasWFDesigner.Variables;
 using Rennorel.Projects.Designers;
-using Rennorel.Runtime.Pooling;
 
 
 namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Rennorel.Runtime;
-using Rennorel.Projects.Wireframe.CanvasWFDesigner.ActionEditor;
 using Rennorel.Runtime.Serialization;
 
 namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions

@@ -40,7 +40,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions
 
         public override Type ActionSettingsControlType
         {
-            get { return typeof(Controls.ItemSelectorSettings); }
+            get { return typeof(ItemSelectorSettings); }
         }
 
         public SketchItemBase ItemToShow

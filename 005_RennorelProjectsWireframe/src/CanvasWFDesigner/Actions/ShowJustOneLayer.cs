@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Collections.ObjectModel;
 using Rennorel.Projects.Wireframe.Proj;
-using Rennorel.Wireframe.Serialization;
 using Rennorel.Runtime.Serialization;
 
 namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions

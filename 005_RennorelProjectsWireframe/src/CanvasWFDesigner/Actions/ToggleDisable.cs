@@ -11,7 +11,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions
     /// </summary>
     [ItemCategory("Items")]
     [ItemTitle("Toggle Disable")]
-    public class ToggleDisable : CanvasWFDesigner.Action
+    public class ToggleDisable : Action
     {
         /// <summary>
         /// Held weakly so a saved action does not keep a deleted item alive; once collected,
