@@ -5,7 +5,7 @@ using Rennorel.Projects.Wireframe.CanvasWFDesigner;
 namespace Rennorel.Projects.Wireframe.Proj
 {
 	[ProjectAllowed(typeof(WebWireframeProject))]
-	[ItemIcon("pack://application:,,,/Rennorel.Projects;component/folder.png")]
+	[ItemIcon("pack://application:,,,/WireframeProject;component/Resources/Icons/folder.png")]
 	[ItemTitle("Folder")]
 	public class Folder : WFItem
 	{
@@ -41,7 +41,7 @@ namespace Rennorel.Projects.Wireframe.Proj
 	/// </summary>
 	[ProjectAllowed(typeof(Wireframe.Proj.WebWireframeProject))]
 	[ItemTitle("Changelog")]
-	[ItemIcon("pack://application:,,,/Rennorel.Projects;component/changelog.png")]
+	[ItemIcon("pack://application:,,,/WireframeProject;component/Resources/Icons/changelog.png")]
 	public class ChangelogPage : WFItem
 	{
 		public override bool ChildrenAllowed

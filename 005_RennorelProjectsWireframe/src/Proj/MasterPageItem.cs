@@ -5,27 +5,15 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Xml.Linq;
 using Rennorel.Projects.Designers;
-using Rennorel.Projects.ProjectAnalysis;
 using Rennorel.Projects.Wireframe.CanvasWFDesigner;
-using Rennorel.Projects.Wireframe.Exceptions;
-using Rennorel.Projects.Wireframe.MetadataGenerator;
-using Rennorel.Projects.Wireframe.Models;
 using Rennorel.Projects.Wireframe.PropertyGrid;
 using Rennorel.Projects.Wireframe.PropertyGrid.Editors;
 using Rennorel.Projects.Wireframe.Proj.Export.Html;
-using Rennorel.Projects.Wireframe.ProjectAnalysis;
-using Rennorel.Projects.Wireframe.Proj.Factories;
-using Rennorel.Projects.Wireframe.Proj.PropertyGrid.Proxies;
-using Rennorel.Projects.Wireframe.Proj.Rendering;
-using Rennorel.Projects.Wireframe.Proj.Xaml;
 using Rennorel.Runtime;
 using Rennorel.Runtime.Controls;
 using Rennorel.Runtime.IO;
 using Rennorel.Runtime.Listening;
-using Rennorel.Runtime.Resources;
 using Rennorel.Runtime.Serialization;
-using Rennorel.Runtime.Signing;
-using Rennorel.Projects.Wireframe.CAD;
 using System.Collections.ObjectModel;
 
 namespace Rennorel.Projects.Wireframe.Proj

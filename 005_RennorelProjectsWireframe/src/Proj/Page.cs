@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using Rennorel.Runtime.IO;
-using Rennorel.Runtime.Globalization;
 using Rennorel.Projects.Wireframe.PropertyGrid;
 using System.Windows.Media;
 using Rennorel.Projects.Wireframe.CanvasWFDesigner;
@@ -13,13 +12,12 @@ using Rennorel.Runtime.Serialization;
 using Rennorel.Projects.Wireframe.CanvasWFDesigner.Items;
 using Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions;
 using Rennorel.Projects.Wireframe.Panels;
-using Rennorel.Projects.Wireframe.CanvasWFDesigner.Items.Common;
 using SmartFormat.Extensions;
 
 namespace Rennorel.Projects.Wireframe.Proj
 {
     [ProjectAllowed(typeof(WebWireframeProject))]
-    [AllowedSubitems(typeof(Page), typeof(Folder))]
+    [AllowedSubitems(typeof(Page), typeof(SmartphoneScreen), typeof(Folder))]
     [ItemIcon("pack://application:,,,/Projects;component/WebsitePrototype/Images/page.png")]    
     [ItemTitle("Page")]
     public class Page : WFItem

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UPF.Types;
-using UPF.Types.Items;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Windows.Controls;

@@ -9,7 +9,6 @@ using ICSharpCode.SharpZipLib.Zip;
 using System.Xml.Linq;
 using Rennorel.Projects.Wireframe.CanvasWFDesigner;
 using Rennorel.Runtime.Serialization;
-using Rennorel.DictionaryHelpers;
 using Rennorel.Projects.Wireframe.Proj.Annotations;
 using Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions;
 using System.Windows.Controls;
@@ -532,13 +531,14 @@ namespace Rennorel.Projects.Wireframe.Proj.SaveFormators
 
             foreach (XElement item in openContent.Elements("Tab"))
             {
+                // A Tab without an Owner (no designer, like the welcome tab) is not reopened,
+                // nor is one whose owner is neither in the tree nor a master page.
+                if (item.Attribute("Owner") == null) continue;
                 Guid id = Guid.Parse((String)item.Attribute("ID"));
                 bool? isSelected = (bool?)item.Attribute("IsSelected");
-                // A Tab without an Owner fails to parse and aborts the whole load; a tab whose
-                // owner is no longer in the tree is just not reopened.
                 Guid? owner = Guid.Parse((String)item.Attribute("Owner")); // Find open designer
 
-                ProjectItem pit = project.RootItem.FindProjectItemInTreeByUid(owner.Value);
+                ProjectItem pit = project.RootItem.FindProjectItemInTreeByUid(owner.Value) ?? project.MasterPages.FirstOrDefault(m => m.UniqueId == owner.Value);
                 if (pit != null)
                 {
                     // Only the selected tab gets its designer created in the normal way; others

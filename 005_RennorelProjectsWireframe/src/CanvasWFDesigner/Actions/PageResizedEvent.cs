@@ -1,0 +1,10 @@
+namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions
+{
+    public class PageResizedEvent : ItemEvent
+    {
+        public override string Name
+        {
+            get { return "Page Resized"; }
+        }
+    }
+}

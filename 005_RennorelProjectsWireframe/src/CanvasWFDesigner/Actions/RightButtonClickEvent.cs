@@ -1,0 +1,10 @@
+namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions
+{
+    public class RightButtonClickEvent : ItemEvent
+    {
+        public override string Name
+        {
+            get { return "On Right Click"; }
+        }
+    }
+}
