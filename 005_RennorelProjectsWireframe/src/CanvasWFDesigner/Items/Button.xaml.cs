@@ -5,13 +5,9 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using Rennorel.Projects.Wireframe.CanvasWFDesigner.Helpers;
 using Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions;
 using Rennorel.Projects.Wireframe.PropertyGrid;
-using Rennorel.Projects.Wireframe.Compressor;
 using Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners.QuickPanel;
-using Rennorel.Projects.Wireframe.ObjectStore;
-using Rennorel.Projects.Wireframe.ObjectStore.Services;
 using Rennorel.Projects.Wireframe.CanvasWFDesigner.Items.Helpers;
 using Rennorel.Projects.Wireframe.Proj.SaveFormators;
 

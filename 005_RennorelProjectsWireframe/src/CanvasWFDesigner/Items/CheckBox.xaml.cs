@@ -1,7 +1,5 @@
 using Rennorel.Projects.Wireframe.CanvasWFDesigner;
-using Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners.ItemAdorner;
 using Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners.QuickPanel;
-using Rennorel.Projects.Wireframe.CanvasWFDesigner.Proj;
 using Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions;
 using System;
 using System.Collections.Generic;
@@ -15,8 +13,6 @@ using System.Windows.Shapes;
 using Rennorel.Projects.Wireframe.PropertyGrid;
 using Rennorel.Projects.Wireframe.CanvasWFDesigner.Items.Helpers;
 using Rennorel.Projects.Wireframe.Proj.SaveFormators;
-using Rennorel.Projects.Wireframe.Data.Gzip;
-using Rennorel.Projects.Wireframe.CanvasWFDesigner.Help;
 
 namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items
 {

@@ -11,7 +11,6 @@ using Rennorel.Projects.Wireframe.PropertyGrid;
 
 using Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions;
 using Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners.QuickPanel;
-using Rennorel.Projects.Wireframe.CanvasWFDesigner.TextFormatEditors;
 using Rennorel.Projects.Wireframe.Proj.SaveFormators;
 using System.Collections;
 

@@ -9,6 +9,12 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items
     public static class ItemsMetadata
     {
         static Dictionary<Type, Metadata> metadata = new Dictionary<Type, Metadata>();
+
+        static ItemsMetadata()
+        {
+            Gather();
+        }
+
         public static Dictionary<Type, Metadata> Metadata
         {
             get
@@ -43,8 +49,8 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items
         }
 
         /// <summary>
-        /// Lookup is by exact type, so a subclass of a listed kind is not found; throws when Gather
-        /// has not run or the kind is unlisted.
+        /// Lookup is by exact type, so a subclass of a listed kind is not found; throws when the
+        /// kind is unlisted.
         /// </summary>
         public static Metadata GetMetadata(Type type)
         {

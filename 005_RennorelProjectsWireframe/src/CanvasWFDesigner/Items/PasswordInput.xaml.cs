@@ -11,10 +11,7 @@ using System.Windows.Media.Imaging;
 
 using Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions;
 using Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners;
-using Rennorel.Projects.Wireframe.CanvasWFDesigner.Guides;
-using Rennorel.Projects.Wireframe.CanvasWFDesigner.Instruments;
 using Rennorel.Projects.Wireframe.CanvasWFDesigner.Items;
-using Rennorel.Projects.Wireframe.CanvasWFDesigner.Selection;
 
 
 

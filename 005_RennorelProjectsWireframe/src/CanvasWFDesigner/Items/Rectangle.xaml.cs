@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Windows.Media.Imaging;
 using Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions;
 using Rennorel.Projects.Wireframe.CanvasWFDesigner.Items.Helpers;
-using Rennorel.Projects.Wireframe.Documents;
 using Rennorel.Projects.Wireframe.PropertyGrid;
 
 namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items

@@ -9,10 +9,7 @@ using System.Windows.Shapes;
 using Rennorel.Runtime.Serialization;
 using Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions;
 using Rennorel.Projects.Wireframe.PropertyGrid;
-using Rennorel.Projects.Wireframe.ImportingWireframe;
 using System.Xml;
-using Rennorel.Projects.Wireframe.CanvasWFDesigner.Handlers;
-using Rennorel.ControlHelpers;
 
 namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items
 {

@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions;
-using Rennorel.Projects.Wireframe.CanvasWFDesigner.WireframeDesigner;
 using System.Windows.Controls;
 using System.Windows;
-using Rennorel.Projects.Wireframe.CanvasWFDesigner.Exceptions;
-using Rennorel.Projects.Wireframe.CanvasWFDesigner.BehaviourDialog;
 using System.Windows.Media.Imaging;
 
 namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items

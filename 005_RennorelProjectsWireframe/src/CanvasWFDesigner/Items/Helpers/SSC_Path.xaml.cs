@@ -3,14 +3,13 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Shapes;
-using Rennorel.Projects.Wireframe.Proj.Helpers;
 using Rennorel.Projects.Wireframe.CanvasWFDesigner;
 
 namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items.Helpers
 {
     /// <summary>
-    /// Draws a shape's geometry as a sketchy path; Tag must hold the Shape whose geometry is
-    /// copied.
+    /// Draws a shape's geometry as a sketchy path: the Shape held in Tag, or else GeometryData
+    /// as given.
     /// </summary>
     internal class SketchSketchyPath : SketchyControl
     {
@@ -39,7 +38,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items.Helpers
         {
             // The geometry is taken at arrange time, after the source shape has computed its
             // rendered geometry for the current size.
-            SketchPath.Data = (Tag as Shape).RenderedGeometry;
+            SketchPath.Data = Tag is Shape ? (Tag as Shape).RenderedGeometry : GeometryData;
             return base.ArrangeOverride(arrangeBounds);
         }
 

@@ -2,8 +2,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Windows;
 using System.Windows.Markup;
 using System.Windows.Media;
-using Rennorel.Helpers;
-using Rennorel.Projects.Wireframe.CanvasWFDesigner.Items.Events;
 using Rennorel.Projects.Wireframe.CanvasWFDesigner.Items.Helpers;
 using Rennorel.Projects.Wireframe.Commands;
 using Rennorel.Runtime;
