@@ -6,17 +6,8 @@ using System.Windows.Data;
 using Rennorel.Projects.Designers;
 using Rennorel.Runtime.IO;
 using Rennorel.Projects.Wireframe.CanvasWFDesigner;
-using Rennorel.Projects.Wireframe.Exceptions;
-using Rennorel.Projects.Wireframe.MetadataGenerator;
-using Rennorel.Projects.Wireframe.Models;
-using Rennorel.Projects.Wireframe.Models.Decorators;
 using Rennorel.Projects.Wireframe.PropertyGrid;
-using Rennorel.Runtime.Geometry;
-using Rennorel.Runtime.Model;
-using Rennorel.Runtime.Signing;
 using Rennorel.Runtime;
-using Rennorel.Runtime.Events;
-using Rennorel.Projects.Wireframe.CanvasWFDesigner.Operations;
 using Rennorel.Projects.Wireframe.Proj;
 using Wireframe = Rennorel.Projects.Wireframe;
 
