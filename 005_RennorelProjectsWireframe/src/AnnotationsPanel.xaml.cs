@@ -58,7 +58,8 @@ namespace Rennorel.Projects.Wireframe
         public AnnotationsPanel(WebWireframeProject project)
         {
             this.project = project;
-            InitializeComponent();      
+            InitializeComponent();
+            DialogsService.RegisterDialog("AnnotationsViewEditor", typeof(Dialogs.AnnotationsViewEditor));
         }
 
         private void lvItems_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -91,19 +92,9 @@ namespace Rennorel.Projects.Wireframe
             ObjectToShow = temp;
         }
 
-        private void TextBox_TextChanged(object sender, TextChangedEventArgs e)
+        private void Value_SourceUpdated(object sender, System.Windows.Data.DataTransferEventArgs e)
         {
             // Any edit in an annotation cell marks the project as changed so it gets saved.
-            SavingService.SetDocumentToChangedTable(project);
-        }
-
-        private void DatePicker_SelectedDateChanged(object sender, SelectionChangedEventArgs e)
-        {
-            SavingService.SetDocumentToChangedTable(project);
-        }
-
-        private void ComboBox_TextChanged(object sender, TextChangedEventArgs e)
-        {
             SavingService.SetDocumentToChangedTable(project);
         }
     }

@@ -1,11 +1,8 @@
 using System.Linq;
 using Rennorel.Projects.Wireframe.CanvasWFDesigner.Items;
 using System.Windows;
-using Rennorel.Projects.Wireframe.Layout;
 using Rennorel.Runtime.Serialization;
 using System.Windows.Controls;
-using Rennorel.Runtime.Layouting.Grid;
-using Layout_Canvas = Rennorel.Runtime.Layouting.Canvas;
 
 namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
 {

@@ -9,11 +9,9 @@ using Rennorel.Projects.Wireframe.CanvasWFDesigner.ToolPanels;
 using Rennorel.Projects.Wireframe.Panels;
 using Rennorel.Projects.Wireframe.Proj;
 using Rennorel.Projects.Wireframe.PropertyGrid;
-using Rennorel.Projects.Wireframe.Resources;
 using Rennorel.Projects.Wireframe.UIElements;
 using Rennorel.Runtime;
 using Rennorel.Runtime.IO;
-using Rennorel.Runtime.Library;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -618,8 +616,6 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
             SnapingModeProperty = DependencyProperty.Register("SnapingMode", typeof(SnapMode), typeof(CanvasWFDesigner), new UIPropertyMetadata(SnapMode.SnapToGrid));
             panCanvasToolbar = new WrapPanel();
             panDrawingToolbar = new WrapPanel();
-            panelCanvas = new CanvasSettingsPanel();
-            drawingPanel = new DrawingPanel();
             leftTools = null;
             newParent = null;
             CWFDMetadata metadata = new CWFDMetadata();
@@ -629,6 +625,9 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
             metadata.ShowQuickPanels = true;
             metadata.Drawing = false;
             TypeMetadata.RegisterMetadata(typeof(CanvasWFDesigner), metadata);
+            // The panels read the registered metadata when they are built.
+            panelCanvas = new CanvasSettingsPanel();
+            drawingPanel = new DrawingPanel();
         }
 
         /// <summary>
@@ -862,20 +861,20 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
             itemButton.Content = CreateItemImageContent(image);
             itemButton.Tag = typeof(T);
             itemButton.ToolTip = toolTip;
-            itemButton.Style = FindResource("itemButton") as Style;
+            itemButton.Style = FindResource("itemButton") as System.Windows.Style;
             itemButton.BorderBrush = null;
             itemButton.Background = System.Windows.Media.Brushes.Transparent;
             return itemButton;
         }
 
-        ///<summary> Creates the ImageElement with component icon</summary>
+        ///<summary> Creates the Image with component icon</summary>
         ///<param name="internalPath">the Project relative path to icon</param>
-        private ImageElement CreateItemImageContent(string internalPath)
+        private Image CreateItemImageContent(string internalPath)
         {
             // A missing or invalid icon gives a button with no image instead of an exception.
             try
             {
-                ImageElement content = new ImageElement()
+                Image content = new Image()
                 {
                     Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(String.Format(@"pack://application:,,,/WireframeProject;component/Resources/Items/{0}", internalPath)))
                 };
@@ -1208,7 +1207,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
 
         public override UIElement LeftPanel
         {
-            get { return null; }
+            get { return leftTools; }
         }
         /// <summary>
         /// The search starts at the parent, so obj itself is never returned, and the nearest sketch
@@ -2103,6 +2102,8 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
                 ShowGrid = metadata.ShowGrid;
                 SetGridSize(metadata.GridSize);
                 EditingMode = metadata.EditingMode;
+                ShowQuickPanels = metadata.ShowQuickPanels;
+                SnapingMode = metadata.SnapToGrid ? SnapMode.SnapToGrid : SnapMode.None;
             }
             lastMetadata = metadata;
         }
@@ -2127,6 +2128,14 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
                 else if (propertyName == "EditingMode")
                 {
                     EditingMode = metadata.EditingMode;
+                    if (EditingMode == EditMode.AnnotationMode)
+                    {
+                        ShowAnnotationMarks();
+                    }
+                    else
+                    {
+                        HideAnnotationMarks();
+                    }
                 }
                 else if (propertyName == "ShowQuickPanels")
                 {

@@ -8,15 +8,10 @@ using Rennorel.Projects.Wireframe.CanvasWFDesigner.Items;
 using System.Windows.Media.Effects;
 using Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions;
 using Rennorel.Projects.Wireframe.CanvasWFDesigner.Commands;
-using Rennorel.Projects.Wireframe.CanvasWFDesigner.Dialogs;
 using Rennorel.Runtime;
-using Rennorel.Runtime.UIServices;
-using Rennorel.Runtime.NotificationCenter;
 using Rennorel.Projects.Wireframe.CanvasWFDesigner.Items.Helpers;
 using Rennorel.Runtime.IO;
 using SmartFormat.Extensions;
-using Rennorel.Projects.Wireframe.CanvasWFDesigner.Items.Common;
-using Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions.Helpers;
 using Rennorel.Projects.Wireframe.Proj;
 
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Documents;
 using Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners;
 using Rennorel.Projects.Designers;
-using Rennorel.Projects.Wireframe.Actions;
 using Rennorel.Runtime;
 using Rennorel.Projects.Wireframe.Proj;
 using Rennorel.Projects.Wireframe.Commands;

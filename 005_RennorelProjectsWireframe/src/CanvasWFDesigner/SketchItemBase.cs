@@ -10,7 +10,6 @@ using System.Collections.ObjectModel;
 using System.Windows.Media;
 using System.Windows.Input;
 using System.Windows.Documents;
-using Rennorel.Projects.Wireframe.Core;
 using System.Collections;
 using Rennorel.Runtime.Serialization;
 using System.Reflection;
@@ -18,7 +17,6 @@ using System.Windows.Media.Animation;
 using Rennorel.Projects.Wireframe.Proj.Annotations;
 using Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners.QuickPanel;
 using Rennorel.Projects.Wireframe.Proj.SaveFormators;
-using Rennorel.Projects.Wireframe.Proj.Serializing;
 using Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions;
 using Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners;
 
@@ -57,7 +55,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
                 selectorAdorner = new SelectorAdorner(this, this.Designer.DesignerCanvas, Designer);
                 selectorLayer.Add(selectorAdorner);
             }
-            else if (selectorAdorner.CurrentMode == Adorners.AdornerMode.None)
+            else if (selectorAdorner.CurrentMode == EditMode.None)
             {
                 selectorAdorner.SetEditingMode();
             }

@@ -5,6 +5,7 @@ using System.Windows.Input;
 using Rennorel.Runtime;
 using Rennorel.Projects.Wireframe.Commands;
 using Rennorel.Projects.Wireframe;
+using Rennorel.Projects.Wireframe.CanvasWFDesigner;
 
 namespace Rennorel.Projects.Wireframe.Panels
 {
@@ -17,8 +18,8 @@ namespace Rennorel.Projects.Wireframe.Panels
 		{
 			this.InitializeComponent();
 
-            // All three modes share one CanExecute and Executed pair, so they are always enabled
-            // and executing any of them does nothing here.
+            // All three modes share one CanExecute and Executed pair, so they are always enabled;
+            // Executed tells them apart by the command.
             CommandBinding cbSelectEditingMode = new CommandBinding(UICommands.SelectEditingMode, this.SelectEditingMode_Executed, this.SelectEditingMode_CanExecute);
             // Bindings go through the global service instead of this control's CommandBindings, so
             // the commands route even when focus is outside this panel.
@@ -36,10 +37,29 @@ namespace Rennorel.Projects.Wireframe.Panels
             e.CanExecute = true;
         }
 
+        /// <summary>
+        /// Stores the chosen mode in the shared designer metadata, which notifies every designer
+        /// and selection frame.
+        /// </summary>
         private void SelectEditingMode_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-
-        }  
+            CWFDMetadata metadata = TypeMetadata.GetMetadata<CWFDMetadata>(typeof(CanvasWFDesigner.CanvasWFDesigner));
+            if (metadata != null)
+            {
+                if (e.Command == UICommands.SelectAnnotationsMode)
+                {
+                    metadata.EditingMode = EditMode.AnnotationMode;
+                }
+                else if (e.Command == UICommands.SelectCloneStyleMode)
+                {
+                    metadata.EditingMode = EditMode.CloneStyleMode;
+                }
+                else
+                {
+                    metadata.EditingMode = EditMode.EditingMode;
+                }
+            }
+        }
 
     }
 }

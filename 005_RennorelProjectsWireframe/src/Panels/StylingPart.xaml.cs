@@ -2,9 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
+using Rennorel.Projects.Wireframe.Commands;
 using Rennorel.Projects.Wireframe.CanvasWFDesigner;
 using Rennorel.Projects.Wireframe.Proj;
-using Rennorel.Runtime.DataAccess;
 using Rennorel.Runtime;
 using System.Windows.Media.Animation;
 using Rennorel.Projects.Designers;
@@ -18,12 +19,20 @@ namespace Rennorel.Projects.Wireframe.Panels
     /// </summary>
     internal partial class StylingPart : UserControl
     {
+        static StylingPart()
+        {
+            DialogsService.RegisterDialog("CreateStyle", typeof(CreateStyleDialog));
+        }
+
         public StylingPart(WebWireframeProject project)
         {
             InitializeComponent();
-            // Styles are listed in project order. Index 0 stands for "no style": selecting it
-            // clears an object's style.
-            this.DataContext = project.Styles;
+            // Styles are listed in project order after index 0, which stands for "no style":
+            // selecting it clears an object's style.
+            CompositeCollection styles = new CompositeCollection();
+            styles.Add(new Style() { Name = "(no style)" });
+            styles.Add(new CollectionContainer() { Collection = project.Styles });
+            this.DataContext = styles;
             cbStyles.SelectedIndex = 0;
         }
 
@@ -99,6 +108,16 @@ namespace Rennorel.Projects.Wireframe.Panels
             if(currentProject != null)
             {
                 DialogsService.ShowAsDialog("CreateStyle", currentProject.PropertyGrid.Item);
+            }
+        }
+
+        private void btnDelete_Click(object sender, RoutedEventArgs e)
+        {
+            // The "no style" entry cannot be deleted.
+            if (cbStyles.SelectedIndex > 0)
+            {
+                UndoRedoService.GetService().Execute(new DeleteStyleItemCommand(cbStyles.SelectedItem as Style));
+                cbStyles.SelectedIndex = 0;
             }
         }
 

@@ -5,8 +5,6 @@ using System.Windows;
 using System.ComponentModel;
 using System.Reflection
   ;
-using Rennorel.Projects.Wireframe.Code;
-using System.Runtime.Serialization;
 using Rennorel.Runtime.Serialization;
 using Rennorel.Runtime;
 using System.CodeDom;

@@ -38,4 +38,87 @@ namespace Rennorel.Projects.Wireframe.PropertyGrid
 
         public string Name { get; set; }
     }
+
+    [AttributeUsage(AttributeTargets.Property)]
+    public class PublicPropertyAttribute : Attribute
+    {
+    }
+
+    /// <summary>
+    /// The property goes into styles only; the property grid does not show it.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Property)]
+    public class PropertyOnlyTemplating : Attribute
+    {
+    }
+
+    /// <summary>
+    /// The property is shown in the grid but never goes into a style.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Property)]
+    public class PropertyNonTemplating : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Property)]
+    public class PropertyToClone : Attribute
+    {
+    }
+
+    public enum PropertyGridComponent
+    {
+        Text,
+        SizeElement,
+        Bool,
+        Enum,
+        Slider,
+        Collection,
+        Brush
+    }
+
+    public delegate System.Collections.IEnumerable CollectionLoader();
+
+    [AttributeUsage(AttributeTargets.Property)]
+    public class PropertyOtherComponent : Attribute
+    {
+        public PropertyOtherComponent(PropertyGridComponent component)
+        {
+            Component = component;
+        }
+
+        public PropertyGridComponent Component { get; set; }
+    }
+
+    [AttributeUsage(AttributeTargets.Property)]
+    public class PropertySliderComponent : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Property)]
+    public class PropertyRange : Attribute
+    {
+        public PropertyRange(double from, double to)
+        {
+            From = from;
+            To = to;
+        }
+
+        public double From { get; set; }
+        public double To { get; set; }
+    }
+
+    /// <summary>
+    /// Names a static non-public method of the declaring class that returns the items to pick
+    /// from.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Property)]
+    public class PropertyCollectionComponent : Attribute
+    {
+        public PropertyCollectionComponent(string loaderMethodName)
+        {
+            LoaderMethodName = loaderMethodName;
+        }
+
+        public string LoaderMethodName { get; set; }
+    }
 }

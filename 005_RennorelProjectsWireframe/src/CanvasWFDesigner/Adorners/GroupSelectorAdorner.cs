@@ -101,7 +101,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners
             cornerThumb.Height = cornerThumb.Width = 8;
 
             // FindResource throws if "ThumbStyle" can't be found through designerCanvas.
-            cornerThumb.Style = this.designerCanvas.FindResource("ThumbStyle") as Style;
+            cornerThumb.Style = this.designerCanvas.FindResource("ThumbStyle") as System.Windows.Style;
 
             visualChildren.Add(cornerThumb);
         }

@@ -10,7 +10,6 @@ using System.Windows.Shapes;
 using Rennorel.Runtime;
 using Rennorel.Runtime.IO;
 using Rennorel.Projects.Wireframe.Proj;
-using Rennorel.Projects.Wireframe.CanvasWFDesigner.Extensions;
 
 namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners
 {

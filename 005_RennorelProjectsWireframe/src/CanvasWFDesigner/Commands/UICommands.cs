@@ -113,6 +113,42 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Commands
         }
 
         /// <summary>
+        /// Copy, Cut, Paste and Select All are WPF's application commands, with their usual
+        /// Ctrl+C, Ctrl+X, Ctrl+V and Ctrl+A gestures.
+        /// </summary>
+        public static RoutedUICommand Copy
+        {
+            get
+            {
+                return ApplicationCommands.Copy;
+            }
+        }
+
+        public static RoutedUICommand Cut
+        {
+            get
+            {
+                return ApplicationCommands.Cut;
+            }
+        }
+
+        public static RoutedUICommand Paste
+        {
+            get
+            {
+                return ApplicationCommands.Paste;
+            }
+        }
+
+        public static RoutedUICommand SelectAll
+        {
+            get
+            {
+                return ApplicationCommands.SelectAll;
+            }
+        }
+
+        /// <summary>
         /// The property is named PasteHere but the backing field is pasteOnCursor; both refer to
         /// the same command.
         /// </summary>

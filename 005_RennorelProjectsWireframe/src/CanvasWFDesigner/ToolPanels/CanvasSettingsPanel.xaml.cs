@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using Rennorel.Projects.Designers;
+using Rennorel.Runtime;
 using Rennorel.Projects.Wireframe.CanvasWFDesigner;
 
 namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.ToolPanels
@@ -21,11 +22,16 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.ToolPanels
 			this.InitializeComponent();
 
 			// The combo's index 0 stands for grid size 4, so a size of 10 selects index 6.
+			for (int size = 4; size <= 20; size++)
+			{
+				cbGridSize.Items.Add(size);
+			}
 			cbGridSize.SelectedIndex = (int)CanvasWFDesigner.GridSize - 4;
 			var metadata = TypeMetadata.GetMetadata<CWFDMetadata>(typeof(CanvasWFDesigner));
 			if (metadata != null)
 			{
 				cbShowGrid.IsChecked = metadata.ShowGrid;
+				cbSnapToGrid.IsChecked = metadata.SnapToGrid;
 			}
 		}
 

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Controls;
 
-using Rennorel.Projects.Wireframe.Helpers;
 using Rennorel.Runtime;
 
 #endregion

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using SmartFormat.Core.Extensions;
-using SmartFormat.Core.Parsing;
 using System.Data;
 
 namespace Rennorel.Projects.Wireframe.Proj.Export.Html
@@ -18,19 +17,20 @@ namespace Rennorel.Projects.Wireframe.Proj.Export.Html
 
         #region ISource Members
 
-        public void EvaluateSelector(object current, Selector selector, ref bool handled, ref object result, FormatDetails formatDetails)
+        public bool TryEvaluateSelector(ISelectorInfo selectorInfo)
         {
+            string text = selectorInfo.SelectorText;
+            object current = selectorInfo.CurrentValue;
             // Selectors without an operator are left to other sources.
-            if(!selector.Text.Contains('+') && !selector.Text.Contains('*') && !selector.Text.Contains('/') && !selector.Text.Contains('-'))
+            if(!text.Contains('+') && !text.Contains('*') && !text.Contains('/') && !text.Contains('-'))
             {
-                handled = false;
-                return;
+                return false;
             }
 
             // Operands are the text between operators; property names are matched exactly against
             // each piece.
-            string[] tokens = selector.Text.Split('+', '*', '/', '-');
-            string evaluation = selector.Text;
+            string[] tokens = text.Split('+', '*', '/', '-');
+            string evaluation = text;
             Type thisType = current.GetType();
 
             // Property lists are cached per type for the life of the process.
@@ -58,9 +58,9 @@ namespace Rennorel.Projects.Wireframe.Proj.Export.Html
 
             // The double result is truncated toward zero; for example "Width/3" with Width 100
             // gives 33.
-            result = (int)Evaluate(evaluation);
+            selectorInfo.Result = (int)Evaluate(evaluation);
 
-            handled = true;
+            return true;
         }
 
         #endregion

@@ -1,25 +1,27 @@
 using SmartFormat.Core.Extensions;
-using SmartFormat.Core.Parsing;
-using SmartFormat.Core.Output;
 
 namespace Rennorel.Projects.Wireframe.Proj.Export.Html
 {
     class GuidFormatorSmartFormatExtension: IFormatter
     {
+        public string Name { get; set; } = "cursor";
+        public bool CanAutoDetect { get; set; } = true;
 
         /// <summary>
-        /// Only ItemCursor values are written; for any other value handled stays untouched, so
+        /// Only ItemCursor values are written; for any other value it returns false, so
         /// SmartFormat moves on to its other formatters.
         /// </summary>
-        public void EvaluateFormat(object current, SmartFormat.Core.Parsing.Format format, ref bool handled, SmartFormat.Core.Output.IOutput output, SmartFormat.Core.Extensions.FormatDetails formatDetails)
+        public bool TryEvaluateFormat(IFormattingInfo formattingInfo)
         {
+            object current = formattingInfo.CurrentValue;
 
             if (current is Rennorel.Projects.Wireframe.CanvasWFDesigner.ItemCursor)
             {
 
-                output.Write(GetCursorString((Rennorel.Projects.Wireframe.CanvasWFDesigner.ItemCursor)current), null);
-                handled = true;
+                formattingInfo.Write(GetCursorString((Rennorel.Projects.Wireframe.CanvasWFDesigner.ItemCursor)current));
+                return true;
             }
+            return false;
         }
 
         private string GetCursorString(Rennorel.Projects.Wireframe.CanvasWFDesigner.ItemCursor cursor)

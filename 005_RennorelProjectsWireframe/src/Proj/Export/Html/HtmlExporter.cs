@@ -9,6 +9,7 @@ using Rennorel.Projects.Wireframe.Dialogs;
 using System.Windows.Resources;
 using System.Windows;
 using SmartFormat.Core.Formatting;
+using SmartFormat.Core.Extensions;
 using System.Windows.Media.Imaging;
 using System.Windows.Shapes;
 using Path = System.IO.Path;
@@ -17,7 +18,6 @@ using Rennorel.Projects.Wireframe.CanvasWFDesigner.Items;
 using System.Data;
 using Rennorel.Projects.Wireframe.Proj.Annotations;
 using System.Collections.ObjectModel;
-using Rennorel.Projects.Wireframe.CanvasWFDesigner.Items.Container;
 using Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions;
 
 namespace Rennorel.Projects.Wireframe.Proj.Export.Html
@@ -51,24 +51,23 @@ namespace Rennorel.Projects.Wireframe.Proj.Export.Html
 
         /// <summary>
         /// SmartFormat extensions are inserted at index 0, so the one inserted last is tried first.
-        /// Here that means SketchItems goes before Cursor, and so on back up the list. Reordering
-        /// these lines changes which formatter handles a value that more than one of them accepts.
+        /// Here that means SketchItems goes before GlobalVariables, and so on back up the list.
+        /// Reordering these lines changes which formatter handles a value that more than one of
+        /// them accepts. The sources and parser settings come from HtmlSmartFormat.Init.
         /// </summary>
         static HtmlExporter()
         {
-            Smart.Default.FormatterExtensions.Insert(0, new InlineCollectionSmartFormatExtension());
-            Smart.Default.FormatterExtensions.Insert(0, new ProjectItemsCollectionSmartFormatExtension());
-            Smart.Default.FormatterExtensions.Insert(0, new TabPanelContentSmartFormatExtension());
-            Smart.Default.FormatterExtensions.Insert(0, new BrushSmartFormatExtension());
-            Smart.Default.FormatterExtensions.Insert(0, new LBItemsCollectionSmartFormatExtension());
-            Smart.Default.FormatterExtensions.Insert(0, new DropdownListCollectionSmartFormatExtension());
-            Smart.Default.FormatterExtensions.Insert(0, new GuidFormatorSmartFormatExtension());
-            Smart.Default.FormatterExtensions.Insert(0, new AnnotationsFieldsSmartFormatExtension());
-            Smart.Default.FormatterExtensions.Insert(0, new CursorSmartFormatExtension());
-            Smart.Default.FormatterExtensions.Insert(0, new GlobalVariablesCollectionSmartFormatExtension());
-            Smart.Default.FormatterExtensions.Insert(0, new SketchItemsSmartFormatExtension());
-            Smart.Default.SourceExtensions.Insert(0, new CountingSmartFormatExtension());
-            Smart.Default.SourceExtensions.Insert(0, new SpecialsSmartFormatExtension());
+            HtmlSmartFormat.Init();
+            Smart.Default.InsertExtension(0, (IFormatter)new InlineCollectionSmartFormatExtension());
+            Smart.Default.InsertExtension(0, (IFormatter)new ProjectItemsCollectionSmartFormatExtension());
+            Smart.Default.InsertExtension(0, (IFormatter)new TabPanelContentSmartFormatExtension());
+            Smart.Default.InsertExtension(0, (IFormatter)new BrushSmartFormatExtension());
+            Smart.Default.InsertExtension(0, (IFormatter)new LBItemsCollectionSmartFormatExtension());
+            Smart.Default.InsertExtension(0, (IFormatter)new DropdownListCollectionSmartFormatExtension());
+            Smart.Default.InsertExtension(0, (IFormatter)new GuidFormatorSmartFormatExtension());
+            Smart.Default.InsertExtension(0, (IFormatter)new AnnotationsFieldsSmartFormatExtension());
+            Smart.Default.InsertExtension(0, (IFormatter)new GlobalVariablesCollectionSmartFormatExtension());
+            Smart.Default.InsertExtension(0, (IFormatter)new SketchItemsSmartFormatExtension());
 
             // The templates load once per process. A missing resource makes the type initializer
             // throw, and every later use of HtmlExporter then fails with
@@ -112,6 +111,39 @@ namespace Rennorel.Projects.Wireframe.Proj.Export.Html
             }
 
             return string.Empty;
+        }
+
+        /// <summary>
+        /// Asks for the output folder and exports every item of the project tree. Only screens are
+        /// checked, so the first screen in tree order is the one shown first.
+        /// </summary>
+        public static void ExportProject(WebWireframeProject project)
+        {
+            var result = Rennorel.Runtime.DialogsService.ShowAsDialog("BrowseFolder", null);
+            if (result.Result != true)
+            {
+                return;
+            }
+
+            List<ProjectItemWrapper> wrappers = new List<ProjectItemWrapper>();
+            AddWrappers(project.RootItem, wrappers);
+            try
+            {
+                Export(project, (string)result.ResultData.Path, wrappers);
+            }
+            catch (NoDefaultScreenException)
+            {
+                MessagingService.ShowErrorMessage("The project has no screen to export.");
+            }
+        }
+
+        private static void AddWrappers(ProjectItem pi, List<ProjectItemWrapper> wrappers)
+        {
+            foreach (ProjectItem item in pi.Items)
+            {
+                wrappers.Add(new ProjectItemWrapper(item, item is WFItem && !(item is Folder)));
+                AddWrappers(item, wrappers);
+            }
         }
 
         /// <summary>
@@ -593,19 +625,24 @@ namespace Rennorel.Projects.Wireframe.Proj.Export.Html
     /// </summary>
     internal class GlobalVariablesCollectionSmartFormatExtension : SmartFormat.Core.Extensions.IFormatter
     {
-        public void EvaluateFormat(object current, SmartFormat.Core.Parsing.Format format, ref bool handled, SmartFormat.Core.Output.IOutput output, SmartFormat.Core.Extensions.FormatDetails formatDetails)
+        public string Name { get; set; } = "globalvariables";
+        public bool CanAutoDetect { get; set; } = true;
+
+        public bool TryEvaluateFormat(IFormattingInfo formattingInfo)
         {
+            object current = formattingInfo.CurrentValue;
             if (current is ObservableCollection<GlobalVariable>)
             {
-                output.Write("var globalVariables = {", null);
+                formattingInfo.Write("var globalVariables = {");
                 foreach (GlobalVariable gv in current as ObservableCollection<GlobalVariable>)
                 {
-                    output.Write(string.Format("\"{0}\": \"{1}\",", gv.VariableName, gv.DefaultValue), null);
+                    formattingInfo.Write(string.Format("\"{0}\": \"{1}\",", gv.VariableName, gv.DefaultValue));
                 }
-                output.Write("};", null);
+                formattingInfo.Write("};");
 
-                handled = true;
+                return true;
             }
+            return false;
         }
     }
     /// <summary>
@@ -614,8 +651,12 @@ namespace Rennorel.Projects.Wireframe.Proj.Export.Html
     /// </summary>
     internal class SketchItemsSmartFormatExtension : SmartFormat.Core.Extensions.IFormatter
     {
-        public void EvaluateFormat(object current, SmartFormat.Core.Parsing.Format format, ref bool handled, SmartFormat.Core.Output.IOutput output, SmartFormat.Core.Extensions.FormatDetails formatDetails)
+        public string Name { get; set; } = "sketchitems";
+        public bool CanAutoDetect { get; set; } = true;
+
+        public bool TryEvaluateFormat(IFormattingInfo formattingInfo)
         {
+            object current = formattingInfo.CurrentValue;
             if (current is IEnumerable<SketchItemBase>)
             {
                 IEnumerable<SketchItemBase> items = current as IEnumerable<SketchItemBase>;
@@ -632,9 +673,10 @@ namespace Rennorel.Projects.Wireframe.Proj.Export.Html
                     html.Append(HtmlExporter.GetHtmlForItem(sib, HtmlExporter.CurrentPath));
                 }
 
-                output.Write(html.ToString(), formatDetails);
-                handled = true;
+                formattingInfo.Write(html.ToString());
+                return true;
             }
+            return false;
         }
     }
     #endregion

@@ -1,7 +1,5 @@
 using System;
 using SmartFormat.Core.Extensions;
-using SmartFormat.Core.Parsing;
-using SmartFormat.Core.Output;
 using Rennorel.Projects.Wireframe.CanvasWFDesigner.Items;
 using System.Collections.ObjectModel;
 using System.IO;
@@ -18,10 +16,14 @@ namespace Rennorel.Projects.Wireframe.Proj.Export.Html
         /// </summary>
         static string itemTemplate = string.Empty;
 
-        public void EvaluateFormat(object current, Format format, ref bool handled, IOutput output, FormatDetails formatDetails)
+        public string Name { get; set; } = "lbitems";
+        public bool CanAutoDetect { get; set; } = true;
+
+        public bool TryEvaluateFormat(IFormattingInfo formattingInfo)
         {
-            // Only LBItem collections are handled here; anything else leaves handled false for
-            // other formatters.
+            object current = formattingInfo.CurrentValue;
+            // Only LBItem collections are handled here; anything else returns false for other
+            // formatters.
             if (current is ObservableCollection<LBItem>)
             {
                 if (itemTemplate == string.Empty)
@@ -39,10 +41,11 @@ namespace Rennorel.Projects.Wireframe.Proj.Export.Html
                     // selection styles of separate list boxes apart; unselected items get an empty
                     // string.
                     var selectedCss = new { IsSelected = item.IsSelected ? string.Format("class=itemSelected{0}", item.Owner.UniqueId) : "" };
-                    output.Write(SmartFormat.Smart.Format(itemTemplate, new { Item = item, PropertyHolder = selectedCss }), null);
+                    formattingInfo.Write(SmartFormat.Smart.Format(itemTemplate, new { Item = item, PropertyHolder = selectedCss }));
                 }
-                handled = true;
-            }    
+                return true;
+            }
+            return false;
         }
     }
 

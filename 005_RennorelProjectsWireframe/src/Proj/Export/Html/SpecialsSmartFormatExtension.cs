@@ -22,34 +22,42 @@ namespace Rennorel.Projects.Wireframe.Proj.Export.Html
 
         #region ISource Members
 
-        public void EvaluateSelector(object current, SmartFormat.Core.Parsing.Selector selector, ref bool handled, ref object result, SmartFormat.Core.Extensions.FormatDetails formatDetails)
+        public bool TryEvaluateSelector(SmartFormat.Core.Extensions.ISelectorInfo selectorInfo)
         {
+            string text = selectorInfo.SelectorText;
             // Selectors without a '$' are left unhandled so that other sources can resolve them.
-            if (selector.Text.Contains('$'))
+            if (text.Contains('$'))
             {
                 // Only the first '$' splits the selector. Anything after it, including any further
                 // '$', becomes the method name.
-                string method = selector.Text.Substring(selector.Text.IndexOf('$') + 1);
+                string method = text.Substring(text.IndexOf('$') + 1);
 
-                var reflectionSource = new SmartFormat.Extensions.ReflectionSource(SmartFormat.Smart.Default);
-                // A copy of the selector carrying only the text before the '$' is handed to
-                // ReflectionSource, so that the suffix is never looked up as a property.
-                var operatorStopSelector = new SmartFormat.Core.Parsing.Selector(selector.baseString, selector.startIndex, selector.endIndex, selector.operatorStart, selector.SelectorIndex);
-                operatorStopSelector.UseAssignedText = true;
-                operatorStopSelector.AssignText(selector.Text.Substring(0, selector.Text.IndexOf('$')));
-                reflectionSource.EvaluateSelector(current, operatorStopSelector, ref handled, ref result, formatDetails); 
+                // Only the text before the '$' is looked up as a property or field, so that the
+                // suffix is never looked up.
+                string name = text.Substring(0, text.IndexOf('$'));
+                object current = selectorInfo.CurrentValue;
+                object result = null;
+                if (current != null)
+                {
+                    var property = current.GetType().GetProperty(name);
+                    var field = current.GetType().GetField(name);
+                    if (property != null)
+                        result = property.GetValue(current, null);
+                    else if (field != null)
+                        result = field.GetValue(current);
+                }
                 // A null or unresolved value is treated as an empty string, and the selector is
                 // always marked handled. An unknown path therefore produces empty output instead
                 // of an error.
                 if (result != null)
-                    result = SlashText(result.ToString(), method);
+                    selectorInfo.Result = SlashText(result.ToString(), method);
                 else
-                    result = SlashText(string.Empty, method);
-                handled = true;
+                    selectorInfo.Result = SlashText(string.Empty, method);
+                return true;
             }
             else
             {
-                handled = false;
+                return false;
             }
         }
 

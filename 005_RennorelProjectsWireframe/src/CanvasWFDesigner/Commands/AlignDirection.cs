@@ -1,0 +1,12 @@
+namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Commands
+{
+    public enum AlignDirection
+    {
+        Left,
+        Right,
+        Center,
+        Top,
+        Bottom,
+        Middle
+    }
+}

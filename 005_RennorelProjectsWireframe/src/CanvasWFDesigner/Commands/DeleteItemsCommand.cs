@@ -1,0 +1,51 @@
+using System.Collections.Generic;
+using System.Windows.Controls;
+using Rennorel.Runtime;
+using Rennorel.Runtime.IO;
+
+namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Commands
+{
+    /// <summary>
+    /// Undoable removal of items; Undo puts each item back into the panel it was taken from, with
+    /// its style.
+    /// </summary>
+    public class DeleteItemsCommand : Command
+    {
+        protected CanvasWFDesigner designer;
+        protected List<SketchItemBase> items;
+        private Dictionary<SketchItemBase, Panel> parents = new Dictionary<SketchItemBase, Panel>();
+        private Dictionary<SketchItemBase, Proj.Style> styles = new Dictionary<SketchItemBase, Proj.Style>();
+
+        public DeleteItemsCommand(CanvasWFDesigner designer, List<SketchItemBase> items)
+        {
+            Title = "Delete items";
+            this.designer = designer;
+            this.items = items;
+        }
+
+        public override void Execute()
+        {
+            foreach (SketchItemBase item in items)
+            {
+                parents[item] = item.Parent as Panel;
+                styles[item] = item.ObjectStyle;
+                designer.RemoveItem(item);
+            }
+            SavingService.SetDocumentToChangedTable(designer.OwnerProjectItem.Project as ISaveableDocument);
+        }
+
+        public override void Undo()
+        {
+            foreach (SketchItemBase item in items)
+            {
+                designer.AddItem(item, parents[item]);
+                item.ObjectStyle = styles[item];
+            }
+        }
+
+        public override void Redo()
+        {
+            Execute();
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
+{
+    public enum SnapMode
+    {
+        None,
+        SnapToGrid
+    }
+}

@@ -1,0 +1,58 @@
+using System;
+using System.Collections;
+using System.Reflection;
+using System.Windows;
+using Rennorel.Projects.Wireframe.Proj;
+using Rennorel.Projects.Wireframe.PropertyGrid;
+using Rennorel.Runtime;
+using Rennorel.Runtime.IO;
+using Style = Rennorel.Projects.Wireframe.Proj.Style;
+
+namespace Rennorel.Projects.Wireframe.Panels
+{
+    /// <summary>
+    /// Names a new style that takes the current values of the object the property grid shows (the
+    /// first one of a list) and adds it to the current project.
+    /// </summary>
+    internal partial class CreateStyleDialog : Window, IDialog
+    {
+        object source;
+        Style style;
+
+        public CreateStyleDialog()
+        {
+            InitializeComponent();
+        }
+
+        public bool? ShowAsDialog() => ShowDialog();
+
+        public void ShowAsWindow() => Show();
+
+        public void SetRuntimeData(object data)
+        {
+            IList list = data as IList;
+            source = list != null ? list[0] : data;
+        }
+
+        public object GetDialogData() => style;
+
+        private void btnOk_Click(object sender, RoutedEventArgs e)
+        {
+            style = new Style() { Name = txtName.Text };
+            foreach (PropertyInfo pi in source.GetType().GetProperties())
+            {
+                // A style holds the public properties that are not marked non-templating, and the
+                // template-only ones.
+                if ((Attribute.IsDefined(pi, typeof(PublicPropertyAttribute)) && !Attribute.IsDefined(pi, typeof(PropertyNonTemplating)))
+                    || Attribute.IsDefined(pi, typeof(PropertyOnlyTemplating)))
+                {
+                    style.StyleItems.Add(PropertyGridControl.CreateItem(pi, source));
+                }
+            }
+            WebWireframeProject project = ProjectsFactory.CurrentProject as WebWireframeProject;
+            project.Styles.Add(style);
+            SavingService.SetDocumentToChangedTable(project);
+            DialogResult = true;
+        }
+    }
+}
