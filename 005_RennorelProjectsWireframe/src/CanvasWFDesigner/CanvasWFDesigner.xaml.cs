@@ -1211,14 +1211,14 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
         }
         /// <summary>
         /// The search starts at the parent, so obj itself is never returned, and the nearest sketch
-        /// item ancestor wins.
+        /// item ancestor wins; a container inside an item stands for that item.
         /// </summary>
         SketchItemBase GetSketchItemParentBase(DependencyObject obj)
         {
             DependencyObject parent = LogicalTreeHelper.GetParent(obj);
             while (parent != null)
             {
-                if (parent is SketchItemBase)
+                if (parent is SketchItemBase && !(parent is SketchContainer))
                 {
                     return parent as SketchItemBase;
                 }
