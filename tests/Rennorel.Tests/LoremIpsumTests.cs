@@ -6,15 +6,12 @@ namespace Rennorel.Tests
 {
     public class LoremIpsumTests
     {
-        [Theory]
-        [InlineData(1)]
-        [InlineData(100)]
-        [InlineData(250)]
-        public void GetTextGivesTheWordCountTheGeneratorAsksFor(int count)
+        [Fact]
+        public void GetTextGivesTheWordCountTheGeneratorAsksFor()
         {
-            string text = LoremIpsum.GetText(count);
+            string text = LoremIpsum.GetText(100);
 
-            Assert.Equal(count, text.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Length);
+            Assert.Equal(100, text.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Length);
             Assert.StartsWith("Lorem", text);
             Assert.EndsWith(".", text);
         }

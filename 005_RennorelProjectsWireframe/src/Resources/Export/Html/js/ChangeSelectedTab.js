@@ -1,0 +1,1 @@
+SelectTab('{Action.TargetPanel?.UniqueId:N}', '{Action.ChangeToItem?.Uid:N}');

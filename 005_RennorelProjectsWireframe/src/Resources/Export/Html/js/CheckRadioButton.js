@@ -1,0 +1,1 @@
+CheckRadioButton('{Action.RadioButton?.UniqueId:N}');

@@ -1,0 +1,1 @@
+DisableItem('{Action.TargetItem?.UniqueId:N}');

@@ -1,0 +1,1 @@
+EnableItem('{Action.TargetItem?.UniqueId:N}');

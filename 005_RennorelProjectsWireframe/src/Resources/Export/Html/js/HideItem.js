@@ -1,0 +1,1 @@
+HideItem('{Action.ItemToHide?.UniqueId:N}');

@@ -1,0 +1,1 @@
+HideLayer('{Action.Item?.UniqueId:N}');

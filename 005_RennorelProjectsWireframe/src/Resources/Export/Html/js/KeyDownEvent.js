@@ -1,0 +1,1 @@
+$('#i{Current.UniqueId:N}').keydown(function () \{ {Actions} \});

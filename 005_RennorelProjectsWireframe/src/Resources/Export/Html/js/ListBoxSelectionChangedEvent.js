@@ -1,0 +1,1 @@
+$('#i{Current.UniqueId:N} li').click(function () \{ {Actions} \});

@@ -1,0 +1,1 @@
+$('#i{Current.UniqueId:N}').mouseenter(function () \{ {Actions} \});

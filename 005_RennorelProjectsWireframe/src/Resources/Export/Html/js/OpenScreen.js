@@ -1,0 +1,1 @@
+OpenScreen('{Action.LinkTo?.UniqueId:N}');

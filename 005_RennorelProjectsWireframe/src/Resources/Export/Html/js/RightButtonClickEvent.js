@@ -1,0 +1,1 @@
+$('#i{Current.UniqueId:N}').bind('contextmenu', function () \{ {Actions} return false; \});

@@ -1,0 +1,1 @@
+ScrollByValue('{Action.ContainerGuid:N}', {Action.X}, {Action.Y});

@@ -1,0 +1,1 @@
+ScrollToItem('{Action.ContainerParent:N}', '{Action.ItemToShow?.UniqueId:N}');

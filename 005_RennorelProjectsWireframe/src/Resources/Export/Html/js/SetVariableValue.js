@@ -1,0 +1,1 @@
+SetVariableValue('{Action.Variable?.VariableName$jsstrip}', '{Action.Type}', '{Action.Value$jsstrip}');

@@ -1,0 +1,1 @@
+ShowItem('{Action.ItemToShow?.UniqueId:N}');

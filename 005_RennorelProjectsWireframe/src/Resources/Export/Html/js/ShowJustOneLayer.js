@@ -1,0 +1,1 @@
+ShowJustOneLayer('{Action.Item?.UniqueId:N}');

@@ -1,0 +1,1 @@
+ShowLayer('{Action.Item?.UniqueId:N}');

@@ -1,0 +1,1 @@
+OnSwipe('{Current.UniqueId:N}', 'down', function () \{ {Actions} \});

@@ -1,0 +1,1 @@
+OnSwipe('{Current.UniqueId:N}', 'left', function () \{ {Actions} \});

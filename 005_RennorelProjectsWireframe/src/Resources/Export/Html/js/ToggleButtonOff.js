@@ -1,0 +1,1 @@
+ToggleButtonOff('{Action.TargetItem?.UniqueId:N}');

@@ -1,0 +1,1 @@
+ToggleButtonOn('{Action.TargetItem?.UniqueId:N}');

@@ -1,0 +1,1 @@
+ToggleDisable('{Action.TargetItem?.UniqueId:N}');

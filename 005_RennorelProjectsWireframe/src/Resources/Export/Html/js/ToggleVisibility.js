@@ -1,0 +1,1 @@
+ToggleVisibility('{Action.Item?.UniqueId:N}');
