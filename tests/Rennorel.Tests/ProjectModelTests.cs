@@ -69,5 +69,22 @@ namespace Rennorel.Tests
             Assert.Equal("5", loaded.DefaultValue);
             Assert.Equal(saved.UniqueId, loaded.UniqueId);
         }
+
+        [Fact]
+        public void ChangelogEntryKeepsNameContentAndDateThroughTheScreenFile()
+        {
+            // ChangelogPage stores each entry's info in its screen file under "changelogitems".
+            ChangelogItem saved = new ChangelogItem() { Name = "me", Content = "first draft", Date = new DateTime(2012, 7, 8) };
+            MemoryStream screenFile = new MemoryStream();
+            SerializationInfo.Serialize(saved.GetObjectInfo(), screenFile);
+            screenFile.Position = 0;
+
+            ChangelogItem loaded = new ChangelogItem();
+            loaded.SetObjectInfo_Version_1_0(SerializationInfo.Deserialize(screenFile));
+
+            Assert.Equal("me", loaded.Name);
+            Assert.Equal("first draft", loaded.Content);
+            Assert.Equal(new DateTime(2012, 7, 8), loaded.Date);
+        }
     }
 }

@@ -123,7 +123,8 @@ namespace Rennorel.Projects.Wireframe.Proj
         /// </summary>
         internal void OnDeleting()
         {
-            foreach (var listener in this.listeners)
+            // A copy: unsetting a page's layout removes that page from the listeners.
+            foreach (var listener in this.listeners.ToList())
             {
                 if (listener.IsAlive == true)
                 {

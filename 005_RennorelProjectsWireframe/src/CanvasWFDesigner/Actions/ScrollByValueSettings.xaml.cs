@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Collections.ObjectModel;
@@ -59,7 +60,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions
 	    {
             if (owner is ScrollByValue)
             {
-                items.SelectedValue = (owner as ScrollByValue).Container;
+                items.SelectedValue = (from i in desItems where i.Owner == (owner as ScrollByValue).Container select i).FirstOrDefault();
                 txtX.Text = (owner as ScrollByValue).X.ToString();
                 txtY.Text = (owner as ScrollByValue).Y.ToString();
             }   
