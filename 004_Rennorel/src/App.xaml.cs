@@ -41,8 +41,9 @@ namespace Rennorel
         /// <param name="e">The event arguments.</param>
         private void Application_Startup(object sender, StartupEventArgs e)
         {
-            // Returns an assembly that is already loaded when its full name matches the request
-            // exactly, so the same assembly is not loaded a second time.
+            // Returns an assembly that is already loaded under the requested name, so the same
+            // assembly is not loaded a second time, or else the plug-in's own copy from the projects
+            // folder, where the normal loader does not look.
             AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(CurrentDomain_AssemblyResolve);
 
             //Show splash screen...
@@ -55,14 +56,18 @@ namespace Rennorel
 
         private System.Reflection.Assembly CurrentDomain_AssemblyResolve(object sender, ResolveEventArgs args)
         {
+            // Matched by simple name: the plug-in's packages ask for versions other than the
+            // copies they ship with.
+            string name = new AssemblyName(args.Name).Name;
             foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
             {
-                if(assembly.FullName == args.Name)
+                if(assembly.GetName().Name == name)
                     return assembly;
             }
 
+            string file = System.IO.Path.Combine(PathHelper.APP_PATH, name + ".dll");
             // Null lets the normal load failure go ahead.
-            return null;
+            return System.IO.File.Exists(file) ? Assembly.LoadFile(file) : null;
         }
 
         /// <summary>
@@ -132,6 +137,7 @@ namespace Rennorel
                 console.Owner = MainWindow;
             }
             console.Show();
+            DevConsole.IsShown = true;
         }
 
         private void Current_DispatcherUnhandledException(object sender, System.Windows.Threading.DispatcherUnhandledExceptionEventArgs e)

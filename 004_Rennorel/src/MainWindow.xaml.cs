@@ -147,6 +147,12 @@ namespace Rennorel
         {
             if (tabWorkspaces.SelectedItem is TabItem)
             {
+                // note the selection of the designer being left, for later
+                if (Designer.Current != null)
+                {
+                    TabbedBarsSelectionIndexes[Designer.Current.GetType()] = toolsPanel.SelectedTab;
+                }
+
                 // hook design
                 foreach (Designer item in UIHelpers.FindLogicalChildren<Designer>(tabWorkspaces.SelectedItem as TabItem))
                 {
@@ -177,13 +183,6 @@ namespace Rennorel
                     break;
                 }
 
-                // note the selection for later
-                if (Designer.Current != null)
-                {
-                    // Writes an entry for the current designer's type before the lookup below, so
-                    // reading TabbedBarsSelectionIndexes by that type never misses a key.
-                    TabbedBarsSelectionIndexes[Designer.Current.GetType()] = toolsPanel.SelectedTab;
-                }
                 // pills and side panels
                 toolsPanel.Items.Clear();
                 if (Designer.Current != null)
@@ -195,8 +194,10 @@ namespace Rennorel
                         toolsPanel.Items.Add(panel);
                     }
 
-                    // get last selection index
-                    toolsPanel.SelectedTab = TabbedBarsSelectionIndexes[currentDesigner.GetType()];
+                    // get last selection index; a designer type seen for the first time gets 0
+                    int lastIndex;
+                    TabbedBarsSelectionIndexes.TryGetValue(currentDesigner.GetType(), out lastIndex);
+                    toolsPanel.SelectedTab = lastIndex;
 
                     // left panel
                     if (currentDesigner.LeftPanel != null)
@@ -292,6 +293,8 @@ namespace Rennorel
                         mi.Header = titleAttr.Title;
                         // mi_Click reads the child type back from Tag.
                         mi.Tag = childType;
+                        // Its CanExecute turns the entry off under items that take no children.
+                        mi.Command = UICommands.AddNewProjectItemContext;
                         mi.Click += new RoutedEventHandler(mi_Click);
 
                         // add to root collection of project root
@@ -363,24 +366,13 @@ namespace Rennorel
             DialogsService.RegisterDialog("FileOpenDialog", typeof(FileOpenDialog));
             DialogsService.RegisterDialog("BrowseFolder", typeof(BrowseFolderDialog));
 
-            if (args != null)
-            {
-                if (args.Any())
-                {
-                    // Only rooted paths count as projects, and only the first one is opened. This
-                    // runs after the dialogs are registered, since opening may need them.
-                    IEnumerable<string> projects = args.Where(i => System.IO.Path.IsPathRooted(i));
-                    if (projects.Any())
-                    {
-                        UICommands.OpenSpecificProject.Execute(projects.First(), null);
-                    }
-                }
-            }
-
             // validate licensing
             Rennorel.Licensing.License license = LicensingService.GetLicense();
             if (license.Identifier == "trial")
             {
+                // The overlay goes up first, so no error in what follows can leave it off.
+                LicensingService.ShowTrialOverlay(this, license);
+
                 // FirstRun still at MinValue means the licence has never been signed. Signing
                 // writes the dates before they are compared.
                 if (license.FirstRun == DateTime.MinValue)
@@ -390,8 +382,7 @@ namespace Rennorel
                 }
 
                 // If the clock reads earlier than the recorded last run, the trial is treated as
-                // expired. Shutdown does not end this method, so the overlay call and the timer
-                // below still run.
+                // expired. Shutdown does not end this method, so the code below still runs.
                 if (DateTime.Now < license.LastRun)
                 {
                     MessagingService.ShowInfoMessage("Trial Expired!", MessageBoxButton.OK);
@@ -401,8 +392,6 @@ namespace Rennorel
                 {
                     LicensingService.UpdateLastRun(license);
                 }
-
-                LicensingService.ShowTrialOverlay(this, license);
             }
             else if (license.Identifier == "damaged")
             {
@@ -416,6 +405,21 @@ namespace Rennorel
                 welcomeTab.txtLicensedTo.Text = license.Owner;
 
                 this.Title = "Rennorel SketchIt (Licensed To " + license.Owner + ")";
+            }
+
+            if (args != null)
+            {
+                if (args.Any())
+                {
+                    // Only rooted paths count as projects, and only the first one is opened. This
+                    // runs after the dialogs are registered, since opening may need them, and after
+                    // the licence check, so a failed opening cannot skip it.
+                    IEnumerable<string> projects = args.Where(i => System.IO.Path.IsPathRooted(i));
+                    if (projects.Any())
+                    {
+                        UICommands.OpenSpecificProject.Execute(projects.First(), null);
+                    }
+                }
             }
 
             System.Windows.Threading.DispatcherTimer timer = new System.Windows.Threading.DispatcherTimer();

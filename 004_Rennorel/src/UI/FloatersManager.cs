@@ -81,9 +81,15 @@ namespace Rennorel.UI
             Panels.Items.Add(tb);
         }
 
+        /// <summary>
+        /// The first tab is the project tree from MainWindow.xaml; only the tabs added by Show go.
+        /// </summary>
         public static void CloseAll()
         {
-            Panels.Items.Clear();
+            while (Panels.Items.Count > 1)
+            {
+                Panels.Items.RemoveAt(1);
+            }
         }
     }
 }
