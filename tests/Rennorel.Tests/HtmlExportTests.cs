@@ -1,3 +1,8 @@
+using System;
+using System.Collections;
+using System.Globalization;
+using System.IO;
+using System.Resources;
 using Rennorel.Projects.Wireframe.Proj.Export.Html;
 using SmartFormat;
 using Xunit;
@@ -17,6 +22,43 @@ namespace Rennorel.Tests
             Assert.StartsWith("-webkit-transform:rotate(45deg);", Smart.Format("{Current.ItemRotation$rotation}", args));
             Assert.Equal("<div data-ie8rotation=\"45\"></div>", Smart.Format("<div {Current.ItemRotation$ie8rotation}></div>", args));
             Assert.Equal("[][]", Smart.Format("[{Current.Flat$rotation}][{Current.Flat$ie8rotation}]", args));
+        }
+
+        /// <summary>
+        /// Every template the exporter formats parses, and a click that opens a screen joins into
+        /// the script the page runs, naming the page file the exporter writes (a + id:N).
+        /// </summary>
+        [Fact]
+        public void ExportTemplatesParseAndAClickOpensTheScreenFile()
+        {
+            HtmlSmartFormat.Init();
+            int templates = 0;
+            foreach (DictionaryEntry entry in Resources.GetResourceSet(CultureInfo.InvariantCulture, true, true))
+            {
+                string key = (string)entry.Key;
+                if (key.StartsWith("resources/export/html/") && (key.EndsWith(".html") || key.EndsWith(".js")) && (!key.Contains("/files/") || key.EndsWith("leftpanel.html")))
+                {
+                    Smart.Default.Parser.ParseFormat(Read(key));
+                    templates++;
+                }
+            }
+            Assert.True(templates > 40);
+
+            Guid screen = Guid.NewGuid(), item = Guid.NewGuid();
+            string open = Smart.Format(Read("resources/export/html/js/openscreen.js"), new { Action = new { LinkTo = new { UniqueId = screen } } });
+            string click = Smart.Format(Read("resources/export/html/js/leftbuttonclickevent.js"), new { Current = new { UniqueId = item }, Actions = open });
+            Assert.StartsWith("$('#i" + item.ToString("N") + "').click(function () { OpenScreen('" + screen.ToString("N") + "');", click);
+            Assert.StartsWith("OpenScreen('');", Smart.Format(Read("resources/export/html/js/openscreen.js"), new { Action = new { LinkTo = (object)null } }));
+        }
+
+        static readonly ResourceManager Resources = new ResourceManager("WireframeProject.g", typeof(HtmlSmartFormat).Assembly);
+
+        static string Read(string key)
+        {
+            using (StreamReader reader = new StreamReader(Resources.GetStream(key)))
+            {
+                return reader.ReadToEnd();
+            }
         }
     }
 }

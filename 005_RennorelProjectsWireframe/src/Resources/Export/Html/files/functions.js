@@ -3,8 +3,9 @@
 
 function OpenScreen(id) {
     if (id == '') return;
-    // Into the "screen" frame of index.html; a page opened on its own navigates itself.
-    var target = window.top.frames['screen'] || window;
+    // Into the "screen" frame of index.html (its second frame; frames['screen'] would give
+    // window.screen); a page opened on its own navigates itself.
+    var target = window.top.frames.length > 1 ? window.top.frames[1] : window;
     target.location.href = 'a' + id + '.html';
 }
 
