@@ -183,7 +183,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items
             {
                 // Only the path is stored, not the pixels, so the file must still be at that
                 // location on load.
-                info.AddItem("#ImgPath", (ImageInstance.Source as BitmapImage).UriSource.AbsolutePath);
+                info.AddItem("#ImgPath", (ImageInstance.Source as BitmapImage).UriSource.LocalPath);
                 // Written only together with the path, so a restore that finds #ImgPath can expect
                 // #ImgStretch as well.
                 info.AddItem("#ImgStretch", image.Stretch);
