@@ -786,15 +786,15 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
             CommandBinding toggleItemLock = new CommandBinding(Commands.UICommands.ToggleItemLock, new ExecutedRoutedEventHandler(ToggleItemLockCommandBinding_Executed), new CanExecuteRoutedEventHandler(LockCommandBinding_CanExecute));
             GlobalBindingsService.AddBinding(toggleItemLock);
 
-            // Font family, colour and size are available whenever anything is selected. Non-text
-            // items are skipped when the command runs.
-            CommandBinding setItemFontFamily = new CommandBinding(Commands.UICommands.SetItemFontFamily, new ExecutedRoutedEventHandler(SetItemFontFamilyCommandBinding_Executed), new CanExecuteRoutedEventHandler(LockCommandBinding_CanExecute));
+            // Font family, colour and size need a selected text item on the active designer, as
+            // every open designer adds these window-wide bindings.
+            CommandBinding setItemFontFamily = new CommandBinding(Commands.UICommands.SetItemFontFamily, new ExecutedRoutedEventHandler(SetItemFontFamilyCommandBinding_Executed), new CanExecuteRoutedEventHandler(AlignTextCommandBinding_CanExecute));
             GlobalBindingsService.AddBinding(setItemFontFamily);
 
-            CommandBinding setItemFontColor = new CommandBinding(Commands.UICommands.SetItemFontColor, new ExecutedRoutedEventHandler(SetItemFontColorCommandBinding_Executed), new CanExecuteRoutedEventHandler(LockCommandBinding_CanExecute));
+            CommandBinding setItemFontColor = new CommandBinding(Commands.UICommands.SetItemFontColor, new ExecutedRoutedEventHandler(SetItemFontColorCommandBinding_Executed), new CanExecuteRoutedEventHandler(AlignTextCommandBinding_CanExecute));
             GlobalBindingsService.AddBinding(setItemFontColor);
 
-            CommandBinding setItemFontSize = new CommandBinding(Commands.UICommands.SetItemFontSize, new ExecutedRoutedEventHandler(SetItemFontSizeCommandBinding_Executed), new CanExecuteRoutedEventHandler(LockCommandBinding_CanExecute));
+            CommandBinding setItemFontSize = new CommandBinding(Commands.UICommands.SetItemFontSize, new ExecutedRoutedEventHandler(SetItemFontSizeCommandBinding_Executed), new CanExecuteRoutedEventHandler(AlignTextCommandBinding_CanExecute));
             GlobalBindingsService.AddBinding(setItemFontSize);
 
             CommandBinding insertVariable = new CommandBinding(Commands.UICommands.InsertVariable, new ExecutedRoutedEventHandler(InsertVariableCommandBinding_Executed), new CanExecuteRoutedEventHandler(InsertVariableCommandBinding_CanExecute));
@@ -1210,19 +1210,20 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
             get { return leftTools; }
         }
         /// <summary>
-        /// The search starts at the parent, so obj itself is never returned, and the nearest sketch
-        /// item ancestor wins; a container inside an item stands for that item.
+        /// The nearest sketch item, obj itself included (an item that draws itself is hit
+        /// directly), wins; a container inside an item stands for that item. Parts with no
+        /// logical parent (template parts, the sketched outline) are walked up visually.
         /// </summary>
         SketchItemBase GetSketchItemParentBase(DependencyObject obj)
         {
-            DependencyObject parent = LogicalTreeHelper.GetParent(obj);
+            DependencyObject parent = obj;
             while (parent != null)
             {
                 if (parent is SketchItemBase && !(parent is SketchContainer))
                 {
                     return parent as SketchItemBase;
                 }
-                parent = LogicalTreeHelper.GetParent(parent);
+                parent = LogicalTreeHelper.GetParent(parent) ?? (parent is Visual ? VisualTreeHelper.GetParent(parent) : null);
             }
             return null;
         }
@@ -1451,7 +1452,9 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
                     }
                 }
             }
-            if (quickPanelAdorner != null)
+            // The focus round trip is skipped while an item is edited in place: its editor's
+            // LostFocus would end the edit that a double click has just started.
+            if (quickPanelAdorner != null && !objs.Exists(i => i.IsInEditingMode))
             {
                 quickPanelAdorner.Container.Focusable = true;
                 IInputElement el = Keyboard.FocusedElement;
