@@ -88,10 +88,19 @@ namespace Rennorel
 
         private void ProjectsFactory_ClosingProjects()
         {
+            // the closed project's commands must not be undone in the next one
+            UndoRedoService.GetService().ClearHistory();
+
             // close all tabs including non designers
             TabsService.CloseAll();
             // custom floaters remain to close
             FloatersManager.CloseAll();
+            // the last active designer stops counting as selected, so its window-wide bindings
+            // no longer act on its items in the next project
+            if (Designer.Current != null)
+            {
+                Designer.Current.OnDesignerTabDeselected();
+            }
             // safe marks
             SavingService.ClearChangedDocuments();
 
