@@ -905,6 +905,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
                 FontFamily = new System.Windows.Media.FontFamily("Comic Sans MS");
 
                 this.PreviewMouseUp += new MouseButtonEventHandler(SketchItemBase_PreviewMouseUp);
+                this.Loaded += new RoutedEventHandler(SketchItemBase_Loaded);
             }
             catch
             {
