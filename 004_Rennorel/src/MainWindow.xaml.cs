@@ -343,6 +343,7 @@ namespace Rennorel
             {
                 ProjectItem newItem = element.CreateChildItem(addProjectDlg.SelectedItem, addProjectDlg.ItemName, null) as ProjectItem;
                 (tvProjectTree.SelectedItem as ProjectItem).Items.Add(newItem);
+                SavingService.SetDocumentToChangedTable(element.Project as ISaveableDocument);
             }
         }
 

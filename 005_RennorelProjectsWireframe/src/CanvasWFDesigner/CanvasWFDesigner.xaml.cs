@@ -2604,6 +2604,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
                 maxLayerIndex = Layers.Max(i => i.LayerIndex);
             }
             Layers.Add(new LayerItem(maxLayerIndex + 1, "Layer #" + (maxLayerIndex + 1), this));
+            SavingService.SetDocumentToChangedTable(OwnerProjectItem.Project as ISaveableDocument);
         }
         #endregion
     }

@@ -73,9 +73,27 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions
             }
         }
 
-        public SetType Type { get; set; }
+        private SetType type;
+        public SetType Type
+        {
+            get { return type; }
+            set
+            {
+                type = value;
+                OnPropertyChanged("Type");
+            }
+        }
 
-        public String Value { get; set; }
+        private String value;
+        public String Value
+        {
+            get { return this.value; }
+            set
+            {
+                this.value = value;
+                OnPropertyChanged("Value");
+            }
+        }
 
         internal override void GetObjectInfo(Rennorel.Runtime.Serialization.SerializationInfo info)
         {

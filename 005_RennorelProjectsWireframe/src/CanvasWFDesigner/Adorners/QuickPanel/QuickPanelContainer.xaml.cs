@@ -170,6 +170,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners.QuickPanel
                     string varName = Regex.Replace(txtNewVariable.Text.Trim(), @"\W*", string.Empty);
                     var newVar = new GlobalVariable(varName, txtNewVariableValue.Text);
                     (designer.OwnerProjectItem.Project as WebWireframeProject).GlobalVariables.Add(newVar);
+                    SavingService.SetDocumentToChangedTable(designer.OwnerProjectItem.Project as ISaveableDocument);
                     UICommands.InsertVariable.Execute(newVar, null);
 
                     txtNewVariable.Text = String.Empty;
@@ -190,6 +191,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners.QuickPanel
             {
                 var val = bs.Tag as GlobalVariable;
                 (designer.OwnerProjectItem.Project as WebWireframeProject).GlobalVariables.Remove(val);
+                SavingService.SetDocumentToChangedTable(designer.OwnerProjectItem.Project as ISaveableDocument);
             }
             // Removing a variable would otherwise close the StaysOpen=False popup, so it is
             // reopened.
