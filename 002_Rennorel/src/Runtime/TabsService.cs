@@ -105,7 +105,9 @@ namespace Rennorel.Runtime
 
             if (t.Count() != 0)
             {
-                Tabs.Remove(t.First());
+                // closes it as its close button does, which also unhooks the content, so the
+                // same designer can be shown in a new tab later
+                newTab_Closing(t.First(), EventArgs.Empty);
             }
         }
 
