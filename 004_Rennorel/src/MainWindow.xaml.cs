@@ -548,6 +548,14 @@ namespace Rennorel
             newProjectDlg.ShowDialog();
         }
 
+        private void CloseProjectCommandBinding_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            if (HandleClosing())
+            {
+                ProjectsFactory.ClearProjects();
+            }
+        }
+
         private void ProjectIsOpenedCommandBinding_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
             e.CanExecute = ProjectsFactory.IsAnyProjectOpened;
