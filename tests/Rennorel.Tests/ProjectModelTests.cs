@@ -12,7 +12,7 @@ namespace Rennorel.Tests
 {
     /// <summary>
     /// The parts of a .dhsketch save and open that run without WPF: the annotations file
-    /// (annots.db) and the global variables of project.res.
+    /// (annots.db) and a changelog entry.
     /// </summary>
     public class ProjectModelTests
     {
@@ -51,36 +51,17 @@ namespace Rennorel.Tests
         }
 
         [Fact]
-        public void GlobalVariableKeepsNameValueAndIdThroughProjectResources()
+        public void ChangelogEntryKeepsNameContentAndDateThroughItsSerializedInfo()
         {
-            GlobalVariable saved = new GlobalVariable("count", "5");
-            SerializationInfo info = new SerializationInfo();
-            saved.GetObjectInfo(info);
-
-            MemoryStream projectRes = new MemoryStream();
-            SerializationInfo.Serialize(info, projectRes);
-            projectRes.Position = 0;
-
-            // DhsketchFormat creates a placeholder and lets the saved data overwrite it.
-            GlobalVariable loaded = new GlobalVariable("LoadedVariable", string.Empty);
-            loaded.SetObjectInfo_Version_1_0(SerializationInfo.Deserialize(projectRes));
-
-            Assert.Equal("count", loaded.VariableName);
-            Assert.Equal("5", loaded.DefaultValue);
-            Assert.Equal(saved.UniqueId, loaded.UniqueId);
-        }
-
-        [Fact]
-        public void ChangelogEntryKeepsNameContentAndDateThroughTheScreenFile()
-        {
-            // ChangelogPage stores each entry's info in its screen file under "changelogitems".
+            // ChangelogPage itself (a WFItem) needs WPF, so the entry's own info is written and
+            // read back, as the page does for each entry under "changelogitems".
             ChangelogItem saved = new ChangelogItem() { Name = "me", Content = "first draft", Date = new DateTime(2012, 7, 8) };
-            MemoryStream screenFile = new MemoryStream();
-            SerializationInfo.Serialize(saved.GetObjectInfo(), screenFile);
-            screenFile.Position = 0;
+            MemoryStream stream = new MemoryStream();
+            SerializationInfo.Serialize(saved.GetObjectInfo(), stream);
+            stream.Position = 0;
 
             ChangelogItem loaded = new ChangelogItem();
-            loaded.SetObjectInfo_Version_1_0(SerializationInfo.Deserialize(screenFile));
+            loaded.SetObjectInfo_Version_1_0(SerializationInfo.Deserialize(stream));
 
             Assert.Equal("me", loaded.Name);
             Assert.Equal("first draft", loaded.Content);

@@ -1,4 +1,3 @@
-using System;
 using System.Windows.Controls;
 using Rennorel.Runtime;
 
@@ -20,11 +19,6 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
         private double drawingWidth;
         private double drawingHeight;
         private InkCanvasEditingMode drawingMode;
-
-        public override Type OwnerType
-        {
-            get { return typeof(CanvasWFDesigner); }
-        }
 
         public int SelectedPanelIndex
         {

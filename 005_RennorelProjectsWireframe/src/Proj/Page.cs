@@ -17,7 +17,7 @@ using SmartFormat.Extensions;
 namespace Rennorel.Projects.Wireframe.Proj
 {
     [ProjectAllowed(typeof(WebWireframeProject))]
-    [AllowedSubitems(typeof(Page), typeof(SmartphoneScreen), typeof(Folder))]
+    [AllowedSubitems(typeof(Page), typeof(Folder))]
     [ItemIcon("pack://application:,,,/Projects;component/WebsitePrototype/Images/page.png")]    
     [ItemTitle("Page")]
     public class Page : WFItem

@@ -11,7 +11,6 @@ using System.Windows.Media;
 using Rennorel.Runtime;
 using Rennorel.Projects.Wireframe.PropertyGrid.Cmds;
 using Rennorel.Projects.Wireframe.PropertyGrid.Editors;
-using Rennorel.Projects.Wireframe.PropertyGrid.Sectioned;
 
 namespace Rennorel.Projects.Wireframe.PropertyGrid
 {
@@ -61,10 +60,8 @@ namespace Rennorel.Projects.Wireframe.PropertyGrid
                 old.PropertyChanged -= Item_PropertyChanged;
             }
             items = new AsyncObservableCollection<PropertyGridItem>();
-            PropertyGridSection section = item as PropertyGridSection;
-            sectionHost.Content = section != null ? Activator.CreateInstance(section.ControlType) : null;
             IList links = item as IList ?? new[] { item };
-            if (section == null && links.Count > 0 && links[0] != null)
+            if (links.Count > 0 && links[0] != null)
             {
                 foreach (PropertyInfo pi in links[0].GetType().GetProperties())
                 {
