@@ -48,10 +48,28 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items.Helpers
             return index == 0 ? SketchPath : base.GetVisualChild(index - 1);
         }
 
+        /// <summary>
+        /// The template's ContentPresenter, the child after the sketch; null until the template is
+        /// applied. The base lays out only the first child, the sketch.
+        /// </summary>
+        UIElement TemplateRoot
+        {
+            get { return VisualChildrenCount > 1 ? GetVisualChild(1) as UIElement : null; }
+        }
+
+        /// <summary>
+        /// The control is sized from its content; the sketch follows the arranged size.
+        /// </summary>
         protected override Size MeasureOverride(Size constraint)
         {
             SketchPath.Measure(constraint);
-            return base.MeasureOverride(constraint);
+            UIElement content = TemplateRoot;
+            if (content == null)
+            {
+                return new Size();
+            }
+            content.Measure(constraint);
+            return content.DesiredSize;
         }
 
         /// <summary>
@@ -69,6 +87,10 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items.Helpers
         protected override Size ArrangeOverride(Size arrangeBounds)
         {
             SketchPath.Arrange(new Rect(arrangeBounds));
+            if (TemplateRoot != null)
+            {
+                TemplateRoot.Arrange(new Rect(arrangeBounds));
+            }
             return base.ArrangeOverride(arrangeBounds);
         }
 
