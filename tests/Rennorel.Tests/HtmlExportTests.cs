@@ -51,6 +51,29 @@ namespace Rennorel.Tests
             Assert.StartsWith("OpenScreen('');", Smart.Format(Read("resources/export/html/js/openscreen.js"), new { Action = new { LinkTo = (object)null } }));
         }
 
+        /// <summary>
+        /// User text with quotes, ampersand and tags stays inside the text input's value attribute.
+        /// </summary>
+        [Fact]
+        public void TextInputTemplateEncodesItsText()
+        {
+            HtmlSmartFormat.Init();
+            string html = Smart.Format(Read("resources/export/html/items/textinput.html"), TextInput("say \"hi\" & <b>", 0));
+            Assert.Contains("<input type=\"text\" value=\"say &quot;hi&quot; &amp; &lt;b&gt;\" style=", html);
+        }
+
+        /// <summary>
+        /// The values HtmlExporter gives an item template, for a text input.
+        /// </summary>
+        static object TextInput(string text, double rotation)
+        {
+            return new
+            {
+                Current = new { UniqueId = Guid.NewGuid(), ItemIsDisabled = false, ItemLeft = 10, ItemTop = 20, ItemWidth = 100, ItemHeight = 24, ItemZIndex = 1, ItemCursor = "default", ItemRotation = rotation, TextContent = text },
+                ImagesDictionary = new { border = new { Path = "border.png" }, border_disabled = new { Path = "border_disabled.png" } }
+            };
+        }
+
         static readonly ResourceManager Resources = new ResourceManager("WireframeProject.g", typeof(HtmlSmartFormat).Assembly);
 
         static string Read(string key)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 
 namespace Rennorel.Projects.Wireframe.Proj.Export.Html
 {
@@ -68,6 +69,11 @@ namespace Rennorel.Projects.Wireframe.Proj.Export.Html
             if (method == "jsstrip")
             {
                 return p.Replace("'", "\\'");
+            }
+            // Encodes the text for HTML content and double-quoted attributes.
+            else if (method == "html")
+            {
+                return WebUtility.HtmlEncode(p);
             }
             else if (method == "rotation")
             {
