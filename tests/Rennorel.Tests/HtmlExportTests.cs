@@ -63,6 +63,27 @@ namespace Rennorel.Tests
         }
 
         /// <summary>
+        /// Under a culture with a decimal comma the rotation is still written with a point.
+        /// </summary>
+        [Fact]
+        public void RotationIsWrittenWithADecimalPointUnderACommaCulture()
+        {
+            HtmlSmartFormat.Init();
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                string html = Smart.Format(Read("resources/export/html/items/textinput.html"), TextInput("x", 12.5));
+                Assert.Contains(";transform:rotate(12.5deg);", html);
+                Assert.Contains(" data-ie8rotation=\"12.5\">", html);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        /// <summary>
         /// The values HtmlExporter gives an item template, for a text input.
         /// </summary>
         static object TextInput(string text, double rotation)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net;
 
@@ -49,9 +50,9 @@ namespace Rennorel.Projects.Wireframe.Proj.Export.Html
                 }
                 // A null or unresolved value is treated as an empty string, and the selector is
                 // always marked handled. An unknown path therefore produces empty output instead
-                // of an error.
+                // of an error. Numbers are written in the invariant culture, as CSS and JS read them.
                 if (result != null)
-                    selectorInfo.Result = SlashText(result.ToString(), method);
+                    selectorInfo.Result = SlashText(Convert.ToString(result, CultureInfo.InvariantCulture), method);
                 else
                     selectorInfo.Result = SlashText(string.Empty, method);
                 return true;
@@ -79,9 +80,8 @@ namespace Rennorel.Projects.Wireframe.Proj.Export.Html
             {
                 double rotation = -1;
                 // Zero or non-numeric text produces nothing, so unrotated items get no transform
-                // CSS. TryParse uses the current culture, while the original text p is what gets
-                // written into the CSS.
-                if (double.TryParse(p, out rotation) && rotation != 0)
+                // CSS. p is in the invariant culture, so it is parsed and written in it.
+                if (double.TryParse(p, NumberStyles.Float, CultureInfo.InvariantCulture, out rotation) && rotation != 0)
                 {
                     return string.Format("-webkit-transform:rotate({0}deg);-moz-transform:rotate({0}deg);transform:rotate({0}deg);-o-transform:rotate({0}deg);-ms-transform:rotate({0}deg);", p);
                 }
@@ -93,7 +93,7 @@ namespace Rennorel.Projects.Wireframe.Proj.Export.Html
             else if (method == "ie8rotation")
             {
                 double rotation = -1;
-                if (double.TryParse(p, out rotation) && rotation != 0)
+                if (double.TryParse(p, NumberStyles.Float, CultureInfo.InvariantCulture, out rotation) && rotation != 0)
                 {
                     // Writes an attribute instead of CSS. The same zero or unparsable rule
                     // applies.
