@@ -37,10 +37,14 @@ namespace Rennorel.Projects.Wireframe.Proj.Export.Html
                 var container = panel.Content as ItemsContainer;
                 if (container != null && container.Content is SketchContainer)
                 {
+                    // The items sit in an element named by the tab's container id, the id that
+                    // Scroll To Item names for them ("c" + id, as a scroll panel's).
+                    contents.AppendFormat("<div id=\"c{0}\" style=\"position:absolute;left:0;top:0;width:100%;height:100%;overflow:auto;\">", container.UniqueId.ToString("N"));
                     foreach (SketchItemBase sib in (container.Content as SketchContainer).GetContainerControls())
                     {
                         contents.Append(HtmlExporter.GetHtmlForItem(sib, HtmlExporter.CurrentPath));
                     }
+                    contents.Append("</div>");
                 }
                 contents.Append("</div>");
             }

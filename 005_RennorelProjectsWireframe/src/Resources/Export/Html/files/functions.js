@@ -1,5 +1,5 @@
 // Runtime of the exported prototype: what the action and event scripts call.
-// Items are "i" + id, tab contents "t" + id, scrolling containers "c" + id, layers "l" + id.
+// Items are "i" + id, tab contents "t" + id, scrolling containers (scroll panels, tabs) "c" + id, layers "l" + id.
 
 function OpenScreen(id) {
     if (id == '') return;
@@ -45,7 +45,7 @@ function ScrollByValue(containerId, x, y) {
     container.scrollTop(container.scrollTop() + y);
 }
 
-// A container id of all zeros means the item is not inside a scroll panel: the page scrolls.
+// A container id of all zeros means the item is not inside a scroll panel or tab: the page scrolls.
 function ScrollToItem(containerId, id) {
     if (/^0+$/.test(containerId)) $.scrollTo('#i' + id);
     else $('#c' + containerId).scrollTo('#i' + id);
