@@ -9,6 +9,7 @@ using Rennorel.Projects.Wireframe.CanvasWFDesigner.ToolPanels;
 using Rennorel.Projects.Wireframe.Panels;
 using Rennorel.Projects.Wireframe.Proj;
 using Rennorel.Projects.Wireframe.PropertyGrid;
+using Rennorel.Projects.Wireframe.PropertyGrid.Cmds;
 using Rennorel.Projects.Wireframe.UIElements;
 using Rennorel.Runtime;
 using Rennorel.Runtime.IO;
@@ -1266,7 +1267,13 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
                     }
                 }
                 lastSelected = itemBase;
-                if (!itemBase.IsInEditingMode)
+                // In clone-style mode the item selected first is the source; each other item
+                // clicked takes its look and the selection stays.
+                if (EditingMode == EditMode.CloneStyleMode && IsObjectSelected && !SelectedObjects.Contains(itemBase))
+                {
+                    CloneStyle(SelectedObjects[0], itemBase);
+                }
+                else if (!itemBase.IsInEditingMode)
                 {
                     //selecting of items in case of mouse down
                     if (Keyboard.IsKeyDown(Key.RightCtrl) || Keyboard.IsKeyDown(Key.LeftCtrl))
@@ -1324,6 +1331,27 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
             else
             {
                 Focus();
+            }
+        }
+
+        /// <summary>
+        /// The target follows the source's style when it has one (setting the style applies it);
+        /// otherwise it takes the values of the properties a style would carry. Each change is a
+        /// property command, which marks the project changed.
+        /// </summary>
+        private void CloneStyle(SketchItemBase source, SketchItemBase target)
+        {
+            if (source.ObjectStyle != null)
+            {
+                UndoRedoService.GetService().Execute(new PublicPropertyChangedCommand(new PropertyGridItem() { ItemLink = target }, "ObjectStyle", source.ObjectStyle));
+                return;
+            }
+            foreach (PropertyInfo pi in source.GetType().GetProperties())
+            {
+                if (Proj.Style.Carries(pi))
+                {
+                    UndoRedoService.GetService().Execute(new PublicPropertyChangedCommand(new PropertyGridItem() { ItemLink = target }, pi.Name, pi.GetValue(source, null)));
+                }
             }
         }
 

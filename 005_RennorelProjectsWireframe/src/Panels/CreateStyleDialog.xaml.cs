@@ -41,10 +41,7 @@ namespace Rennorel.Projects.Wireframe.Panels
             style = new Style() { Name = txtName.Text };
             foreach (PropertyInfo pi in source.GetType().GetProperties())
             {
-                // A style holds the public properties that are not marked non-templating, and the
-                // template-only ones.
-                if ((Attribute.IsDefined(pi, typeof(PublicPropertyAttribute)) && !Attribute.IsDefined(pi, typeof(PropertyNonTemplating)))
-                    || Attribute.IsDefined(pi, typeof(PropertyOnlyTemplating)))
+                if (Proj.Style.Carries(pi))
                 {
                     style.StyleItems.Add(PropertyGridControl.CreateItem(pi, source));
                 }

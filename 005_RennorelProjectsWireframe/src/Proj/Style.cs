@@ -76,6 +76,16 @@ namespace Rennorel.Projects.Wireframe.Proj
         }
 
         /// <summary>
+        /// A style holds the public properties that are not marked non-templating, and the
+        /// template-only ones.
+        /// </summary>
+        internal static bool Carries(PropertyInfo pi)
+        {
+            return (Attribute.IsDefined(pi, typeof(PublicPropertyAttribute)) && !Attribute.IsDefined(pi, typeof(PropertyNonTemplating)))
+                || Attribute.IsDefined(pi, typeof(PropertyOnlyTemplating));
+        }
+
+        /// <summary>
         /// Fresh for each instance. LoadFromHddVersion_1_0 replaces it with the stored id, which
         /// also names the file.
         /// </summary>
