@@ -94,8 +94,14 @@ namespace Rennorel.Projects.Wireframe
 
         private void Value_SourceUpdated(object sender, System.Windows.Data.DataTransferEventArgs e)
         {
-            // Any edit in an annotation cell marks the project as changed so it gets saved.
+            // Any edit in an annotation cell marks the project as changed so it gets saved, and
+            // the item's mark shows whether it still has annotations.
             SavingService.SetDocumentToChangedTable(project);
+            SketchItemBase item = collToShow as SketchItemBase;
+            if (item != null)
+            {
+                item.RefreshAnnotationMark();
+            }
         }
     }
 

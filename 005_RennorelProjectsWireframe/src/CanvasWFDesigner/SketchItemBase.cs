@@ -98,6 +98,17 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
             }
         }
 
+        /// <summary>
+        /// Redraws the mark, when one is shown, after the item's annotations were edited.
+        /// </summary>
+        internal void RefreshAnnotationMark()
+        {
+            if (annotationAdorner != null)
+            {
+                annotationAdorner.InvalidateVisual();
+            }
+        }
+
         internal void HideAnnotationMark()
         {
             if (annotationLayer != null && annotationAdorner != null)

@@ -5,7 +5,8 @@ using System.Windows.Media;
 namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners
 {
     /// <summary>
-    /// Mark shown on items in annotation mode: a small yellow square at the item's top-left corner.
+    /// Mark shown on items in annotation mode: a small square at the item's top-left corner, filled
+    /// yellow when the item has annotations and left empty when it has none.
     /// </summary>
     class AnnotationAdorner : Adorner
     {
@@ -17,7 +18,8 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners
 
         protected override void OnRender(DrawingContext drawingContext)
         {
-            drawingContext.DrawRectangle(Brushes.Yellow, new Pen(Brushes.DarkGoldenrod, 1), new Rect(-6, -6, 12, 12));
+            Brush fill = (AdornedElement as SketchItemBase).HasAnnotations ? Brushes.Yellow : null;
+            drawingContext.DrawRectangle(fill, new Pen(Brushes.DarkGoldenrod, 1), new Rect(-6, -6, 12, 12));
         }
     }
 }
