@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Controls;
 using Rennorel.Runtime;
 using Rennorel.Runtime.IO;
@@ -6,8 +7,8 @@ using Rennorel.Runtime.IO;
 namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Commands
 {
     /// <summary>
-    /// Undoable removal of items; Undo puts each item back into the panel it was taken from, with
-    /// its style.
+    /// Undoable removal of items; Undo puts each item, and each item its containers held, back into
+    /// the panel it was taken from, with its style.
     /// </summary>
     public class DeleteItemsCommand : Command
     {
@@ -27,8 +28,13 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Commands
         {
             foreach (SketchItemBase item in items)
             {
-                parents[item] = item.Parent as Panel;
-                styles[item] = item.ObjectStyle;
+                // Removing a tab or scroll panel also takes the items of its containers off the
+                // page (OnRemoving), so they are kept to come back with it.
+                foreach (SketchItemBase kept in item.Descendents().OfType<SketchContainer>().SelectMany(c => c.GetContainerControls()).Prepend(item))
+                {
+                    parents[kept] = kept.Parent as Panel;
+                    styles[kept] = kept.ObjectStyle;
+                }
                 designer.RemoveItem(item);
             }
             SavingService.SetDocumentToChangedTable(designer.OwnerProjectItem.Project as ISaveableDocument);
@@ -36,7 +42,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Commands
 
         public override void Undo()
         {
-            foreach (SketchItemBase item in items)
+            foreach (SketchItemBase item in parents.Keys)
             {
                 designer.AddItem(item, parents[item]);
                 item.ObjectStyle = styles[item];

@@ -87,6 +87,19 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items
             get { return containerCanvas.itemsArea.Children.OfType<SketchItemBase>(); }
         }
 
+        /// <summary>
+        /// The items of the scroll area leave the page with the panel, as a TabPanel's do.
+        /// </summary>
+        internal override void OnRemoving()
+        {
+            base.OnRemoving();
+
+            foreach (var item in containerCanvas.GetContainerControls())
+            {
+                this.Designer.RemoveItem(item, containerCanvas.itemsArea);
+            }
+        }
+
         public Guid ContainerUid
         {
             get { return containerCanvas.UniqueId; }
