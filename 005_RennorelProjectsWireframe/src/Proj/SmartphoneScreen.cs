@@ -1,6 +1,8 @@
 using System;
 using System.Windows.Media;
 using Rennorel.Projects.Wireframe.CanvasWFDesigner;
+using Rennorel.Projects.Wireframe.PropertyGrid;
+using Rennorel.Runtime.Serialization;
 
 namespace Rennorel.Projects.Wireframe.Proj
 {
@@ -29,9 +31,36 @@ namespace Rennorel.Projects.Wireframe.Proj
             get { return typeof(CanvasWFDesignerSmartphone); }
         }
 
+        private Brush background = Brushes.White;
+
+        [PropertyCategory("Canvas")]
+        [PublicProperty]
+        [PropertyDecorName("Background")]
         public Brush CanvasBackground
         {
-            get { return Brushes.White; }
+            get { return background; }
+            set
+            {
+                background = value;
+                if (HasDesignerInstance())
+                {
+                    TypedDesigner.FullDesignerArea.Background = value;
+                }
+            }
+        }
+
+        protected override void GetAdditionalSerializationInfo(SerializationInfo info)
+        {
+            info.AddItem("#Background", Converter.ConvertToOrdinary(CanvasBackground));
+        }
+
+        protected override void SetAdditionalSerializationInfo_Version_1_0(SerializationInfo info)
+        {
+            // Screens saved before the background could be set have no key and stay white.
+            if (info.Items.ContainsKey("#Background"))
+            {
+                CanvasBackground = Converter.ConvertToWpf(info.Items["#Background"]) as Brush;
+            }
         }
     }
 }
