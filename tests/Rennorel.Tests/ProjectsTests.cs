@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Rennorel.Projects;
+using Rennorel.Runtime.IO;
 using Rennorel.Settings;
 using Xunit;
 
@@ -9,10 +10,13 @@ namespace Rennorel.Tests
 {
     public class ProjectsTests
     {
-        public class SketchProject : Project
+        public class SketchProject : Project, ISaveableDocument
         {
             public static readonly Guid Id = Guid.NewGuid();
             public bool Loaded;
+            public bool Modified { get; set; }
+            public Formator SelectedFormator { get; set; }
+            public string Path { get; set; }
             public SketchProject(string name, string path) : base(name, path) { }
             public override Guid ProjectID { get { return Id; } }
             public override void OnLoaded(bool fromXml = false) { Loaded = true; }
@@ -30,11 +34,25 @@ namespace Rennorel.Tests
             public override Type DesignerClassType { get { return null; } }
         }
 
+        static bool initialized;
+
+        /// <summary>
+        /// ProjectsFactory takes one Init a process.
+        /// </summary>
+        internal static void InitFactory()
+        {
+            if (!initialized)
+            {
+                Directory.CreateDirectory(PathHelper.APP_PATH);
+                ProjectsFactory.Init(new List<Guid> { SketchProject.Id });
+                initialized = true;
+            }
+        }
+
         [Fact]
         public void ANewProjectOfAnAcceptedTypeIsLoadedShownInTheTreeAndOffersItsItems()
         {
-            Directory.CreateDirectory(PathHelper.APP_PATH);
-            ProjectsFactory.Init(new List<Guid> { SketchProject.Id });
+            InitFactory();
             var tree = ProjectsFactory.TreeViewDataContext;
             Project opened = null;
             ProjectsFactory.ProjectOpened += p => opened = p;

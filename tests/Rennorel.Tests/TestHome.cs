@@ -1,6 +1,9 @@
 using System;
 using System.IO;
 
+// The tests share the static services (projects, saving), so they run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Rennorel.Tests
 {
     /// <summary>

@@ -130,7 +130,6 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
             {
                 CopyService.ClearCopyItems();
             }
-            SavingService.SetDocumentToChangedTable(OwnerProjectItem.Project as ISaveableDocument);
         }
 
         private void CopyCommandBinding_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -1858,6 +1857,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
                 foreach (SketchItemBase item in fullItemsList.Item1)
                 {
                     Point itemNewPosition = (item.GetMovingAdorner()).GetCurrentPosition();
+                    FrameworkElement itemPrevParent = item.Parent as FrameworkElement;
                     if (newParent != null && newParent != item.Parent)
                     {
                         var all = item.Descendents();
@@ -1876,7 +1876,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
                         }
                     }
                     itemNewPosition = this.DesignerCanvas.TranslatePoint(itemNewPosition, item.Parent as UIElement);
-                    MoveItemsCommand move = new MoveItemsCommand(this, item, itemNewPosition.X, itemNewPosition.Y, item.Parent as FrameworkElement);
+                    MoveItemsCommand move = new MoveItemsCommand(this, item, itemNewPosition.X, itemNewPosition.Y, itemPrevParent);
                     UndoRedoService.GetService().Execute(move);
                     (item as SketchItemBase).HideMovingAdorner();
                     (item as SketchItemBase).ComputedClickedPoint = new Point(0, 0);

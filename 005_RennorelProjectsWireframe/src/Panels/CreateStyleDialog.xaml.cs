@@ -24,7 +24,14 @@ namespace Rennorel.Projects.Wireframe.Panels
             InitializeComponent();
         }
 
-        public bool? ShowAsDialog() => ShowDialog();
+        // DialogResult can be set only on a window shown modally.
+        bool modal;
+
+        public bool? ShowAsDialog()
+        {
+            modal = true;
+            return ShowDialog();
+        }
 
         public void ShowAsWindow() => Show();
 
@@ -49,7 +56,8 @@ namespace Rennorel.Projects.Wireframe.Panels
             WebWireframeProject project = ProjectsFactory.CurrentProject as WebWireframeProject;
             project.Styles.Add(style);
             SavingService.SetDocumentToChangedTable(project);
-            DialogResult = true;
+            if (modal) DialogResult = true;
+            else Close();
         }
     }
 }

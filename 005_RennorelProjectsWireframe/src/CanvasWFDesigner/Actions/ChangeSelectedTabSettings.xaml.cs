@@ -48,9 +48,8 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions
 			{
 				panelItems.ItemsSource = ptli.Owner.Panels;
 			}
-			// When nothing is selected SelectedValue is null, and this line dereferences it even
-			// though the line above checks for null.
-			Owner.TargetPanel = (tabPanels.SelectedValue as TabPanelListItem).Owner;
+			// Cleared to null when nothing is selected, as ChangeToItem is below.
+			Owner.TargetPanel = ptli != null ? ptli.Owner : null;
 		}
 
 		private void panelItems_SelectionChanged(object sender, SelectionChangedEventArgs e)

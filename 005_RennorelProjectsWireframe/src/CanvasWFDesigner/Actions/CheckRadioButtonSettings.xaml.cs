@@ -50,8 +50,9 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions
 
         private void items_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // Also runs when the selection is cleared, and then SelectedValue is null.
-            this.owner.RadioButton = ((items.SelectedValue as SketchItemListboxItem).Owner as Items.RadioButton);
+            // Also runs when the selection is cleared, and then the radio button is cleared too.
+            SketchItemListboxItem selected = items.SelectedValue as SketchItemListboxItem;
+            this.owner.RadioButton = selected != null ? selected.Owner as Items.RadioButton : null;
         }
     }
 }

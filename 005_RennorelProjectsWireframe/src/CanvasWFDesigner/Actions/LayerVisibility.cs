@@ -121,8 +121,8 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions
                     // Item stays unset if the parent page is not found or is not a WFItem.
                     if (item is Proj.WFItem)
                     {
-                        // Throws when the page no longer has a layer with the saved Uid.
-                        Item = (item as Proj.WFItem).Layers.Where(i => i.UniqueId == itemGuid).First();
+                        // Stays unset when the page no longer has a layer with the saved Uid.
+                        Item = (item as Proj.WFItem).Layers.Where(i => i.UniqueId == itemGuid).FirstOrDefault();
                     }
                 }
             }
@@ -237,8 +237,8 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions
                     Guid itemGuid = (Guid)actionInfo.Items["#Item"];
                     if (item is Proj.WFItem)
                     {
-                        // Throws when the page has no layer with the saved Uid.
-                        Item = (item as Proj.WFItem).Layers.Where(i => i.UniqueId == itemGuid).First();
+                        // Stays unset when the page has no layer with the saved Uid.
+                        Item = (item as Proj.WFItem).Layers.Where(i => i.UniqueId == itemGuid).FirstOrDefault();
                     }
                 }
             }

@@ -81,11 +81,13 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions
 		#region IWeakEventListener Members
 
 		/// <summary>
-		/// Any screen manipulation event drops the link, whichever screen was affected.
+		/// A screen manipulation event drops the link only when the linked screen is no longer in
+		/// the project tree.
 		/// </summary>
 		public void ReceiveEvent(Type eventType, object eventInstance)
 		{
-			if (eventType == typeof(ScreenManipulatingWeakEvent))
+			if (eventType == typeof(ScreenManipulatingWeakEvent) && LinkTo != null
+				&& ProjectsFactory.CurrentProject.RootItem.FindProjectItemInTreeByUid(LinkTo.UniqueId) == null)
 			{
 				LinkTo = null;
 			}

@@ -70,7 +70,9 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions
 	    {
             if (owner is ScrollByValue)
             {
-                (owner as ScrollByValue).Container = (items.SelectedValue as SketchItemListboxItem).Owner;
+                // A cleared selection clears the container.
+                SketchItemListboxItem selected = items.SelectedValue as SketchItemListboxItem;
+                (owner as ScrollByValue).Container = selected != null ? selected.Owner : null;
             }   
 	    }
 

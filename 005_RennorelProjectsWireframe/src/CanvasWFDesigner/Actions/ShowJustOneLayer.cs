@@ -109,8 +109,8 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions
                 if (item is WFItem)
                 {
                     ObservableCollection<LayerItem> layerItems = ((WFItem)item).Layers;
-                    // First() throws if the owning item has no layer with the saved id.
-                    this.Item = layerItems.Where(i => i.UniqueId == itemGuid).First();
+                    // Stays unset if the owning item has no layer with the saved id.
+                    this.Item = layerItems.Where(i => i.UniqueId == itemGuid).FirstOrDefault();
                 }
             }
         }

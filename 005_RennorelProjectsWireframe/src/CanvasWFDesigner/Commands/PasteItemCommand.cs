@@ -36,9 +36,8 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Commands
 
         public override void Redo()
         {
-            // Redo re-adds to the panel the copied element sits in, which may differ from the
-            // canvas used on the first execute; fails if the original has no parent panel.
-            Designer.AddItem(item, original.Parent as Panel);
+            // Redo re-adds to the designer canvas, as Execute does.
+            Designer.AddItem(item, Designer.DesignerCanvas);
         }
 
         public PasteItemCommand(CanvasWFDesigner designer, SketchItemBase item, SketchItemBase original)

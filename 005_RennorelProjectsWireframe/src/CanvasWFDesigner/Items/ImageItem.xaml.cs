@@ -167,6 +167,8 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items
 
                 DrawingVisual dv = new DrawingVisual();
                 DrawingContext context = dv.RenderOpen();
+                // Moves the bounds' negative top-left corner to the bitmap's origin.
+                context.PushTransform(new TranslateTransform(-r.X, -r.Y));
                 context.DrawGeometry(System.Windows.Media.Brushes.White, drPen, geometry);
                 context.Close();
                 rtb.Render(dv);
@@ -204,6 +206,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items
                     // loading the rest continues.
                     image.Source = new BitmapImage(new Uri(uriSource));
                     image.Source.Freeze();
+                    noImage = false;
                 }
                 catch (Exception)
                 {
@@ -224,9 +227,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items
                     case Stretch.Fill: imgQuickPanel.stretchingTypeSelector.SelectedIndex = 1; break;
                     case Stretch.Uniform: imgQuickPanel.stretchingTypeSelector.SelectedIndex = 2; break;
                 }
-                // Set even if loading failed, so the placeholder is not drawn for a picture that
-                // did not resolve.
-                noImage = false;
+                // A picture that did not resolve keeps the placeholder, which the export also draws.
                 InvalidateVisual();
                 imgQuickPanel.AttachSavings();
             }

@@ -314,43 +314,44 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items
 
         /// <summary>
         /// The checker follows the row height less 8, so the default 24 row gives the 16 set in
-        /// XAML. Before layout ActualHeight can be 0, so the declared height is used instead. Rows
-        /// of 10 or less leave the checker size unchanged, which keeps it above 2.
+        /// XAML. The declared height comes first, since the splitter and ItemCheckerHeight set it
+        /// before the next layout updates ActualHeight, which is the fallback. Rows of 10 or less
+        /// leave the checker size unchanged, which keeps it above 2.
         /// </summary>
         private void split2_DragDelta(object sender, System.Windows.Controls.Primitives.DragDeltaEventArgs e)
         {
-            if (checkerHeight.ActualHeight > 10)
+            if (checkerHeight.Height.Value > 10)
             {
-                this.checker.Height = checkerHeight.ActualHeight - 8;
-                this.checkerDisabled.Height = checkerHeight.ActualHeight - 8;
+                this.checker.Height = checkerHeight.Height.Value - 8;
+                this.checkerDisabled.Height = checkerHeight.Height.Value - 8;
             }
             else
             {
-                if (checkerHeight.Height.Value > 10)
+                if (checkerHeight.ActualHeight > 10)
                 {
-                    this.checker.Height = checkerHeight.Height.Value - 8;
-                    this.checkerDisabled.Height = checkerHeight.Height.Value - 8;
+                    this.checker.Height = checkerHeight.ActualHeight - 8;
+                    this.checkerDisabled.Height = checkerHeight.ActualHeight - 8;
                 }
             }
         }
 
         /// <summary>
-        /// Mirrors split2_DragDelta for the column: width less 8, falling back to the declared
-        /// width, and unchanged at 10 or less.
+        /// Mirrors split2_DragDelta for the column: the declared width less 8, falling back to the
+        /// laid-out width, and unchanged at 10 or less.
         /// </summary>
         private void split1_DragDelta(object sender, System.Windows.Controls.Primitives.DragDeltaEventArgs e)
         {
-            if (checkerWidth.ActualWidth > 10)
+            if (checkerWidth.Width.Value > 10)
             {
-                this.checker.Width = checkerWidth.ActualWidth - 8;
-                this.checkerDisabled.Width = checkerWidth.ActualWidth - 8;
+                this.checker.Width = checkerWidth.Width.Value - 8;
+                this.checkerDisabled.Width = checkerWidth.Width.Value - 8;
             }
             else
             {
-                if (checkerWidth.Width.Value > 10)
+                if (checkerWidth.ActualWidth > 10)
                 {
-                    this.checker.Width = checkerWidth.Width.Value - 8;
-                    this.checkerDisabled.Width = checkerWidth.Width.Value - 8;
+                    this.checker.Width = checkerWidth.ActualWidth - 8;
+                    this.checkerDisabled.Width = checkerWidth.ActualWidth - 8;
                 }
             }
         }

@@ -123,12 +123,8 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items
                         }
 
                         // After a removal the first remaining tab is selected; when none remain
-                        // the index throws and the current selection is kept.
-                        try
-                        {
-                            this.SelectedItem = panels[0];
-                        }
-                        catch { }
+                        // nothing is.
+                        this.SelectedItem = panels.FirstOrDefault();
                     }
                 }
             }
@@ -198,8 +194,8 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items
             //Сериализовать наборы объектов
             SerializeTabItems(info);
 
-            //Сериализовать выделенный
-            info.AddItem("#SelectedTab", this.SelectedItem.Uid);
+            //Сериализовать выделенный; Guid.Empty when no tab is left
+            info.AddItem("#SelectedTab", this.SelectedItem != null ? this.SelectedItem.Uid : Guid.Empty);
         }
 
         private void SerializeTabItems(Runtime.Serialization.SerializationInfo info)
@@ -231,8 +227,8 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items
                 item.SetObjectInfo(silist);
             }
 
-            // Throws if no loaded tab carries the saved selected Uid.
-            this.SelectedItem = this.Panels.Where(i => i.Uid == ((Guid)info.Items["#SelectedTab"])).First();
+            // Nothing is selected if no loaded tab carries the saved selected Uid.
+            this.SelectedItem = this.Panels.Where(i => i.Uid == ((Guid)info.Items["#SelectedTab"])).FirstOrDefault();
         }
     }
 }

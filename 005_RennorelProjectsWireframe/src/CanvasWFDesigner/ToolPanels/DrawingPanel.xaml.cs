@@ -78,8 +78,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.ToolPanels
             {
                 if((string)sended.Tag == "draw")
                 {
-                    // The draw button sets gesture-only mode, not plain ink.
-                    metadata.DrawingMode = InkCanvasEditingMode.GestureOnly;
+                    metadata.DrawingMode = InkCanvasEditingMode.Ink;
                 }
                 else if ((string)sended.Tag == "erasepoint")
                 {

@@ -346,10 +346,10 @@ namespace Rennorel.Projects.Wireframe.Proj.SaveFormators
                 // Unzip file
                 FastZip fastZip = new FastZip();
                 string filePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Rennorel", "temp", Guid.NewGuid().ToString());
-                fastZip.ExtractZip(path, filePath, null);
-
                 string filename = Path.GetFileName(path);
+                // Set before extracting, so the cleanup below finds a partly extracted folder.
                 tempProjFilePath = Path.Combine(filePath, filename);
+                fastZip.ExtractZip(path, filePath, null);
 
                 WebWireframeProject project = null;
                 
@@ -377,10 +377,8 @@ namespace Rennorel.Projects.Wireframe.Proj.SaveFormators
                         case PROJECT_VERSION_1_0:
                         case PROJECT_VERSION_2_0:
                         case PROJECT_VERSION_3_0:
-                            // All three structure versions share one loader; the 3.0 additions are
-                            // read from separate package files, and the loader always opens the
-                            // annotations and resources files, so a package missing either fails
-                            // with a not-found message.
+                            // All three structure versions share one loader; the annotations file
+                            // came with 3.0, so it is read only where the package has it.
                             project = LoadVersion_1_0(path, tempProjFilePath, xmlProject);
                             break;
                         default:
@@ -416,9 +414,7 @@ namespace Rennorel.Projects.Wireframe.Proj.SaveFormators
             {
                 try
                 {
-                    // tempProjFilePath is still empty if extraction failed before it was set; the
-                    // delete then throws and is swallowed, and the extracted folder is left
-                    // behind.
+                    // Removes the extracted folder, also after a failed extraction.
                     Directory.Delete(Path.GetDirectoryName(tempProjFilePath), true);
                 }
                 catch
@@ -454,10 +450,13 @@ namespace Rennorel.Projects.Wireframe.Proj.SaveFormators
             project.Path = path;
             project.TempPath = tempPath;
 
-            // Load module - annotations
-            using (Stream stream = File.Open(Path.Combine(Path.GetDirectoryName(tempPath), ANNOTATIONS_FILE), FileMode.Open))       
-            {                                
-                AnnotationsDB.LoadFromHddVersion_1_0(stream);                                
+            // Load module - annotations; older packages keep the project's default fields
+            if (File.Exists(Path.Combine(Path.GetDirectoryName(tempPath), ANNOTATIONS_FILE)))
+            {
+                using (Stream stream = File.Open(Path.Combine(Path.GetDirectoryName(tempPath), ANNOTATIONS_FILE), FileMode.Open))
+                {
+                    AnnotationsDB.LoadFromHddVersion_1_0(stream);
+                }
             }
 
             // Load resources

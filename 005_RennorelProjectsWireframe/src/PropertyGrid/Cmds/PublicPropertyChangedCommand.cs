@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Rennorel.Runtime;
 using Rennorel.Projects;
 using Rennorel.Runtime.IO;
@@ -15,6 +16,8 @@ namespace Rennorel.Projects.Wireframe.PropertyGrid.Cmds
     {
         private PropertyGridItem item;
         private object oldValue;
+        // One previous value per selected element, for Undo.
+        private Dictionary<object, object> oldValues = new Dictionary<object, object>();
         private object newValue;
         private string propertyName;
 
@@ -57,7 +60,7 @@ namespace Rennorel.Projects.Wireframe.PropertyGrid.Cmds
                     {
                         if (res.Name == propertyName)
                         {
-                            oldValue = res.GetValue(link, null);
+                            oldValues[link] = res.GetValue(link, null);
                             res.SetValue(link, newValue, null);
                         }
                     }
@@ -94,8 +97,8 @@ namespace Rennorel.Projects.Wireframe.PropertyGrid.Cmds
                         if (res.Name == propertyName)
                         {
                             item.IsUndoOrRedoing = true;
-                            res.SetValue(link, oldValue, null);
-                            item.Value = oldValue;
+                            res.SetValue(link, oldValues[link], null);
+                            item.Value = oldValues[link];
                             item.IsUndoOrRedoing = false;
                         }
                     }

@@ -21,8 +21,15 @@ namespace Rennorel.Projects.Wireframe.PropertyGrid.Editors
       InitializeComponent();
     }
 
+    // DialogResult can be set only on a window shown modally.
+    bool modal;
+
     /// <summary> Show dialog with this property editor </summary>
-    public bool? ShowAsDialog() => ShowDialog();
+    public bool? ShowAsDialog()
+    {
+      modal = true;
+      return ShowDialog();
+    }
 
     /// <summary> Show as window with property editor </summary>
     public void ShowAsWindow() => Show();
@@ -51,7 +58,7 @@ namespace Rennorel.Projects.Wireframe.PropertyGrid.Editors
     private void btnSave_Click(object sender, RoutedEventArgs e)
     {
       // Setting DialogResult closes a dialog shown modally and makes ShowAsDialog return true.
-      this.DialogResult = true;
+      if (modal) this.DialogResult = true;
       this.Close();
     }
   }

@@ -65,11 +65,10 @@ namespace Rennorel.Projects.Wireframe.Proj.Export.Html
 
         private string SlashText(string p, string method)
         {
-            // Escapes single quotes only, for a single-quoted JS string. Backslashes and newlines
-            // pass through unchanged.
+            // Escapes the text for a quoted JS string inside a script element.
             if (method == "jsstrip")
             {
-                return p.Replace("'", "\\'");
+                return JsString(p);
             }
             // Encodes the text for HTML content and double-quoted attributes.
             else if (method == "html")
@@ -105,6 +104,16 @@ namespace Rennorel.Projects.Wireframe.Proj.Export.Html
                 }
             }
             else return p;
+        }
+
+        /// <summary>
+        /// Backslashes, both quotes and line breaks are escaped, and "&lt;/" becomes "&lt;\/", so the
+        /// text neither ends the string nor the script element it stands in.
+        /// </summary>
+        internal static string JsString(string p)
+        {
+            return (p ?? string.Empty).Replace("\\", "\\\\").Replace("'", "\\'").Replace("\"", "\\\"")
+                .Replace("\r", "\\r").Replace("\n", "\\n").Replace("</", "<\\/");
         }
 
         #endregion
