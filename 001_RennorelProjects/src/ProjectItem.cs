@@ -283,13 +283,13 @@ namespace Rennorel.Projects
         {
             get
             {
-                // The getter appends the extension, but the setter stores the value as Title
-                // unchanged. Setting "a.txt" on a "txt" item therefore reads back "a.txt.txt".
+                // The getter appends the extension, and the setter takes it off again, so setting
+                // "a.txt" or "a" on a "txt" item reads back "a.txt".
                 return title + ExtensionDotted;
             }
             set
             {
-                Title = value;
+                Title = value != null && value.EndsWith(ExtensionDotted) ? value.Substring(0, value.Length - ExtensionDotted.Length) : value;
                 OnPropertyChanged("Filename");
             }
         }

@@ -230,8 +230,7 @@ namespace Rennorel.Projects
             //Load new types
             DirectoryInfo dir = new DirectoryInfo(PathHelper.APP_PATH);
 
-            // Each call adds the types again without clearing projectsTypes, so calling this after
-            // Init lists every type twice and registers its metadata again.
+            // Types already listed are skipped, so a second call adds only new ones.
             foreach (var file in dir.GetFiles("*.dll"))
             {
                 var assembly = Assembly.LoadFile(file.FullName);
@@ -239,7 +238,7 @@ namespace Rennorel.Projects
                 // Every public or private subclass of Project in each assembly is taken, abstract
                 // ones included; GetTypes throws if any type in the assembly cannot be loaded,
                 // which stops the whole scan.
-                foreach (Type prType in assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(Project))))
+                foreach (Type prType in assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(Project)) && !projectsTypes.Contains(t)))
                 {
                     projectsTypes.Add(prType);
 

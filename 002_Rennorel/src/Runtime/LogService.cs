@@ -8,7 +8,8 @@ namespace Rennorel.Runtime
     {
         public static void LogException(Exception e)
         {
-            using (FileStream fs = File.Create(System.IO.Path.Combine(PathHelper.APP_USERFOLDER_PATH, string.Format("log_{0}.log", DateTime.Now.ToString("yyyy-MM-dd HH_mm_ss")))))
+            // Appends, so a second exception in the same second keeps the first one's log.
+            using (FileStream fs = File.Open(System.IO.Path.Combine(PathHelper.APP_USERFOLDER_PATH, string.Format("log_{0}.log", DateTime.Now.ToString("yyyy-MM-dd HH_mm_ss"))), FileMode.Append))
             {
                 using (var File = new StreamWriter(fs))
                 {

@@ -60,10 +60,12 @@ namespace Rennorel.Runtime
             bool handled = false;
             foreach (var item in listeners[typeof(T)])
             {
-                // Collected listeners are skipped, not removed; removal happens in CleanUp.
-                if (item.IsAlive && !handled)
+                // Collected listeners are skipped, not removed; removal happens in CleanUp. The
+                // target is read once, so a collection after the check cannot make it null.
+                IWeakEventListener listener = item.Target as IWeakEventListener;
+                if (listener != null && !handled)
                 {
-                    (item.Target as IWeakEventListener).ReceiveEvent(typeof(T), eventInstance);
+                    listener.ReceiveEvent(typeof(T), eventInstance);
                     handled = eventInstance.Handled;
                 }
             }

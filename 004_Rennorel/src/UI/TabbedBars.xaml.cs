@@ -95,6 +95,8 @@ namespace Rennorel.UI
                 foreach (var i in item.Toolbars)
                 {
                     toolbarsPanel.Children.Add(i);
+                    // Taken off first, so a toolbar shown again keeps one handler.
+                    i.Loaded -= new RoutedEventHandler(t_Loaded);
                     i.Loaded += new RoutedEventHandler(t_Loaded);
                     i.Focus();
                 }

@@ -27,7 +27,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
         {
             get
             {
-                int min = Int32.MaxValue;
+                double min = Double.MaxValue;
                 SketchItemBase left = null;
                 // Items are held weakly, so entries whose target has been collected are skipped.
                 foreach (WeakReference item in this)
@@ -39,9 +39,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
                         if (r.Left < min)
                         {
                             left = i; 
-                            // The running minimum holds the winner's left edge truncated to an
-                            // int.
-                            min = (int)r.Left; 
+                            min = r.Left; 
                         }
                     }
                 }
@@ -56,7 +54,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
         {
             get
             {
-                int min = Int32.MaxValue;
+                double min = Double.MaxValue;
                 SketchItemBase top = null;
                 foreach (WeakReference item in this)
                 {
@@ -67,7 +65,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
                         if (r.Top < min)
                         {
                             top = i;
-                            min = (int)r.Top;
+                            min = r.Top;
                         }
                     }
                 }
@@ -83,7 +81,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
         {
             get
             {
-                int max = Int32.MinValue;
+                double max = Double.MinValue;
                 SketchItemBase right = null;
                 foreach (WeakReference item in this)
                 {
@@ -94,7 +92,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
                         if ((r.Left + r.Width) > max)
                         {
                             right = i;
-                            max = (int)(r.Left + r.Width);
+                            max = r.Left + r.Width;
                         }
                     }
                 }
@@ -110,7 +108,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
         {
             get
             {
-                int max = Int32.MinValue;
+                double max = Double.MinValue;
                 SketchItemBase bottom = null;
                 foreach (WeakReference item in this)
                 {
@@ -121,7 +119,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
                         if ((r.Top + r.Height) > max)
                         {
                             bottom = i;
-                            max = (int)(r.Top + r.Height);
+                            max = r.Top + r.Height;
                         }
                     }
                 }

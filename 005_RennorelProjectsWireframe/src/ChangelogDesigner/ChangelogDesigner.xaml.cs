@@ -85,11 +85,8 @@ namespace Rennorel.Projects.Wireframe.ChangelogDesigner
                 {
                     (this.OwnerProjectItem as ChangelogPage).Logs.Remove(item);
                 }
+                SavingService.SetDocumentToChangedTable(this.OwnerProjectItem.Project as WebWireframeProject);
             }
-
-            // Runs even when the user answers No, so the project is marked changed without any
-            // edit.
-            SavingService.SetDocumentToChangedTable(this.OwnerProjectItem.Project as WebWireframeProject);
         }
 
         #endregion Methods

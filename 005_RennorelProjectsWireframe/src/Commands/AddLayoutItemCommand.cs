@@ -31,6 +31,7 @@ namespace Rennorel.Projects.Wireframe.Commands
             proj.MasterPages.Remove(item);
             // Closes any open editor tab for the removed layout.
             TabsService.CloseTab(item.UniqueId);
+            SavingService.SetDocumentToChangedTable(proj);
         }
 
         public override void Redo()

@@ -140,14 +140,14 @@ namespace Rennorel.Projects.Wireframe.Proj
                 {
                     List<Guid> grColl = new List<Guid>();
                     // Groups hold weak references; collected items are skipped, so a saved group
-                    // may hold fewer ids than it had entries, or none.
+                    // may hold fewer ids than it had entries, or none. The target is read once,
+                    // so a collection after the check cannot make it null.
                     foreach (WeakReference item in group)
                     {
-                        if (item.IsAlive)
+                        SketchItemBase target = item.Target as SketchItemBase;
+                        if (target != null)
                         {
-                            // Assumes every live target is a SketchItemBase; any other type throws
-                            // here.
-                            grColl.Add((item.Target as SketchItemBase).UniqueId);
+                            grColl.Add(target.UniqueId);
                         }
                     }
                     groupsColl.Add(grColl);

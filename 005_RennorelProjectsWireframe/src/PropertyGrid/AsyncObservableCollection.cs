@@ -10,7 +10,7 @@ namespace Rennorel.Projects.Wireframe.PropertyGrid
     {
         /// <summary>
         /// Captured once on the creating thread. Events raised on other threads are posted back to
-        /// it.
+        /// it; a thread without a context raises them where they happen.
         /// </summary>
         private SynchronizationContext _synchronizationContext = SynchronizationContext.Current;
 
@@ -29,7 +29,7 @@ namespace Rennorel.Projects.Wireframe.PropertyGrid
         /// </summary>
         protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
         {
-            if (SynchronizationContext.Current == _synchronizationContext)
+            if (SynchronizationContext.Current == _synchronizationContext || _synchronizationContext == null)
             {
                 // Execute the CollectionChanged event on the current thread
                 RaiseCollectionChanged(e);
@@ -51,7 +51,7 @@ namespace Rennorel.Projects.Wireframe.PropertyGrid
 
         protected override void OnPropertyChanged(PropertyChangedEventArgs e)
         {
-            if (SynchronizationContext.Current == _synchronizationContext)
+            if (SynchronizationContext.Current == _synchronizationContext || _synchronizationContext == null)
             {
                 // Execute the PropertyChanged event on the current thread
                 RaisePropertyChanged(e);

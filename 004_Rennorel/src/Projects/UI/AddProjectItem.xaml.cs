@@ -88,6 +88,8 @@ namespace Rennorel.Projects.UI
         /// </summary>
         private void lvItems_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            // A cleared selection keeps the type and name last picked.
+            if (lvItems.SelectedItem == null) return;
             SelectedItem = (lvItems.SelectedItem as ListViewUIIconItem).Type;
             txtName.Text = (lvItems.SelectedItem as ListViewUIIconItem).Title + "1";
             this.txtName.Focus();

@@ -114,11 +114,14 @@ namespace Rennorel.Projects.UI
         {
             ListViewUIIconItem selected = this.lbItems.SelectedItem as ListViewUIIconItem;
             this.txtDescription.Text = selected != null ? selected.Description : string.Empty;
-            // This handler only ever enables OK; disabling it again is left to the TextChanged
-            // handler.
+            // OK needs a selected type as well as a name, so clearing either disables it.
             if (selected != null && this.txtProjectName.Text != string.Empty)
             {
                 this.button1.IsEnabled = true;
+            }
+            else
+            {
+                this.button1.IsEnabled = false;
             }
         }
     }

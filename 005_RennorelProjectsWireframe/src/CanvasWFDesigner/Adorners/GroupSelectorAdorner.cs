@@ -99,6 +99,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners
             cornerThumb = new Thumb();
 
             cornerThumb.Height = cornerThumb.Width = 8;
+            cornerThumb.Cursor = customizedCursor;
 
             // FindResource throws if "ThumbStyle" can't be found through designerCanvas.
             cornerThumb.Style = this.designerCanvas.FindResource("ThumbStyle") as System.Windows.Style;

@@ -176,7 +176,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners
             // up.
             if (this.designer.SnapingMode == SnapMode.SnapToGrid && !(this.selectedItem.RenderTransform is RotateTransform))
             {
-                if ((desireWidth % CanvasWFDesigner.GridSize >= 0 || desireWidth % CanvasWFDesigner.GridSize <= CanvasWFDesigner.GridSize / 2))
+                if ((desireWidth % CanvasWFDesigner.GridSize >= 0 && desireWidth % CanvasWFDesigner.GridSize <= CanvasWFDesigner.GridSize / 2))
                     adornedElement.Width = desireWidth - desireWidth % CanvasWFDesigner.GridSize;
 
                 // The height is applied only when the remainder is at most half a cell. With a
@@ -250,7 +250,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners
             {
                 double desireWidth = Math.Max(adornedElement.Width + args.HorizontalChange, hitThumb.DesiredSize.Width);
 
-                if ((desireWidth % CanvasWFDesigner.GridSize >= 0 || desireWidth % CanvasWFDesigner.GridSize <= CanvasWFDesigner.GridSize / 2))
+                if ((desireWidth % CanvasWFDesigner.GridSize >= 0 && desireWidth % CanvasWFDesigner.GridSize <= CanvasWFDesigner.GridSize / 2))
                 {
                     adornedElement.Width = desireWidth - desireWidth % CanvasWFDesigner.GridSize;
                 }
@@ -712,7 +712,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners
 
             if (this.designer.SnapingMode == SnapMode.SnapToGrid && !(this.selectedItem.RenderTransform is RotateTransform))
             {
-                if (desireWidth % CanvasWFDesigner.GridSize >= 0 || desireWidth % CanvasWFDesigner.GridSize <= CanvasWFDesigner.GridSize / 2)
+                if (desireWidth % CanvasWFDesigner.GridSize >= 0 && desireWidth % CanvasWFDesigner.GridSize <= CanvasWFDesigner.GridSize / 2)
                 {
                     adornedElement.Width = desireWidth - desireWidth % CanvasWFDesigner.GridSize;
                 }
@@ -941,10 +941,10 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners
             topRight.DragDelta -= new DragDeltaEventHandler(this.HandleTopRight);
             bottomLeft.DragDelta -= new DragDeltaEventHandler(this.HandleBottomLeft);
             bottomRight.DragDelta -= new DragDeltaEventHandler(this.HandleBottomRight);
-            left.DragDelta -= new DragDeltaEventHandler(this.HandleTopLeft);
-            right.DragDelta -= new DragDeltaEventHandler(this.HandleTopRight);
-            bottom.DragDelta -= new DragDeltaEventHandler(this.HandleBottomLeft);
-            top.DragDelta -= new DragDeltaEventHandler(this.HandleBottomRight);
+            left.DragDelta -= new DragDeltaEventHandler(this.HandleLeft);
+            right.DragDelta -= new DragDeltaEventHandler(this.HandleRight);
+            bottom.DragDelta -= new DragDeltaEventHandler(this.HandleBottom);
+            top.DragDelta -= new DragDeltaEventHandler(this.HandleTop);
 
             Rennorel.Runtime.TypeMetadata.UnregisterListenerForType(typeof(CanvasWFDesigner), this);
         }

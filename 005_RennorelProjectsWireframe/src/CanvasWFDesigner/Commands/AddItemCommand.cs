@@ -32,13 +32,14 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Commands
 
         public override void Undo()
         {
-            // Undo and Redo do not mark the project as changed; only Execute does.
             Designer.RemoveItem(item, parent);
+            SavingService.SetDocumentToChangedTable(Designer.OwnerProjectItem.Project as ISaveableDocument);
         }
 
         public override void Redo()
         {
             Designer.AddItem(item, parent);
+            SavingService.SetDocumentToChangedTable(Designer.OwnerProjectItem.Project as ISaveableDocument);
         }
     } 
 }

@@ -159,14 +159,14 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners.QuickPanel
 
             if (txtNewVariable!=null && txtNewVariableValue!=null)
             {
-                // Both name and value must contain a non-whitespace character. Otherwise nothing
-                // is added and the drop-down is reopened so the user can keep typing.
-                if (!String.IsNullOrEmpty(txtNewVariable.Text) && !String.IsNullOrWhiteSpace(txtNewVariable.Text) &&
+                // The name must contain a word character and the value a non-whitespace one.
+                // Otherwise nothing is added and the drop-down is reopened so the user can keep
+                // typing.
+                if (Regex.IsMatch(txtNewVariable.Text, @"\w") && !String.IsNullOrWhiteSpace(txtNewVariable.Text) &&
                     !String.IsNullOrEmpty(txtNewVariableValue.Text) && !String.IsNullOrWhiteSpace(txtNewVariableValue.Text))
                 {
                     // Strips every non-word character (spaces, punctuation), so "my var!" becomes
-                    // "myvar". A name made only of such characters ends up empty and is still
-                    // added.
+                    // "myvar".
                     string varName = Regex.Replace(txtNewVariable.Text.Trim(), @"\W*", string.Empty);
                     var newVar = new GlobalVariable(varName, txtNewVariableValue.Text);
                     (designer.OwnerProjectItem.Project as WebWireframeProject).GlobalVariables.Add(newVar);

@@ -68,6 +68,8 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items.Helpers
 				{
 					w = arrangeBounds.Width;
 					h = arrangeBounds.Height;
+					x = 0;
+					y = 0;
 				}
 
 				RectangleGeometry geometry = new RectangleGeometry(new Rect(x, y, w, h), this.RadiusX, this.RadiusY);

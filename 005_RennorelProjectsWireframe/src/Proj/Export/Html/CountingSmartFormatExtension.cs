@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using SmartFormat.Core.Extensions;
 using System.Data;
 
@@ -49,9 +50,9 @@ namespace Rennorel.Projects.Wireframe.Proj.Export.Html
                     if(property.Name == token)
                     {
                         o = property.GetValue(current, null);
-                        // Replace works on the whole text, so a property name that is part of
-                        // another token is replaced there too.
-                        evaluation = evaluation.Replace(token, o.ToString());
+                        // Whole words only, so a property name that is part of another token
+                        // stays there.
+                        evaluation = Regex.Replace(evaluation, @"\b" + Regex.Escape(token) + @"\b", o.ToString());
                     }
                 }
             }

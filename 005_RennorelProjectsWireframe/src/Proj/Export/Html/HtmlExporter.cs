@@ -18,6 +18,7 @@ using Rennorel.Projects.Wireframe.CanvasWFDesigner.Items;
 using System.Data;
 using Rennorel.Projects.Wireframe.Proj.Annotations;
 using System.Collections.ObjectModel;
+using System.Net;
 using Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions;
 
 namespace Rennorel.Projects.Wireframe.Proj.Export.Html
@@ -334,11 +335,11 @@ namespace Rennorel.Projects.Wireframe.Proj.Export.Html
                                 ChangelogPage cp = item as ChangelogPage;
 
                                 // Newest entries come first. Entries with no date are compared as
-                                // null, and descending order puts them last. Name and Content go
-                                // into the row unescaped. Content line breaks become br tags.
+                                // null, and descending order puts them last. Name and Content are
+                                // HTML-encoded, and Content line breaks become br tags.
                                 foreach (ChangelogItem ci in cp.Logs.OrderByDescending(i => i.Date))
                                 {
-                                    sbItems.Append(string.Format("<tr><td>{0}</td><td>{1}</td><td>{2}</td></tr>", ci.Name, ci.Date.HasValue ? ci.Date.Value.ToShortDateString() : string.Empty, ci.Content.Replace(Environment.NewLine, "<br />")));
+                                    sbItems.Append(string.Format("<tr><td>{0}</td><td>{1}</td><td>{2}</td></tr>", WebUtility.HtmlEncode(ci.Name), ci.Date.HasValue ? ci.Date.Value.ToShortDateString() : string.Empty, (WebUtility.HtmlEncode(ci.Content) ?? string.Empty).Replace(Environment.NewLine, "<br />")));
                                 }
                             }
 
@@ -385,9 +386,8 @@ namespace Rennorel.Projects.Wireframe.Proj.Export.Html
         }
 
         /// <summary>
-        /// Returns nothing at all if any event has no script resource, and this drops the scripts
-        /// of events already built. A missing action script skips only that action. Events with no
-        /// actions are skipped.
+        /// An event with no script resource is skipped with its actions, and a missing action
+        /// script skips only that action. Events with no actions are skipped.
         /// </summary>
         private static string GetJScriptForItem(IEventsHolder item)
         {
@@ -429,7 +429,7 @@ namespace Rennorel.Projects.Wireframe.Proj.Export.Html
                     }
                     catch
                     {
-                        return string.Empty;
+                        continue;
                     }
 
                     using (StreamReader sr = new StreamReader(eventResource.Stream))
@@ -456,10 +456,12 @@ namespace Rennorel.Projects.Wireframe.Proj.Export.Html
             #region Подготовка кеширование
             Viewbox v = new Viewbox();
             var parent = item.Parent;
+            int index = -1;
             if (!item.IsMeasureValid)
             {
                 // подсовываем вьюбоксу элемент и рендерим
                 Size currentSize = new Size(item.ItemWidth, item.ItemHeight);
+                index = (item.Parent as Panel).Children.IndexOf(item);
                 (item.Parent as Panel).Children.Remove(item);
                 v.Child = item;
 
@@ -515,12 +517,11 @@ namespace Rennorel.Projects.Wireframe.Proj.Export.Html
                 }
             }
 
-            // The item is re-added at the end of the panel's children, so its z-order among
-            // siblings can change.
+            // The item goes back to its place among the panel's children, so its z-order stays.
             if (v.Child != null)
             {
                 v.Child = null;
-                (parent as Panel).Children.Add(item);
+                (parent as Panel).Children.Insert(index, item);
             }
             #endregion
             using (StreamReader sr = new StreamReader(resource.Stream))
@@ -621,7 +622,7 @@ namespace Rennorel.Projects.Wireframe.Proj.Export.Html
     #region Plugins
     /// <summary>
     /// Writes a JS object literal with a trailing comma after each entry. Names and values are
-    /// inserted unescaped.
+    /// escaped as JS strings.
     /// </summary>
     internal class GlobalVariablesCollectionSmartFormatExtension : SmartFormat.Core.Extensions.IFormatter
     {
@@ -636,7 +637,7 @@ namespace Rennorel.Projects.Wireframe.Proj.Export.Html
                 formattingInfo.Write("var globalVariables = {");
                 foreach (GlobalVariable gv in current as ObservableCollection<GlobalVariable>)
                 {
-                    formattingInfo.Write(string.Format("\"{0}\": \"{1}\",", gv.VariableName, gv.DefaultValue));
+                    formattingInfo.Write(string.Format("\"{0}\": \"{1}\",", SpecialsSmartFormatExtension.JsString(gv.VariableName), SpecialsSmartFormatExtension.JsString(gv.DefaultValue)));
                 }
                 formattingInfo.Write("};");
 
