@@ -451,9 +451,10 @@ namespace Rennorel.Projects.Wireframe.Proj.SaveFormators
             project.TempPath = tempPath;
 
             // Load module - annotations; older packages keep the project's default fields
-            if (File.Exists(Path.Combine(Path.GetDirectoryName(tempPath), ANNOTATIONS_FILE)))
+            string annotsPath = Path.Combine(Path.GetDirectoryName(tempPath), ANNOTATIONS_FILE);
+            if (File.Exists(annotsPath))
             {
-                using (Stream stream = File.Open(Path.Combine(Path.GetDirectoryName(tempPath), ANNOTATIONS_FILE), FileMode.Open))
+                using (Stream stream = File.Open(annotsPath, FileMode.Open))
                 {
                     AnnotationsDB.LoadFromHddVersion_1_0(stream);
                 }
