@@ -86,7 +86,9 @@ namespace Rennorel.UI
                     // No proxy is used; where only a proxy reaches the server, the request fails
                     // and the error message shows.
                     wc.Proxy = null;
-                    var doc = XDocument.Load(wc.OpenRead("http://downloads.vendor.example/sketchit/versioninfo?guid=4e628fbb-16e8-44e2-b4f2-8fdc559c0593"));
+                    XDocument doc;
+                    using (var stream = wc.OpenRead("http://downloads.vendor.example/sketchit/versioninfo?guid=4e628fbb-16e8-44e2-b4f2-8fdc559c0593"))
+                        doc = XDocument.Load(stream);
                     // A missing element or a non-numeric value throws here and ends in the
                     // connection error message.
                     int latestVersion = int.Parse(doc.Element("version").Element("current").Value);

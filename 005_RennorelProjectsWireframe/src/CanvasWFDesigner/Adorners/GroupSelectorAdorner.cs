@@ -72,8 +72,18 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners
             var mb = this.group.MostBottom.TransformedBounds;
             h = mb.Y + this.group.MostBottom.TransformedBounds.Height - this.group.MostTop.TransformedBounds.Y;
 
-            // Only the rectangle is arranged here; the thumbs are never given a position.
-            this.adornerRect.Arrange(new Rect(this.group.MostLeft.TransformedBounds.X, this.group.MostTop.TransformedBounds.Y, w, h));
+            var x = this.group.MostLeft.TransformedBounds.X;
+            var y = this.group.MostTop.TransformedBounds.Y;
+            this.adornerRect.Arrange(new Rect(x, y, w, h));
+            // Each thumb is centred on a corner or on the middle of an edge of the rectangle.
+            topLeft.Arrange(new Rect(x - 4, y - 4, 8, 8));
+            topRight.Arrange(new Rect(x + w - 4, y - 4, 8, 8));
+            bottomLeft.Arrange(new Rect(x - 4, y + h - 4, 8, 8));
+            bottomRight.Arrange(new Rect(x + w - 4, y + h - 4, 8, 8));
+            top.Arrange(new Rect(x + w / 2 - 4, y - 4, 8, 8));
+            bottom.Arrange(new Rect(x + w / 2 - 4, y + h - 4, 8, 8));
+            left.Arrange(new Rect(x - 4, y + h / 2 - 4, 8, 8));
+            right.Arrange(new Rect(x + w - 4, y + h / 2 - 4, 8, 8));
 
             return finalSize;
         }

@@ -78,108 +78,112 @@ namespace Rennorel.Projects.Wireframe.Proj.SaveFormators
                 string temppath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Rennorel", "temp", Guid.NewGuid().ToString());
                 Directory.CreateDirectory(temppath);
 
-                // The project XML is named after the target package file, and LoadOverride looks
-                // it up by the package name, so the two must stay in step.
-                using (Stream file = File.Open(Path.Combine(temppath, Path.GetFileName(path)), FileMode.Create))
-                {                       
-                    Directory.CreateDirectory(Path.Combine(temppath, SCREENS_FOLDER));
-                    Directory.CreateDirectory(Path.Combine(temppath, LAYOUTS_FOLDER));
-                    Directory.CreateDirectory(Path.Combine(temppath, STYLES_FOLDER));
+                try
+                {
+                    // The project XML is named after the target package file, and LoadOverride looks
+                    // it up by the package name, so the two must stay in step.
+                    using (Stream file = File.Open(Path.Combine(temppath, Path.GetFileName(path)), FileMode.Create))
+                    {                       
+                        Directory.CreateDirectory(Path.Combine(temppath, SCREENS_FOLDER));
+                        Directory.CreateDirectory(Path.Combine(temppath, LAYOUTS_FOLDER));
+                        Directory.CreateDirectory(Path.Combine(temppath, STYLES_FOLDER));
                                         
-                    XDocument doc = new XDocument();
-                    XElement projectRoot = new XElement("Project");
-                    doc.Add(projectRoot);
-                    projectRoot.Add(new XAttribute("Version", PROJECT_VERSION_3_0));
-                    projectRoot.Add(new XAttribute("Name", project.Name));
+                        XDocument doc = new XDocument();
+                        XElement projectRoot = new XElement("Project");
+                        doc.Add(projectRoot);
+                        projectRoot.Add(new XAttribute("Version", PROJECT_VERSION_3_0));
+                        projectRoot.Add(new XAttribute("Name", project.Name));
                     
-                    // Screens
-                    XElement screens = new XElement("Screens");
+                        // Screens
+                        XElement screens = new XElement("Screens");
                     
-                    // Screens are written as nested Item elements that mirror the item tree, so
-                    // loading can rebuild parents before children.
-                    SaveProjectItemsRecur(project.RootItem, temppath, screens);
+                        // Screens are written as nested Item elements that mirror the item tree, so
+                        // loading can rebuild parents before children.
+                        SaveProjectItemsRecur(project.RootItem, temppath, screens);
 
-                    projectRoot.Add(screens);
+                        projectRoot.Add(screens);
 
-                    // Masterpages
-                    XElement layouts = new XElement("Layouts");
+                        // Masterpages
+                        XElement layouts = new XElement("Layouts");
 
-                    SaveLayoutsList(layouts, project, temppath);
+                        SaveLayoutsList(layouts, project, temppath);
 
-                    projectRoot.Add(layouts);
+                        projectRoot.Add(layouts);
 
-                    #region styles
+                        #region styles
 
-                    XElement styles = new XElement("Styles");
+                        XElement styles = new XElement("Styles");
 
-                    SaveStyleList(styles, project, temppath);
+                        SaveStyleList(styles, project, temppath);
 
-                    projectRoot.Add(styles);
+                        projectRoot.Add(styles);
 
-                    #endregion
+                        #endregion
 
-                    // Open tabs
-                    XElement loadOpenContent = new XElement("OpenContent");
+                        // Open tabs
+                        XElement loadOpenContent = new XElement("OpenContent");
 
-                    SaveOpenContent(loadOpenContent, project, temppath);
+                        SaveOpenContent(loadOpenContent, project, temppath);
 
-                    projectRoot.Add(loadOpenContent);
+                        projectRoot.Add(loadOpenContent);
 
-                    // End of project items
-                    doc.Save(file);
-                }
-
-                // Save resources
-                using (Stream resFile = File.Open(Path.Combine(temppath, PROJECT_RESOURCES_FILE), FileMode.Create))
-                {
-                    SerializationInfo projectResourcesSBase = new SerializationInfo();
-
-                    // Save additional resources
-                    Dictionary<object, object> addResources = new Dictionary<object, object>();
-                    // Keys and values are converted to ordinary objects before serialization;
-                    // loading converts them back with ConvertToWpf, so both directions must handle
-                    // the same types.
-                    foreach (KeyValuePair<object, object> addRes in (project.AdditionalResources as Dictionary<object, object>))
-                    {
-                        addResources.Add(addRes.Key.ConvertToOrdinary(),
-                            addRes.Value.ConvertToOrdinary());
+                        // End of project items
+                        doc.Save(file);
                     }
-                    projectResourcesSBase.AddItem("AdditionalResources", addResources);
 
-                    // Save global variables
-                    List<SerializationInfo> GVs = new List<SerializationInfo>();
-                    foreach (GlobalVariable gv in project.GlobalVariables)
+                    // Save resources
+                    using (Stream resFile = File.Open(Path.Combine(temppath, PROJECT_RESOURCES_FILE), FileMode.Create))
                     {
-                        SerializationInfo serGV = new SerializationInfo();
-                        gv.GetObjectInfo(serGV);
-                        GVs.Add(serGV);
+                        SerializationInfo projectResourcesSBase = new SerializationInfo();
+
+                        // Save additional resources
+                        Dictionary<object, object> addResources = new Dictionary<object, object>();
+                        // Keys and values are converted to ordinary objects before serialization;
+                        // loading converts them back with ConvertToWpf, so both directions must handle
+                        // the same types.
+                        foreach (KeyValuePair<object, object> addRes in (project.AdditionalResources as Dictionary<object, object>))
+                        {
+                            addResources.Add(addRes.Key.ConvertToOrdinary(),
+                                addRes.Value.ConvertToOrdinary());
+                        }
+                        projectResourcesSBase.AddItem("AdditionalResources", addResources);
+
+                        // Save global variables
+                        List<SerializationInfo> GVs = new List<SerializationInfo>();
+                        foreach (GlobalVariable gv in project.GlobalVariables)
+                        {
+                            SerializationInfo serGV = new SerializationInfo();
+                            gv.GetObjectInfo(serGV);
+                            GVs.Add(serGV);
+                        }
+                        // The "AdditionalResources" and "GlobalVariables" keys must match the ones
+                        // read in LoadVersion_1_0.
+                        projectResourcesSBase.AddItem("GlobalVariables", GVs);
+
+                        // Save to stream
+                        SerializationInfo.Serialize(projectResourcesSBase, resFile);
                     }
-                    // The "AdditionalResources" and "GlobalVariables" keys must match the ones
-                    // read in LoadVersion_1_0.
-                    projectResourcesSBase.AddItem("GlobalVariables", GVs);
 
-                    // Save to stream
-                    SerializationInfo.Serialize(projectResourcesSBase, resFile);
+                    // Save annotations
+                    using (Stream annotsFile = File.Open(Path.Combine(temppath, ANNOTATIONS_FILE), FileMode.Create))
+                    {
+                        AnnotationsDB.SaveToHdd(annotsFile);
+                    }                
+
+                    // Make zip file from temp directory
+                    FastZip f = new FastZip();
+                    using (Stream file = File.Open(path, FileMode.Create))
+                    {
+                        // Recursion is on, so the screens, layouts and styles folders are stored with
+                        // their paths; the loaders read items back from those same folder names.
+                        f.CreateZip(file, temppath, true, null, null);
+                    }
                 }
-
-                // Save annotations
-                using (Stream annotsFile = File.Open(Path.Combine(temppath, ANNOTATIONS_FILE), FileMode.Create))
+                finally
                 {
-                    AnnotationsDB.SaveToHdd(annotsFile);
-                }                
-
-                // Make zip file from temp directory
-                FastZip f = new FastZip();
-                using (Stream file = File.Open(path, FileMode.Create))
-                {
-                    // Recursion is on, so the screens, layouts and styles folders are stored with
-                    // their paths; the loaders read items back from those same folder names.
-                    f.CreateZip(file, temppath, true, null, null);
+                    // The temp folder is removed whether or not the save got through.
+                    Directory.Delete(temppath, true);
                 }
-
-                // The temp folder is removed only after a successful zip; an exception earlier in
-                // the save leaves it on disk.
-                Directory.Delete(temppath, true);
             }
         }
 
