@@ -9,9 +9,9 @@ namespace Rennorel.Projects
     {
         Type[] types;
         public Type[] Types { get { return types; } private set { types = value; } }
-        public AllowedSubitemsAttribute(params Type[] type)
+        public AllowedSubitemsAttribute(params Type[] types)
         {
-            this.Types = type;
+            this.Types = types;
         }
     }
 }

@@ -100,7 +100,7 @@ namespace Rennorel.Projects
         /// <summary>
         /// Gets all ProjectItem types in this assembly that are allowed for the type of the given project
         /// </summary>
-        public static IEnumerable<Type> GetAllProjectItems(Project pi)
+        public static IEnumerable<Type> GetAllProjectItems(Project project)
         {
             List<Type> types = new List<Type>();
 
@@ -116,10 +116,10 @@ namespace Rennorel.Projects
                              select at;
                 if (custom != null)
                 {
-                    // Only the first ProjectAllowedAttribute counts. The match is on pi's exact
-                    // runtime type, so pi must not be null.
+                    // Only the first ProjectAllowedAttribute counts. The match is on project's exact
+                    // runtime type, so project must not be null.
                     ProjectAllowedAttribute allowed = custom.FirstOrDefault() as ProjectAllowedAttribute;
-                    if (allowed != null && allowed.Project == pi.GetType())
+                    if (allowed != null && allowed.Project == project.GetType())
                         types.Add(t);
                 }
             }

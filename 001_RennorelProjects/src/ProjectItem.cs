@@ -58,7 +58,7 @@ namespace Rennorel.Projects
                 // The designer type needs a constructor taking (bool, this item) in that order.
                 // Later calls return the cached instance and ignore skipVisualInteractions.
                 if (designerInstance == null)
-                    designerInstance = Activator.CreateInstance(DesignerClassType, new object[] { skipVisualInteractions, this });
+                    designerInstance = Activator.CreateInstance(DesignerClassType, skipVisualInteractions, this);
                 return designerInstance;
             }
             return null;
@@ -318,28 +318,26 @@ namespace Rennorel.Projects
                 {
                     foreach (Type t in childAssembly.GetTypes().Where(t => t.IsSubclassOf(typeof(ProjectItem))))
                     {
-                        Type t1 = t;
-                        var attrs = t1.GetCustomAttributes(typeof(ProjectAllowedAttribute), false);
+                        var attrs = t.GetCustomAttributes(typeof(ProjectAllowedAttribute), false);
                         if (attrs.Count() == 0)
                             continue;
                         ProjectAllowedAttribute att = (ProjectAllowedAttribute)attrs.First();
                         // Only the first ProjectAllowedAttribute is read. It may name the
                         // project's type or its direct base type; deeper base types do not match.
                         if (att.Project == project.GetType() || att.Project == project.GetType().BaseType)
-                            types.Add(t1);
+                            types.Add(t);
                     }
                 }
                 else
                 {
                 foreach (Type t in mainType.Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(ProjectItem))))
                 {
-                    Type t1 = t;
-                    var attrs = t1.GetCustomAttributes(typeof(ProjectAllowedAttribute), false);
+                    var attrs = t.GetCustomAttributes(typeof(ProjectAllowedAttribute), false);
                     if (attrs.Count() == 0)
                         continue;
                     ProjectAllowedAttribute att = (ProjectAllowedAttribute)attrs.First();
                     if (att.Project == project.GetType() || att.Project == project.GetType().BaseType)
-                        types.Add(t1);
+                        types.Add(t);
                 }
                 }
             }

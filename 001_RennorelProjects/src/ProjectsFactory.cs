@@ -133,8 +133,7 @@ namespace Rennorel.Projects
 
             foreach (var item in projects)
             {
-                // RootItem is cast, so a root that is not a ProjectItem throws here.
-                treeViewDataContext.Add((ProjectItem)item.RootItem);
+                treeViewDataContext.Add(item.RootItem);
             }
         }
 
@@ -268,8 +267,7 @@ namespace Rennorel.Projects
 
                         foreach (var loaderType in att.Loaders)
                         {
-                            var loaderInstanceType = loaderType;
-                            var loaderInstance = Activator.CreateInstance(loaderInstanceType);
+                            var loaderInstance = Activator.CreateInstance(loaderType);
 
                             if (loaderInstance is Formator)
                             {
@@ -291,8 +289,7 @@ namespace Rennorel.Projects
 
                         foreach (var formatorType in att.Formators)
                         {
-                            var formatorInstanceType = formatorType;
-                            var formatorInstance = Activator.CreateInstance(formatorInstanceType);
+                            var formatorInstance = Activator.CreateInstance(formatorType);
 
                             if (formatorInstance is Formator)
                             {

@@ -59,7 +59,7 @@ namespace Rennorel.Projects.UI
                 foreach (var attribute in attributes)
                 {
                     if (attribute is ItemDescriptionAttribute)
-                        item.Description = ((dynamic)attribute).Desctiption;
+                        item.Description = ((dynamic)attribute).Description;
                     else if (attribute is ItemTitleAttribute)
                         item.Title = ((dynamic)attribute).Title;
                     else if (attribute is ItemIconAttribute)

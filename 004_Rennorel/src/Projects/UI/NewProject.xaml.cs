@@ -52,7 +52,7 @@ namespace Rennorel.Projects.UI
                 {
                     if (attribute is ItemDescriptionAttribute)
                     {
-                        item.Description = ((ItemDescriptionAttribute)attribute).Desctiption;
+                        item.Description = ((ItemDescriptionAttribute)attribute).Description;
                     }
                     else if (attribute is ItemTitleAttribute)
                     {

@@ -67,7 +67,7 @@ namespace Rennorel.Projects
         public static string GetCurrentUriAnd(string relativePath)
         {
             string projectName = "Projects";
-            return string.Format("pack://application:,,,/{0};component/{1}", new object[] { projectName, relativePath });
+            return string.Format("pack://application:,,,/{0};component/{1}", projectName, relativePath);
         }
     }
 }

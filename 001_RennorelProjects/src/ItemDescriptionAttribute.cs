@@ -8,10 +8,10 @@ namespace Rennorel.Projects
     public class ItemDescriptionAttribute: Attribute
     {
         string desc;
-        public string Desctiption { get { return desc; } private set { desc = value; } }
+        public string Description { get { return desc; } private set { desc = value; } }
         public ItemDescriptionAttribute(string description)
         {
-            this.Desctiption = description;
+            this.Description = description;
         }
     }
 }
