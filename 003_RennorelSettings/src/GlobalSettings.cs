@@ -41,13 +41,7 @@ namespace Rennorel.Settings
             XDocument doc = XDocument.Load(PathHelper.SettingsFilename);
             // Takes the first descendant, normally the root, so ProjectsFolder must be its direct
             // child or this throws.
-            var settingsInstance =
-                doc.Descendants().Select(p => new
-                {
-                    ProjectsPath = p.Element("ProjectsFolder").Value                                        
-                }).First();
-        
-            this.ProjectsPath = settingsInstance.ProjectsPath;            
+            this.ProjectsPath = doc.Descendants().First().Element("ProjectsFolder").Value;
         }
 
         private void CreateDefaultSettingsXml()
