@@ -341,7 +341,7 @@ namespace Rennorel
             addProjectDlg.Owner = this;
             if (addProjectDlg.ShowDialog() == true)
             {
-                ProjectItem newItem = element.CreateChildItem(addProjectDlg.SelectedItem, addProjectDlg.ItemName, null) as ProjectItem;
+                ProjectItem newItem = element.CreateChildItem(addProjectDlg.SelectedType, addProjectDlg.ItemName, null) as ProjectItem;
                 (tvProjectTree.SelectedItem as ProjectItem).Items.Add(newItem);
                 SavingService.SetDocumentToChangedTable(element.Project as ISaveableDocument);
             }
@@ -737,7 +737,7 @@ namespace Rennorel
                             ProjectsFactory.ClearProjects();
                             try
                             {
-                                myFormators.First().Load((string)param);
+                                myFormators.First().Load(param);
                             }
                             catch (System.IO.FileNotFoundException)
                             {
@@ -746,7 +746,7 @@ namespace Rennorel
                         }
                         else
                         {
-                            ShowRemoveRecentDocumentsMessage((string)param);
+                            ShowRemoveRecentDocumentsMessage(param);
                         }
                     }
                 }

@@ -24,7 +24,7 @@ namespace Rennorel.UI
         /// DockPanel as its content.
         /// </summary>
         static DockPanel mainArea = (DockPanel)Application.Current.MainWindow.Content;
-        static TestAdorner adornerLayer = new TestAdorner(mainArea, new FloatersButtons());
+        static TestAdorner floatersAdorner = new TestAdorner(mainArea, new FloatersButtons());
 
         static bool wasAdded = false;
 
@@ -40,7 +40,7 @@ namespace Rennorel.UI
 
             if (!wasAdded)
             {
-                layer.Add(adornerLayer);
+                layer.Add(floatersAdorner);
                 wasAdded = true;
             }
         }
@@ -48,7 +48,7 @@ namespace Rennorel.UI
         public static void OnStopMoving()
         {
             AdornerLayer layer = AdornerLayer.GetAdornerLayer(mainArea);
-            layer.Remove(adornerLayer);
+            layer.Remove(floatersAdorner);
             wasAdded = false;
            
         }

@@ -18,7 +18,7 @@ namespace Rennorel.UI
         {
             InitializeComponent();
 
-            msgTor.Text = "Getting version info...";
+            txtMessage.Text = "Getting version info...";
             pb.Visibility = Visibility.Visible;
 
             bwNetLoader.DoWork += bwNetLoader_DoWork;
@@ -40,7 +40,7 @@ namespace Rennorel.UI
                                           // members resolve by name at run time, so renaming one
                                           // fails only when this runs.
                                           dynamic result = e.Result;
-                                          if (result.LatestVersion > 9)
+                                          if (result.LatestVersion > App.CurrentVersion)
                                           {
                                               ShowDownloadNewVersion(e.Result);
 
@@ -62,7 +62,7 @@ namespace Rennorel.UI
             versionInfoPanel.Visibility = Visibility.Visible;
             downloadNewVersionPanel.Visibility = Visibility.Collapsed;
 
-            msgTor.Text = obj.Message;
+            txtMessage.Text = obj.Message;
             tutsMsg.Visibility = Visibility.Visible;
 
             bulletList.ItemsSource = obj.List;
@@ -75,7 +75,7 @@ namespace Rennorel.UI
             downloadNewVersionPanel.Visibility = Visibility.Visible;
 
             bulletList.ItemsSource = obj.List;
-            msgTor.Text = "New version available!";
+            txtMessage.Text = "New version available!";
         }
         private void bwNetLoader_DoWork(object sender, DoWorkEventArgs e)
         {
@@ -116,7 +116,7 @@ namespace Rennorel.UI
 
         private void ShowNetErrorMessage()
         {
-            Dispatcher.Invoke(new Action(() => msgTor.Text = "Connection could not be resolved."));
+            Dispatcher.Invoke(new Action(() => txtMessage.Text = "Connection could not be resolved."));
         }
 
         private void homepageLink_Click(object sender, System.Windows.RoutedEventArgs e)

@@ -22,7 +22,7 @@ namespace Rennorel.Projects.UI
     /// </summary>
     public partial class AddProjectItem : Window
     {
-        public Type SelectedItem { get; private set; }
+        public Type SelectedType { get; private set; }
 
         public string ItemName { get; private set; }
 
@@ -30,15 +30,15 @@ namespace Rennorel.Projects.UI
         /// When a type is given, only the children that type allows are listed and that type is
         /// preselected. Otherwise every project item type is listed.
         /// </summary>
-        public AddProjectItem(Project project, Type selectedItem = null)
+        public AddProjectItem(Project project, Type selectedType = null)
         {
             InitializeComponent();
 
-            SelectedItem = selectedItem;
+            SelectedType = selectedType;
 
-            if (selectedItem != null)
+            if (selectedType != null)
             {
-                LoadListView(ProjectItem.GetAvailableChildren(selectedItem, project));
+                LoadListView(ProjectItem.GetAvailableChildren(selectedType, project));
                 return;
             }
 
@@ -59,11 +59,11 @@ namespace Rennorel.Projects.UI
                 foreach (var attribute in attributes)
                 {
                     if (attribute is ItemDescriptionAttribute)
-                        item.Description = ((dynamic)attribute).Description;
+                        item.Description = ((ItemDescriptionAttribute)attribute).Description;
                     else if (attribute is ItemTitleAttribute)
-                        item.Title = ((dynamic)attribute).Title;
+                        item.Title = ((ItemTitleAttribute)attribute).Title;
                     else if (attribute is ItemIconAttribute)
-                        item.Icon = ((dynamic)attribute).Icon;
+                        item.Icon = ((ItemIconAttribute)attribute).Icon;
                 }
 
                 item.Type = type;
@@ -71,8 +71,8 @@ namespace Rennorel.Projects.UI
             }
 
             // The preselected type must be in the list, since First throws when nothing matches.
-            if(this.SelectedItem != null)
-            this.lvItems.SelectedItem = lvItems.Items.Cast<ListViewUIIconItem>().Where(i => i.Type == this.SelectedItem).First();
+            if(this.SelectedType != null)
+            this.lvItems.SelectedItem = lvItems.Items.Cast<ListViewUIIconItem>().Where(i => i.Type == this.SelectedType).First();
         }
 
         private void btnOk_Click(object sender, RoutedEventArgs e)
@@ -90,7 +90,7 @@ namespace Rennorel.Projects.UI
         {
             // A cleared selection keeps the type and name last picked.
             if (lvItems.SelectedItem == null) return;
-            SelectedItem = (lvItems.SelectedItem as ListViewUIIconItem).Type;
+            SelectedType = (lvItems.SelectedItem as ListViewUIIconItem).Type;
             txtName.Text = (lvItems.SelectedItem as ListViewUIIconItem).Title + "1";
             this.txtName.Focus();
             this.txtName.SelectAll();
