@@ -175,9 +175,9 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items
                 // A null size from the text field is passed on as null. Other sizes are truncated,
                 // not rounded: 12.7 becomes 12.
                 double? nSize = textField.SelectedFontSize;
-                return nSize != null ? (int)nSize.GetValueOrDefault() : (int?)null;
+                return (int?)nSize;
             }
-            set { textField.SelectedFontSize = value != null ? value.Value : (double?)null; }
+            set { textField.SelectedFontSize = value; }
 
         }
 

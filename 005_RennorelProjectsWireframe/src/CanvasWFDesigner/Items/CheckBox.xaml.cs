@@ -270,9 +270,9 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items
         {                        
             // The disabled parts are Hidden, not Collapsed, so they are still laid out and have a
             // rendered geometry to export. The same applies to an unchecked checker.
-            var result = new Dictionary<string, BitmapSource>(){{"checkBox", this.radioRound.ToBitmap()},
+            var result = new Dictionary<string, BitmapSource>(){{"checkBox", this.checkBoxRect.ToBitmap()},
                                                                 {"checker",  CheckerToBitmap(this.checker)},
-                                                                {"checkBox_disabled", this.radioRoundDisabled.ToBitmap()},
+                                                                {"checkBox_disabled", this.checkBoxRectDisabled.ToBitmap()},
                                                                 {"checker_disabled",  CheckerToBitmap(this.checkerDisabled)}};
             return result;
         }
@@ -305,7 +305,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items
 
         #endregion
 
-        private void radioRound_MouseDown(object sender, MouseButtonEventArgs e)
+        private void checkBoxRect_MouseDown(object sender, MouseButtonEventArgs e)
         {
             // Clicking the box area toggles the state. Clicking the label does not.
             this.IsChecked = !this.IsChecked;

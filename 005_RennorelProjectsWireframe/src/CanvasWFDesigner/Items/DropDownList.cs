@@ -42,7 +42,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items
             QuickPanelConfiguration.ShowTextTools = true;
             // Text tools act on this hidden text block, which holds the font settings shared by
             // the element's text.
-            QuickPanelConfiguration.TextToolsTarget = this.dummmyTextBlock;
+            QuickPanelConfiguration.TextToolsTarget = this.dummyTextBlock;
             QuickPanelConfiguration.CustomPanels.Add(new DropdownListQuickPanel(this));
 
             // A new element starts with three unselected sample items; loading saved data replaces
@@ -146,12 +146,12 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items
 
             // BoundTextBlock props
 
-            info.AddItem("#FontSize", dummmyTextBlock.SelectedFontSize);
-            info.AddItem("#FontColor", dummmyTextBlock.SelectedFontColor.ConvertToOrdinary());
-            info.AddItem("#FontFamily", dummmyTextBlock.SelectedFont.ConvertToOrdinary());
-            info.AddItem("#IsItalic", dummmyTextBlock.IsSelectionItalic);
-            info.AddItem("#IsBold", dummmyTextBlock.IsSelectionBold);
-            info.AddItem("#IsUnderline", dummmyTextBlock.IsSelectionUnderline);
+            info.AddItem("#FontSize", dummyTextBlock.SelectedFontSize);
+            info.AddItem("#FontColor", dummyTextBlock.SelectedFontColor.ConvertToOrdinary());
+            info.AddItem("#FontFamily", dummyTextBlock.SelectedFont.ConvertToOrdinary());
+            info.AddItem("#IsItalic", dummyTextBlock.IsSelectionItalic);
+            info.AddItem("#IsBold", dummyTextBlock.IsSelectionBold);
+            info.AddItem("#IsUnderline", dummyTextBlock.IsSelectionUnderline);
             
         }
 
@@ -180,12 +180,12 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items
 
             // These font keys are read without a presence check, so data missing any of them fails
             // to load.
-            dummmyTextBlock.SelectedFont = (System.Windows.Media.FontFamily)info.Items["#FontFamily"].ConvertToWpf();
-            dummmyTextBlock.SelectedFontColor = (System.Windows.Media.Brush)info.Items["#FontColor"].ConvertToWpf();
-            dummmyTextBlock.SelectedFontSize = (double)info.Items["#FontSize"];
-            dummmyTextBlock.SetSelectionBold( (bool)info.Items["#IsBold"]);
-            dummmyTextBlock.SetSelectionItalic((bool)info.Items["#IsItalic"]);
-            dummmyTextBlock.SetSelectionUnderline((bool)info.Items["#IsUnderline"]);
+            dummyTextBlock.SelectedFont = (System.Windows.Media.FontFamily)info.Items["#FontFamily"].ConvertToWpf();
+            dummyTextBlock.SelectedFontColor = (System.Windows.Media.Brush)info.Items["#FontColor"].ConvertToWpf();
+            dummyTextBlock.SelectedFontSize = (double)info.Items["#FontSize"];
+            dummyTextBlock.SetSelectionBold( (bool)info.Items["#IsBold"]);
+            dummyTextBlock.SetSelectionItalic((bool)info.Items["#IsItalic"]);
+            dummyTextBlock.SetSelectionUnderline((bool)info.Items["#IsUnderline"]);
         }
 
 
@@ -193,7 +193,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items
         {
             get
             {
-                return dummmyTextBlock;
+                return dummyTextBlock;
             }
         }
 
@@ -204,29 +204,29 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items
 
         public override void ToggleBold()
         {
-            dummmyTextBlock.SetSelectionBold(!dummmyTextBlock.IsSelectionBold);
+            dummyTextBlock.SetSelectionBold(!dummyTextBlock.IsSelectionBold);
         }
 
         public override void ToggleItalic()
         {
-            dummmyTextBlock.SetSelectionItalic(!dummmyTextBlock.IsSelectionItalic);
+            dummyTextBlock.SetSelectionItalic(!dummyTextBlock.IsSelectionItalic);
         }
 
         public override void ToggleUnderline()
         {
-            dummmyTextBlock.SetSelectionUnderline(!dummmyTextBlock.IsSelectionUnderline);
+            dummyTextBlock.SetSelectionUnderline(!dummyTextBlock.IsSelectionUnderline);
         }
         public override void SetFontBrush(System.Windows.Media.Brush brush)
         {
-            dummmyTextBlock.SelectedFontColor = brush;
+            dummyTextBlock.SelectedFontColor = brush;
         }
         public override void SetFontSize(double size)
         {
-            dummmyTextBlock.SelectedFontSize = size;
+            dummyTextBlock.SelectedFontSize = size;
         }
         public override void SetFontFamily(System.Windows.Media.FontFamily font)
         {
-            dummmyTextBlock.SelectedFont = font;
+            dummyTextBlock.SelectedFont = font;
         }
     }
 }

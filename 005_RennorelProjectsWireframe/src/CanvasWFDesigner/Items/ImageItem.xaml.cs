@@ -195,11 +195,11 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items
         public override void SetObjectInfo_Version_1_0(SerializationInfo info)
         {
             base.SetObjectInfo_Version_1_0(info);
-            string newUriSource = "#ImgPath";
+            string imgPathKey = "#ImgPath";
 
-            if (info.Items.ContainsKey(newUriSource))
+            if (info.Items.ContainsKey(imgPathKey))
             {
-                var uriSource = (string)info.Items[newUriSource];
+                var uriSource = (string)info.Items[imgPathKey];
                 try
                 {
                     // A missing or unreadable file leaves Source unset and only shows a message;

@@ -205,7 +205,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items
             {
                 // Changing the column width by hand skips the splitter event, so the handler is
                 // called directly. It ignores its arguments, which makes the nulls harmless.
-                this.checkerWidth.Width = new GridLength((double)value);
+                this.checkerWidth.Width = new GridLength(value);
                 split1_DragDelta(null, null);
             }
         }
@@ -228,7 +228,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items
             {
                 // Same as the width setter: rerun the handler so the checker follows the new row
                 // height.
-                this.checkerHeight.Height = new GridLength((double)value);
+                this.checkerHeight.Height = new GridLength(value);
                 split2_DragDelta(null, null);
             }
         }

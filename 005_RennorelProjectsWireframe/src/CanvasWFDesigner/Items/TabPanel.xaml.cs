@@ -119,7 +119,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items
                         if (delButton != null)
                         {
                             tabHeaderPanel.Children.Remove(delButton);
-                            itemsPanel.Children.Remove((UIElement)panel.Content);
+                            itemsPanel.Children.Remove(panel.Content);
                         }
 
                         // After a removal the first remaining tab is selected; when none remain
@@ -217,14 +217,14 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items
 
             // Clearing first removes the default tab made in Init, so only the saved tabs remain.
             this.Panels.Clear();
-            foreach (var silist in tabInfo)
+            foreach (var tabItemInfo in tabInfo)
             {
                 var item = new TabPanelItem();
                 // The tab is added before its info is applied, so its button and container exist
                 // when SetObjectInfo runs.
                 this.Panels.Add(item);
 
-                item.SetObjectInfo(silist);
+                item.SetObjectInfo(tabItemInfo);
             }
 
             // Nothing is selected if no loaded tab carries the saved selected Uid.

@@ -302,20 +302,20 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items.Helpers
         /// <summary>
         /// A null brush is ignored. Otherwise only the control active for the current mode changes.
         /// </summary>
-        protected void SetSelectedFontColor(Brush size)
+        protected void SetSelectedFontColor(Brush brush)
         {
-            if (size == null)
+            if (brush == null)
             {
                 return;
             }
 
             if (IsInEditMode)
             {
-                editor.Foreground = size;
+                editor.Foreground = brush;
             }
             else
             {
-                label.Foreground = size;
+                label.Foreground = brush;
             }
         }
 
@@ -340,9 +340,9 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items.Helpers
         /// This stores and notifies only, and neither control is touched. It is used when state is
         /// read back from the label.
         /// </summary>
-        private void SetSelectedFontColorInternal(Brush size)
+        private void SetSelectedFontColorInternal(Brush brush)
         {
-            selectedFontColor = size;
+            selectedFontColor = brush;
             OnPropertyChanged("SelectedFontColor");
         }
 

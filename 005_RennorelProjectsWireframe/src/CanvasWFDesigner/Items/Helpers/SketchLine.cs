@@ -33,8 +33,6 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items.Helpers
             {
                 double w = arrangeBounds.Width;
                 double h = arrangeBounds.Height;
-                double border = 0;
-                double borderBot = 0;
                 if( w < 1 || h < 1 )
                 {
                     w= arrangeBounds.Width;
@@ -43,7 +41,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items.Helpers
 
                 // The line is horizontal at half the height. For a 100 by 20 arrange it runs from
                 // (0,10) to (100,10).
-                LineGeometry pg = new LineGeometry(new Point(borderBot, border + h / 2), new Point(w, border + h / 2));
+                LineGeometry pg = new LineGeometry(new Point(0, h / 2), new Point(w, h / 2));
                 ProcessSketching(pg, true);
                 this.oldSize = arrangeBounds;
                 this.isDirty = false;

@@ -36,8 +36,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items.Helpers.Commands
 
         private TextRange MakeSelection()
         {
-            TextRange selection = new TextRange(this.selStart, this.selEnd);
-            return selection;
+            return new TextRange(this.selStart, this.selEnd);
         }
 
         public override void Execute()

@@ -245,8 +245,8 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items
             // Only the two rectangles are exported. The text field has no bitmap part.
             return new Dictionary<string, BitmapSource>()
             {
-                { "border", (BitmapSource) this.btnRect.ToBitmap() },
-                { "border_disabled", (BitmapSource) this.btnRectDisabled.ToBitmap() }
+                { "border", this.btnRect.ToBitmap() },
+                { "border_disabled", this.btnRectDisabled.ToBitmap() }
             };
         }
 

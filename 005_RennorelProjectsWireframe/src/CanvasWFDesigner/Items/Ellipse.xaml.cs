@@ -41,7 +41,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items
         internal override Dictionary<string, System.Windows.Media.Imaging.BitmapSource> ExplodeToBitmapParts()
         {
             var ret = new Dictionary<string, System.Windows.Media.Imaging.BitmapSource>();
-            ret.Add("shape", (BitmapSource)ellipse.ToBitmap());           
+            ret.Add("shape", ellipse.ToBitmap());           
             return ret;
         }
     }

@@ -255,19 +255,19 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items.Helpers
             }
         }
 
-        protected void SetSelectedFontColor(Brush size)
+        protected void SetSelectedFontColor(Brush brush)
         {
-            if (size == null)
+            if (brush == null)
                 return;
 
             if (IsInEditMode)
             {
-                GetSelectionBasedOnMode().ApplyPropertyValue(TextElement.ForegroundProperty, size);
+                GetSelectionBasedOnMode().ApplyPropertyValue(TextElement.ForegroundProperty, brush);
             }
             else
             {
                 var tr = new TextRange(label.ContentStart, label.ContentEnd);
-                tr.ApplyPropertyValue(TextElement.ForegroundProperty, size);
+                tr.ApplyPropertyValue(TextElement.ForegroundProperty, brush);
             }
         }
 
@@ -287,9 +287,9 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items.Helpers
             }
         }
 
-        private void SetSelectedFontColorInternal(Brush size)
+        private void SetSelectedFontColorInternal(Brush brush)
         {
-            this.selectedFontColor = size;
+            this.selectedFontColor = brush;
             OnPropertyChanged("SelectedFontColor");
         }
 
@@ -319,14 +319,14 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items.Helpers
         {
             if (!IsInEditMode)
             {
-                var ctrl = new VariableInline(name, defaultValue, GetCurrentSelection().End);
+                new VariableInline(name, defaultValue, GetCurrentSelection().End);
             }
             else
             {
                 // The selected text is cleared first, so the position passed is where the
                 // selection began.
                 GetCurrentSelection().Text = string.Empty;
-                var ctrl = new VariableInline(name, defaultValue, GetCurrentSelection().Start);
+                new VariableInline(name, defaultValue, GetCurrentSelection().Start);
             }
         }
 
@@ -451,8 +451,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Items.Helpers
             {
                 if (ApplyJustOnWholeControlMode)
                 {
-                    var applyJustOnCOntrol = new TextRange(this.editor.Document.ContentStart, this.editor.Document.ContentEnd);
-                    return applyJustOnCOntrol;
+                    return new TextRange(this.editor.Document.ContentStart, this.editor.Document.ContentEnd);
                 }
                 
                 var result = new TextRange(this.editor.Selection.Start, this.editor.Selection.End);
