@@ -13,7 +13,7 @@ namespace Rennorel
         /// and depth 1 adds grandchildren. Evaluation is lazy, so the tree is read as the sequence
         /// is enumerated.
         /// </summary>
-        public static IEnumerable<DependencyObject> Descendents(this DependencyObject root, Int32 depth)
+        public static IEnumerable<DependencyObject> Descendants(this DependencyObject root, Int32 depth)
         {
             int count = VisualTreeHelper.GetChildrenCount(root);
             for (int i = 0; i < count; i++)
@@ -23,9 +23,9 @@ namespace Rennorel
 
                 if (depth > 0)
                 {
-                    foreach (DependencyObject descendent in Descendents(child, depth - 1))
+                    foreach (DependencyObject descendant in Descendants(child, depth - 1))
                     {
-                        yield return descendent;
+                        yield return descendant;
                     }
                 }
             }
@@ -35,9 +35,9 @@ namespace Rennorel
         /// Int32.MaxValue means no practical depth limit. The depth only drops to 0, so it never
         /// underflows.
         /// </summary>
-        public static IEnumerable<DependencyObject> Descendents(this DependencyObject root)
+        public static IEnumerable<DependencyObject> Descendants(this DependencyObject root)
         {
-            return Descendents(root, Int32.MaxValue);
+            return Descendants(root, Int32.MaxValue);
         }
 
         /// <summary>

@@ -85,7 +85,7 @@ namespace Rennorel.Runtime
 
         private object CreateCloseableTab(string name)
         {
-            var grid = new StackPanel() { Orientation = Orientation.Horizontal };
+            var panel = new StackPanel() { Orientation = Orientation.Horizontal };
 
             tabName = new TextBlock() { Text = name };
             btnClose = new CloseableTabItemCloseButton()
@@ -99,10 +99,10 @@ namespace Rennorel.Runtime
             btnClose.Click += new EventHandler(btnClose_Click);
             btnClose.Visibility = Visibility.Hidden; //Off by default
 
-            grid.Children.Add(tabName);
-            grid.Children.Add(btnClose);
+            panel.Children.Add(tabName);
+            panel.Children.Add(btnClose);
 
-            return grid;
+            return panel;
         }
 
         private void btnClose_Click(object sender, EventArgs e)

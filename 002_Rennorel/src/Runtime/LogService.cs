@@ -11,23 +11,23 @@ namespace Rennorel.Runtime
             // Appends, so a second exception in the same second keeps the first one's log.
             using (FileStream fs = File.Open(System.IO.Path.Combine(PathHelper.APP_USERFOLDER_PATH, string.Format("log_{0}.log", DateTime.Now.ToString("yyyy-MM-dd HH_mm_ss"))), FileMode.Append))
             {
-                using (var File = new StreamWriter(fs))
+                using (var writer = new StreamWriter(fs))
                 {
                     Exception ex = e;
                     
                     while (ex != null) //Keep writing
                     {
-                        File.WriteLine("====Message======================================");
-                        File.WriteLine(ex.Message);
+                        writer.WriteLine("====Message======================================");
+                        writer.WriteLine(ex.Message);
 
-                        File.WriteLine("====Source======================================");
-                        File.WriteLine(ex.Source);
+                        writer.WriteLine("====Source======================================");
+                        writer.WriteLine(ex.Source);
 
-                        File.WriteLine("====StackTrace======================================");
-                        File.WriteLine(ex.StackTrace);
+                        writer.WriteLine("====StackTrace======================================");
+                        writer.WriteLine(ex.StackTrace);
 
-                        File.WriteLine("***********************************");
-                        File.WriteLine();
+                        writer.WriteLine("***********************************");
+                        writer.WriteLine();
 
                         ex=ex.InnerException;
                     }

@@ -14,7 +14,7 @@ namespace Rennorel.Runtime
         public static IEnumerable<T> FindLogicalChildren<T>(DependencyObject depObj) where T : DependencyObject
         {
             //Went recursive
-            if (depObj is DependencyObject)
+            if (depObj != null)
             {
                 foreach (object rawChild in LogicalTreeHelper.GetChildren(depObj))
                 {

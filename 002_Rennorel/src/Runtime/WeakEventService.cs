@@ -33,16 +33,16 @@ namespace Rennorel.Runtime
             List<WeakReference> deadlisteners = new List<WeakReference>();
             // Dead entries are gathered first and removed afterwards, because removing from a List
             // while enumerating it throws.
-            foreach (var key in listeners)
+            foreach (var entry in listeners)
             {
-                foreach (var item in key.Value)
+                foreach (var item in entry.Value)
                 {
                     if (!item.IsAlive)
                         deadlisteners.Add(item);
                 }
                 foreach (var item in deadlisteners)
                 {
-                    key.Value.Remove(item);
+                    entry.Value.Remove(item);
                 }
                 deadlisteners.Clear();
             }

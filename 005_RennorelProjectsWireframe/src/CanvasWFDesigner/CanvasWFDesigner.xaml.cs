@@ -1860,7 +1860,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
                     FrameworkElement itemPrevParent = item.Parent as FrameworkElement;
                     if (newParent != null && newParent != item.Parent)
                     {
-                        var all = item.Descendents();
+                        var all = item.Descendants();
                         if (!all.Any(i => i == newParent))
                         {
                             (item.Parent as Panel).Children.Remove(item);

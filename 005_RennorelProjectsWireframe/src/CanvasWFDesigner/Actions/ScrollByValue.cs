@@ -108,7 +108,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions
             {
                 if (Container != null)
                 {
-                    var scrollers = from i in Container.Descendents()
+                    var scrollers = from i in Container.Descendants()
                                     where i.GetType() == typeof(SketchContainer)
                                     select i;
 

@@ -30,7 +30,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Commands
             {
                 // Removing a tab or scroll panel also takes the items of its containers off the
                 // page (OnRemoving), so they are kept to come back with it.
-                foreach (SketchItemBase kept in item.Descendents().OfType<SketchContainer>().SelectMany(c => c.GetContainerControls()).Prepend(item))
+                foreach (SketchItemBase kept in item.Descendants().OfType<SketchContainer>().SelectMany(c => c.GetContainerControls()).Prepend(item))
                 {
                     parents[kept] = kept.Parent as Panel;
                     styles[kept] = kept.ObjectStyle;
