@@ -138,7 +138,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
             if (tempEl.Any())
             {
                 Clipboard.SetData("SketchItemFormat", "copy");
-                CopyService.AddCopyItems(tempEl.ToList<SketchItemBase>(), true);
+                CopyService.AddCopyItems(tempEl.ToList(), true);
             }
             SavingService.SetDocumentToChangedTable(OwnerProjectItem.Project as ISaveableDocument);
         }
@@ -148,7 +148,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
             var tempEl = SelectedObjects;
             if (tempEl.Any())
             {
-                CutItemCommand cut = new CutItemCommand(this, tempEl.ToList<SketchItemBase>());
+                CutItemCommand cut = new CutItemCommand(this, tempEl.ToList());
                 UndoRedoService.GetService().Execute(cut);
                 SetSelectedItemsInteractions();
             }
@@ -225,13 +225,13 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
 
         private void ToggleBoldCommandBinding_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            IEnumerable<SketchItemBase> selected = SelectedObjects.Where<SketchItemBase>((SketchItemBase i) => i is SketchItemCommonUIWithText);
+            IEnumerable<SketchItemBase> selected = SelectedObjects.Where(i => i is SketchItemCommonUIWithText);
             e.CanExecute = selected.Any() && IsSelected;
         }
 
         private void ToggleBoldCommandBinding_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            IEnumerable<SketchItemBase> selected = SelectedObjects.Where<SketchItemBase>((SketchItemBase i) => i is SketchItemCommonUIWithText);
+            IEnumerable<SketchItemBase> selected = SelectedObjects.Where(i => i is SketchItemCommonUIWithText);
             foreach (var item in selected)
             {
                 (item as SketchItemCommonUIWithText).ToggleBold();
@@ -241,7 +241,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
 
         private void ToggleItalicCommandBinding_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            IEnumerable<SketchItemBase> selected = SelectedObjects.Where<SketchItemBase>((SketchItemBase i) => i is SketchItemCommonUIWithText);
+            IEnumerable<SketchItemBase> selected = SelectedObjects.Where(i => i is SketchItemCommonUIWithText);
             foreach (var item in selected)
             {
                 (item as SketchItemCommonUIWithText).ToggleItalic();
@@ -251,7 +251,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
 
         private void ToggleUnderlineCommandBinding_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            IEnumerable<SketchItemBase> selected = SelectedObjects.Where<SketchItemBase>((SketchItemBase i) => i is SketchItemCommonUIWithText);
+            IEnumerable<SketchItemBase> selected = SelectedObjects.Where(i => i is SketchItemCommonUIWithText);
             foreach (var item in selected)
             {
                 (item as SketchItemCommonUIWithText).ToggleUnderline();
@@ -289,7 +289,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
             SketchItemBase item = SelectedObjects.Aggregate((y, x) => Canvas.GetTop(x) < Canvas.GetTop(y) ? x : y);
             if (item != null)
             {
-                AlignItemsCommand align = new AlignItemsCommand(this, SelectedObjects.ToList<SketchItemBase>(), AlignDirection.Left, item);
+                AlignItemsCommand align = new AlignItemsCommand(this, SelectedObjects.ToList(), AlignDirection.Left, item);
                 UndoRedoService.GetService().Execute(align);
             }
             SavingService.SetDocumentToChangedTable(OwnerProjectItem.Project as ISaveableDocument);
@@ -300,7 +300,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
             SketchItemBase item = SelectedObjects.Aggregate((y, x) => Canvas.GetTop(x) < Canvas.GetTop(y) ? x : y);
             if (item != null)
             {
-                AlignItemsCommand align = new AlignItemsCommand(this, SelectedObjects.ToList<SketchItemBase>(), AlignDirection.Right, item);
+                AlignItemsCommand align = new AlignItemsCommand(this, SelectedObjects.ToList(), AlignDirection.Right, item);
                 UndoRedoService.GetService().Execute(align);
             }
             SavingService.SetDocumentToChangedTable(OwnerProjectItem.Project as ISaveableDocument);
@@ -311,7 +311,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
             SketchItemBase item = SelectedObjects.Aggregate((y, x) => Canvas.GetTop(x) < Canvas.GetTop(y) ? x : y);
             if (item != null)
             {
-                AlignItemsCommand align = new AlignItemsCommand(this, SelectedObjects.ToList<SketchItemBase>(), AlignDirection.Center, item);
+                AlignItemsCommand align = new AlignItemsCommand(this, SelectedObjects.ToList(), AlignDirection.Center, item);
                 UndoRedoService.GetService().Execute(align);
             }
             SavingService.SetDocumentToChangedTable(OwnerProjectItem.Project as ISaveableDocument);
@@ -324,7 +324,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
             SketchItemBase item = SelectedObjects.Aggregate((y, x) => Canvas.GetLeft(x) < Canvas.GetLeft(y) ? x : y);
             if (item != null)
             {
-                AlignItemsCommand align = new AlignItemsCommand(this, SelectedObjects.ToList<SketchItemBase>(), AlignDirection.Top, item);
+                AlignItemsCommand align = new AlignItemsCommand(this, SelectedObjects.ToList(), AlignDirection.Top, item);
                 UndoRedoService.GetService().Execute(align);
             }
             SavingService.SetDocumentToChangedTable(OwnerProjectItem.Project as ISaveableDocument);
@@ -335,7 +335,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
             SketchItemBase item = SelectedObjects.Aggregate((y, x) => Canvas.GetLeft(x) < Canvas.GetLeft(y) ? x : y);
             if (item != null)
             {
-                AlignItemsCommand align = new AlignItemsCommand(this, SelectedObjects.ToList<SketchItemBase>(), AlignDirection.Bottom, item);
+                AlignItemsCommand align = new AlignItemsCommand(this, SelectedObjects.ToList(), AlignDirection.Bottom, item);
                 UndoRedoService.GetService().Execute(align);
             }
             SavingService.SetDocumentToChangedTable(OwnerProjectItem.Project as ISaveableDocument);
@@ -346,7 +346,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
             SketchItemBase item = SelectedObjects.Aggregate((y, x) => Canvas.GetLeft(x) < Canvas.GetLeft(y) ? x : y);
             if (item != null)
             {
-                AlignItemsCommand align = new AlignItemsCommand(this, SelectedObjects.ToList<SketchItemBase>(), AlignDirection.Middle, item);
+                AlignItemsCommand align = new AlignItemsCommand(this, SelectedObjects.ToList(), AlignDirection.Middle, item);
                 UndoRedoService.GetService().Execute(align);
             }
             SavingService.SetDocumentToChangedTable(OwnerProjectItem.Project as ISaveableDocument);
@@ -471,13 +471,13 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
 
         private void AlignTextCommandBinding_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            IEnumerable<SketchItemBase> selected = SelectedObjects.Where<SketchItemBase>((SketchItemBase i) => i is SketchItemCommonUIWithText);
+            IEnumerable<SketchItemBase> selected = SelectedObjects.Where(i => i is SketchItemCommonUIWithText);
             e.CanExecute = selected.Any() && IsSelected;
         }
 
         private void AlignTextLeftCommandBinding_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            IEnumerable<SketchItemBase> selected = SelectedObjects.Where<SketchItemBase>((SketchItemBase i) => i is SketchItemCommonUIWithText);
+            IEnumerable<SketchItemBase> selected = SelectedObjects.Where(i => i is SketchItemCommonUIWithText);
             foreach (var item in selected)
             {
                 (item as SketchItemCommonUIWithText).TextAlignment = System.Windows.TextAlignment.Left;
@@ -487,7 +487,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
 
         private void AlignTextCenterCommandBinding_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            IEnumerable<SketchItemBase> selected = SelectedObjects.Where<SketchItemBase>((SketchItemBase i) => i is SketchItemCommonUIWithText);
+            IEnumerable<SketchItemBase> selected = SelectedObjects.Where(i => i is SketchItemCommonUIWithText);
             foreach (var item in selected)
             {
                 (item as SketchItemCommonUIWithText).TextAlignment = System.Windows.TextAlignment.Center;
@@ -497,7 +497,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
 
         private void AlignTextRightCommandBinding_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            IEnumerable<SketchItemBase> selected = SelectedObjects.Where<SketchItemBase>((SketchItemBase i) => i is SketchItemCommonUIWithText);
+            IEnumerable<SketchItemBase> selected = SelectedObjects.Where(i => i is SketchItemCommonUIWithText);
             foreach (var item in selected)
             {
                 (item as SketchItemCommonUIWithText).TextAlignment = System.Windows.TextAlignment.Right;
@@ -507,13 +507,13 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
 
         private void InsertVariableCommandBinding_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            IEnumerable<SketchItemBase> selected = SelectedObjects.Where<SketchItemBase>((SketchItemBase i) => i is SketchItemCommonUIWithText);
+            IEnumerable<SketchItemBase> selected = SelectedObjects.Where(i => i is SketchItemCommonUIWithText);
             e.CanExecute = selected.Any() && IsSelected;
         }
 
         private void InsertVariableCommandBinding_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            IEnumerable<SketchItemBase> selected = SelectedObjects.Where<SketchItemBase>((SketchItemBase i) => i is SketchItemCommonUIWithText);
+            IEnumerable<SketchItemBase> selected = SelectedObjects.Where(i => i is SketchItemCommonUIWithText);
             foreach (var item in selected)
             {
                 var variable = e.Parameter as GlobalVariable;
@@ -527,7 +527,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
         #endregion
         public static readonly DependencyProperty ShowQuickPanelsProperty;
         public static readonly DependencyProperty ShowGridProperty;
-        public static readonly DependencyProperty SnapingModeProperty;
+        public static readonly DependencyProperty SnappingModeProperty;
         private static double gridSize;
         public EditMode EditingMode { get; set; }
         AdornerLayer canvasAdornerLayer;
@@ -563,10 +563,10 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
             set { SetValue(ShowGridProperty, value); }
         }
 
-        public SnapMode SnapingMode
+        public SnapMode SnappingMode
         {
-            get { return (SnapMode)GetValue(SnapingModeProperty); }
-            set { SetValue(SnapingModeProperty, value); }
+            get { return (SnapMode)GetValue(SnappingModeProperty); }
+            set { SetValue(SnappingModeProperty, value); }
         }
 
         public static void OnShowGridPropertyChanged(DependencyObject sender, DependencyPropertyChangedEventArgs args)
@@ -613,7 +613,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
             gridSize = 8;
             ShowQuickPanelsProperty = DependencyProperty.Register("ShowQuickPanels", typeof(bool), typeof(CanvasWFDesigner), new UIPropertyMetadata(true, new PropertyChangedCallback(OnShowQuickPanelsPropertyChanged)));
             ShowGridProperty = DependencyProperty.Register("ShowGrid", typeof(bool), typeof(CanvasWFDesigner), new UIPropertyMetadata(true, new PropertyChangedCallback(OnShowGridPropertyChanged)));
-            SnapingModeProperty = DependencyProperty.Register("SnapingMode", typeof(SnapMode), typeof(CanvasWFDesigner), new UIPropertyMetadata(SnapMode.SnapToGrid));
+            SnappingModeProperty = DependencyProperty.Register("SnappingMode", typeof(SnapMode), typeof(CanvasWFDesigner), new UIPropertyMetadata(SnapMode.SnapToGrid));
             panCanvasToolbar = new WrapPanel();
             panDrawingToolbar = new WrapPanel();
             leftTools = null;
@@ -700,7 +700,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
         {
             this.InitializeComponent();
             InitDesigner();
-            designerCanvas.Margin = new Thickness(0.0, 0.0, 5.0, 5.0);
+            designerArea.Margin = new Thickness(0.0, 0.0, 5.0, 5.0);
             if (!skipInteractions)
             {
                 (OwnerProjectItem.Project as WebWireframeProject).PropertyGrid.Item = this;
@@ -931,7 +931,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
             // The item type travels under "controlItem", the format read by DragEnter and Drop.
             DataObject data = new DataObject("controlItem", currentItem.Tag);
 
-            DragDrop.DoDragDrop(sender as System.Windows.Controls.Button, data, DragDropEffects.Copy);
+            DragDrop.DoDragDrop(currentItem, data, DragDropEffects.Copy);
         }
 
         public ObservableCollection<LayerItem> Layers
@@ -975,7 +975,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
                     // selected.
                     if (SelectedLayer.Canvas.Parent == null)
                     {
-                        designerCanvas.Children.Add(SelectedLayer.Canvas);
+                        designerArea.Children.Add(SelectedLayer.Canvas);
                     }
                     Panel.SetZIndex(itemsArea, 0);
                     Panel.SetZIndex(SelectedLayer.Canvas, 1000);
@@ -1040,7 +1040,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
         {
             get
             {
-                return designerCanvas;
+                return designerArea;
             }
         }
         /// <summary>
@@ -1095,14 +1095,14 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
 
             OnCreatingLayerCanvas(canvas);
 
-            designerCanvas.Children.Add(canvas);
+            designerArea.Children.Add(canvas);
             Panel.SetZIndex(canvas, 0);
             return canvas;
         }
 
         internal void RemoveLayerCanvas(Canvas canvas)
         {
-            designerCanvas.Children.Remove(canvas);
+            designerArea.Children.Remove(canvas);
         }
 
         protected virtual void OnCreatingLayerCanvas(Canvas canvas)
@@ -1732,7 +1732,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
             // Collects every container canvas under the drop point. WPF reports hits front to
             // back, so the first entry is the topmost container; when none is hit, the item stays
             // on the active canvas.
-            VisualTreeHelper.HitTest(DesignerCanvas, null, resultCallback, new PointHitTestParameters(mousePosition));
+            VisualTreeHelper.HitTest(DesignerCanvas, null, HitTestResultCallback, new PointHitTestParameters(mousePosition));
 
             DependencyObject parent = null;
             if (hitResultsList.Any())
@@ -1750,7 +1750,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
                 Point itemNewPosition = (item.GetMovingAdorner()).GetCurrentPosition();
                 Point itemStartPosition = (item.GetMovingAdorner()).GetStartPosition();
                 FrameworkElement itemPrevParent = null;
-                FrameworkElement itemNewParent = item.Parent as FrameworkElement;
+                FrameworkElement itemStartParent = item.Parent as FrameworkElement;
                 Point itemPrevPoint = new Point(item.ItemLeft, item.ItemTop);
 
                 
@@ -1764,7 +1764,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
                         itemPrevParent = item.Parent as FrameworkElement;
                         (item.Parent as Panel).Children.Remove(item);
                         (parent as Panel).Children.Add(item);
-                        itemNewParent = itemPrevParent;
+                        itemStartParent = itemPrevParent;
                     }
                 }
 
@@ -1775,7 +1775,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
                 {
                     Vector dist = itemNewPosition - itemStartPosition;
                     itemNewPosition = new Point(itemPrevPoint.X + dist.X, itemPrevPoint.Y + dist.Y);
-                    itemNewPosition = itemNewParent.TranslatePoint(itemNewPosition, this.DesignerCanvas);
+                    itemNewPosition = itemStartParent.TranslatePoint(itemNewPosition, this.DesignerCanvas);
                 }
 
                 // Moving adorner positions are in active-canvas coordinates. They are converted
@@ -1801,8 +1801,8 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
                     copyItems.Add(newItem);
                 }
 
-                (item as SketchItemBase).HideMovingAdorner();
-                (item as SketchItemBase).ComputedClickedPoint = new Point(0,0);
+                item.HideMovingAdorner();
+                item.ComputedClickedPoint = new Point(0,0);
             }
 
             // After a duplicate-drag the new copies become the selection in place of the
@@ -1826,7 +1826,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
         /// <summary>
         /// Returning Continue collects every container under the point, not just the first hit.
         /// </summary>
-        public HitTestResultBehavior resultCallback(HitTestResult result)
+        public HitTestResultBehavior HitTestResultCallback(HitTestResult result)
         {
             if (result.VisualHit is AutoSizableCanvas || result.VisualHit is SketchContainerCanvas)
             {
@@ -1846,7 +1846,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
         /// </summary>
         internal void HandleMovingEnd()
         {
-            if (IsBeetweenMovingStates)
+            if (IsBetweenMovingStates)
             {
                 var fullItemsList = MakeMovingFullList();
                 foreach (ItemsGroup group in fullItemsList.Item2)
@@ -1878,11 +1878,11 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
                     itemNewPosition = this.DesignerCanvas.TranslatePoint(itemNewPosition, item.Parent as UIElement);
                     MoveItemsCommand move = new MoveItemsCommand(this, item, itemNewPosition.X, itemNewPosition.Y, itemPrevParent);
                     UndoRedoService.GetService().Execute(move);
-                    (item as SketchItemBase).HideMovingAdorner();
-                    (item as SketchItemBase).ComputedClickedPoint = new Point(0, 0);
+                    item.HideMovingAdorner();
+                    item.ComputedClickedPoint = new Point(0, 0);
                 }
                 newParent = null;
-                IsBeetweenMovingStates = false;
+                IsBetweenMovingStates = false;
             }
         }
 
@@ -1922,7 +1922,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
         /// </summary>
         protected bool AdjustPositionToGrid(ref Point position)
         {
-            if (SnapingMode == SnapMode.SnapToGrid)
+            if (SnappingMode == SnapMode.SnapToGrid)
             {
                 if ((position.X % GridSize >= 0 && position.X % GridSize <= GridSize / 2.0) || (position.Y % GridSize >= 0 && position.Y % GridSize <= GridSize / 2.0))
                 {
@@ -1989,7 +1989,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
                             IsObjectMoving = false;
                             // Marks that a move has finished; HandleMovingEnd only acts while this
                             // flag is set.
-                            IsBeetweenMovingStates = true;
+                            IsBetweenMovingStates = true;
                         }
                     }
                     if (el is RichTextBox || el is TextBox)
@@ -2008,7 +2008,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
             
         }
 
-        internal bool IsBeetweenMovingStates { get => isBetweenMovingStates; set => isBetweenMovingStates = value; }
+        internal bool IsBetweenMovingStates { get => isBetweenMovingStates; set => isBetweenMovingStates = value; }
 
         bool isBetweenMovingStates = false;
         #endregion
@@ -2134,7 +2134,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
                 SetGridSize(metadata.GridSize);
                 EditingMode = metadata.EditingMode;
                 ShowQuickPanels = metadata.ShowQuickPanels;
-                SnapingMode = metadata.SnapToGrid ? SnapMode.SnapToGrid : SnapMode.None;
+                SnappingMode = metadata.SnapToGrid ? SnapMode.SnapToGrid : SnapMode.None;
             }
             lastMetadata = metadata;
         }
@@ -2176,11 +2176,11 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
                 {
                     if (metadata.SnapToGrid == true)
                     {
-                        SnapingMode = SnapMode.SnapToGrid;
+                        SnappingMode = SnapMode.SnapToGrid;
                     }
                     else
                     {
-                        SnapingMode = SnapMode.None;
+                        SnappingMode = SnapMode.None;
                     }
                 }
             }
@@ -2324,10 +2324,10 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
             {
                 foreach (var actionCase in itemEvent.Actions)
                 {
-                    var x = target.ObjectEvents.Where(i => i.Name == itemEvent.Name);
-                    if (x.Any())
+                    var matchingEvents = target.ObjectEvents.Where(i => i.Name == itemEvent.Name);
+                    if (matchingEvents.Any())
                     {
-                        x.First().Actions.Add(actionCase.Clone());
+                        matchingEvents.First().Actions.Add(actionCase.Clone());
                     }
                 }
             }
@@ -2420,20 +2420,20 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
         {
             if (e.Key == Key.Return)
             {
-                BindedTextBoxUpdate(sender as FrameworkElement);
+                UpdateBoundTextBox(sender as FrameworkElement);
             }
         }
 
         private void zoomTextBox_LostFocus(object sender, RoutedEventArgs e)
         {
-            BindedTextBoxUpdate(e.Source as FrameworkElement);
+            UpdateBoundTextBox(e.Source as FrameworkElement);
         }
 
         /// <summary>
         /// The zoom box binding updates only explicitly, so the zoom is applied on Enter or when
         /// the box loses focus.
         /// </summary>
-        private void BindedTextBoxUpdate(FrameworkElement element)
+        private void UpdateBoundTextBox(FrameworkElement element)
         {
             var be = element.GetBindingExpression(TextBox.TextProperty);
             if (be != null)
@@ -2500,8 +2500,8 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
         /// </summary>
         internal void CreateGroup()
         {
-            WFItem ofrWFProject = OwnerProjectItem as WFItem;
-            if (ofrWFProject != null)
+            WFItem wfItem = OwnerProjectItem as WFItem;
+            if (wfItem != null)
             {
                 ItemsGroup group = new ItemsGroup();
 
@@ -2516,7 +2516,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
                 {
                     group.Add(item);
                 }
-                ofrWFProject.Groups.Add(group);
+                wfItem.Groups.Add(group);
                 group.ShowSelectionAdorner();
             }
         }
@@ -2524,15 +2524,15 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
         internal void RemoveGroup(ItemsGroup group)
         {
             group.HideSelectionAdorner();
-            List<SketchItemBase> x = new List<SketchItemBase>();
+            List<SketchItemBase> members = new List<SketchItemBase>();
             foreach (WeakReference item in group)
             {
                 if (item.IsAlive)
                 {
-                    x.Add(item.Target as SketchItemBase);
+                    members.Add(item.Target as SketchItemBase);
                 }
             }
-            foreach (SketchItemBase item in x)
+            foreach (SketchItemBase item in members)
             {
                 item.AssignGroup(null);
             }

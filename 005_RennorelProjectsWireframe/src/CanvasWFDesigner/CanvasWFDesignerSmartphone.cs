@@ -24,14 +24,14 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
         {
             // Fixed phone-frame size. The designer canvas below is offset by 8,27 and sized
             // 357x550 to sit over the screen area of the background image.
-            this.containerCanvas.Width = 595;
-            this.containerCanvas.Height = 842;
+            this.containerPanel.Width = 595;
+            this.containerPanel.Height = 842;
 
-            this.designerCanvas.Margin = new Thickness(8, 27, 0, 0);
-            this.designerCanvas.Width = 357;
-            this.designerCanvas.Height = 550;
+            this.designerArea.Margin = new Thickness(8, 27, 0, 0);
+            this.designerArea.Width = 357;
+            this.designerArea.Height = 550;
 
-            this.containerCanvas.Background = new ImageBrush(new BitmapImage(new Uri("pack://application:,,,/WireframeProject;component/Resources/Phones/android.png")));
+            this.containerPanel.Background = new ImageBrush(new BitmapImage(new Uri("pack://application:,,,/WireframeProject;component/Resources/Phones/android.png")));
 
             // Margins and the grid stroke are zeroed so the items area lines up exactly with the
             // phone screen.

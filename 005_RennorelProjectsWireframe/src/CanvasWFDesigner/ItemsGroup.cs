@@ -129,7 +129,6 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
 
         public new void Add(SketchItemBase item)
         {
-            WeakReference r = new WeakReference(item);
             item.AssignGroup(this);
         }
 

@@ -526,15 +526,15 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
                     continue;
                 }
 
-                object[] attrss = pi.GetCustomAttributes(typeof(PropertyOnlyTemplating), true);
-                if (attrss.Any())
+                object[] templatingAttrs = pi.GetCustomAttributes(typeof(PropertyOnlyTemplating), true);
+                if (templatingAttrs.Any())
                 {
                     rslt.Add(pi);
                     continue;
                 }
 
-                object[] attrsss = pi.GetCustomAttributes(typeof(SaveLoadProperty), true);
-                if (attrsss.Any())
+                object[] saveLoadAttrs = pi.GetCustomAttributes(typeof(SaveLoadProperty), true);
+                if (saveLoadAttrs.Any())
                 {
                     rslt.Add(pi);
                     continue;
@@ -584,8 +584,8 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
 
             // The element itself is among the panel's children, so Max always has at least one
             // value. With z-indexes 0, 3 and 5 this element gets 6, even if it already held 5.
-            int mexVal = pn.Children.OfType<SketchItemBase>().Select(x => Panel.GetZIndex(x)).Max();
-            Panel.SetZIndex(this, mexVal + 1);
+            int maxZIndex = pn.Children.OfType<SketchItemBase>().Select(x => Panel.GetZIndex(x)).Max();
+            Panel.SetZIndex(this, maxZIndex + 1);
         }
 
         public void BringForward()
@@ -654,8 +654,8 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
                 return;
 
             // With z-indexes 0, 3 and 5 this element gets -1, so z-indexes can go negative.
-            int mexVal = pn.Children.OfType<SketchItemBase>().Select(x => Panel.GetZIndex(x)).Min();
-            Panel.SetZIndex(this, mexVal - 1);
+            int minZIndex = pn.Children.OfType<SketchItemBase>().Select(x => Panel.GetZIndex(x)).Min();
+            Panel.SetZIndex(this, minZIndex - 1);
         }
 
         public int ItemZIndex
@@ -817,7 +817,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
                         var previousReference = from r1 in parentGroup where r1.Target == this select r1;
                         if (previousReference.Any())
                         {
-                            (this.group.Target as ItemsGroup).Remove(previousReference.First());
+                            parentGroup.Remove(previousReference.First());
                         }
                     }
                 }
@@ -834,7 +834,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner
                         var previousReference = from r1 in parentGroup where r1.Target == this select r1;
                         if (previousReference.Any())
                         {
-                            (this.group.Target as ItemsGroup).Remove(previousReference.First());
+                            parentGroup.Remove(previousReference.First());
                         }
                     }
                 }

@@ -160,7 +160,6 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners
             Thumb hitThumb = sender as Thumb;
 
             if (adornedElement == null || hitThumb == null) return;
-            FrameworkElement parentElement = adornedElement.Parent as FrameworkElement;
 
             if (this.selectedItem.RenderTransform is RotateTransform)
             {
@@ -174,7 +173,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners
             // Grid snapping applies only to unrotated items. Rotated items always take the
             // windows-style branch, because snapping a rotated box to an axis grid would not line
             // up.
-            if (this.designer.SnapingMode == SnapMode.SnapToGrid && !(this.selectedItem.RenderTransform is RotateTransform))
+            if (this.designer.SnappingMode == SnapMode.SnapToGrid && !(this.selectedItem.RenderTransform is RotateTransform))
             {
                 if ((desireWidth % CanvasWFDesigner.GridSize >= 0 && desireWidth % CanvasWFDesigner.GridSize <= CanvasWFDesigner.GridSize / 2))
                     adornedElement.Width = desireWidth - desireWidth % CanvasWFDesigner.GridSize;
@@ -201,9 +200,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners
                 Canvas.SetTop(this.selectedItem, Canvas.GetTop(this.selectedItem) + this.selectedItem.RenderTransformOrigin.Y * dH);
                 Canvas.SetLeft(this.selectedItem, Canvas.GetLeft(this.selectedItem) - delta * this.selectedItem.RenderTransformOrigin.Y * Math.Sin(-angle));
 
-                double desiredHight2 = adornedElement.Height - delta;
-
-                selectedItem.Height = desiredHight2;
+                selectedItem.Height = adornedElement.Height - delta;
 
                 // This uses ActualWidth, while the left-edge handlers cap against ItemWidth.
                 double minWidth = selectedItem.ActualWidth - adornedElement.MinWidth;
@@ -239,14 +236,12 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners
 
             if (adornedElement == null || hitThumb == null) return;
 
-            FrameworkElement parentElement = adornedElement.Parent as FrameworkElement;
-
             if (this.selectedItem.RenderTransform is RotateTransform)
             {
                 this.angle = (selectedItem.RenderTransform as RotateTransform).Angle * Math.PI / 180;
             }
 
-            if (this.designer.SnapingMode == SnapMode.SnapToGrid && !(this.selectedItem.RenderTransform is RotateTransform))
+            if (this.designer.SnappingMode == SnapMode.SnapToGrid && !(this.selectedItem.RenderTransform is RotateTransform))
             {
                 double desireWidth = Math.Max(adornedElement.Width + args.HorizontalChange, hitThumb.DesiredSize.Width);
 
@@ -295,9 +290,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners
                     - selectedItem.RenderTransformOrigin.Y * delta
                     * Math.Sin(-angle));
 
-                double desiredHight2 = adornedElement.Height - delta;
-
-                selectedItem.Height = desiredHight2;
+                selectedItem.Height = adornedElement.Height - delta;
 
                 double minWidth = selectedItem.ActualWidth - adornedElement.MinWidth;
                 double delta2 = Math.Min(-args.HorizontalChange, minWidth);
@@ -341,7 +334,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners
                 this.angle = (selectedItem.RenderTransform as RotateTransform).Angle * Math.PI / 180;
             }
 
-            if (this.designer.SnapingMode == SnapMode.SnapToGrid && !(this.selectedItem.RenderTransform is RotateTransform))
+            if (this.designer.SnappingMode == SnapMode.SnapToGrid && !(this.selectedItem.RenderTransform is RotateTransform))
             {
                 double oldActualWidth = adornedElement.Width;
                 double desireWidth = Math.Max(adornedElement.Width - args.HorizontalChange, hitThumb.DesiredSize.Width);
@@ -389,9 +382,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners
                     * Math.Sin(-angle)
                     );
 
-                double desiredHight2 = adornedElement.Height - delta;
-
-                selectedItem.Height = desiredHight2;
+                selectedItem.Height = adornedElement.Height - delta;
 
                 double minWidth = selectedItem.ItemWidth - adornedElement.MinWidth;
                 // A rightward drag on a left edge shrinks the item, so HorizontalChange is used as
@@ -410,9 +401,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners
                     + (delta2 * Math.Cos(angle) + selectedItem.RenderTransformOrigin.X
                      * delta2 * (1 - Math.Cos(angle))));
 
-                double desiredWidth2 = adornedElement.Width - delta2;
-
-                selectedItem.Width = desiredWidth2;
+                selectedItem.Width = adornedElement.Width - delta2;
                 #endregion
             }
 
@@ -444,7 +433,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners
                 this.angle = (selectedItem.RenderTransform as RotateTransform).Angle * Math.PI / 180;
             }
 
-            if (this.designer.SnapingMode == SnapMode.SnapToGrid && !(this.selectedItem.RenderTransform is RotateTransform))
+            if (this.designer.SnappingMode == SnapMode.SnapToGrid && !(this.selectedItem.RenderTransform is RotateTransform))
             {
                 double desireHeight = Math.Max(args.VerticalChange + adornedElement.Height, hitThumb.DesiredSize.Height);
 
@@ -473,12 +462,10 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners
                 double locationDelta = selectedItem.RenderTransformOrigin.Y * delta * (1 - Math.Cos(-angle));
                 Canvas.SetTop(selectedItem, Canvas.GetTop(selectedItem) + locationDelta);
 
-                double delta5 = delta * selectedItem.RenderTransformOrigin.Y * Math.Sin(-angle);
-                Canvas.SetLeft(selectedItem, Canvas.GetLeft(selectedItem) - delta5);
+                double leftShift = delta * selectedItem.RenderTransformOrigin.Y * Math.Sin(-angle);
+                Canvas.SetLeft(selectedItem, Canvas.GetLeft(selectedItem) - leftShift);
 
-                double desiredHight2 = adornedElement.Height - delta;
-
-                selectedItem.Height = desiredHight2;
+                selectedItem.Height = adornedElement.Height - delta;
 
                 double minWidth = selectedItem.ItemWidth - adornedElement.MinWidth;
                 double delta2 = Math.Min(args.HorizontalChange, minWidth);
@@ -491,9 +478,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners
                     Canvas.GetLeft(selectedItem)
                     + (delta2 * Math.Cos(angle) + selectedItem.RenderTransformOrigin.X * delta2 * (1 - Math.Cos(angle))));
 
-                double desiredWidth2 = adornedElement.Width - delta2;
-
-                selectedItem.Width = desiredWidth2;
+                selectedItem.Width = adornedElement.Width - delta2;
                 #endregion windows-style
             }
 
@@ -529,7 +514,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners
             // The windows-style branch works from the raw VerticalChange.
             double desireHeight = Math.Max(args.VerticalChange + adornedElement.Height, hitThumb.DesiredSize.Height);
 
-            if (this.designer.SnapingMode == SnapMode.SnapToGrid && !(this.selectedItem.RenderTransform is RotateTransform))
+            if (this.designer.SnappingMode == SnapMode.SnapToGrid && !(this.selectedItem.RenderTransform is RotateTransform))
             {
                 if (desireHeight % CanvasWFDesigner.GridSize >= 0 && desireHeight % CanvasWFDesigner.GridSize <= CanvasWFDesigner.GridSize / 2)
                 {
@@ -586,7 +571,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners
 
             double newPosition = lastYPosition - (desireHeight - oldActualHeight);
 
-            if (this.designer.SnapingMode == SnapMode.SnapToGrid && !(this.selectedItem.RenderTransform is RotateTransform))
+            if (this.designer.SnappingMode == SnapMode.SnapToGrid && !(this.selectedItem.RenderTransform is RotateTransform))
             {
                 if (newPosition % CanvasWFDesigner.GridSize >= 0 && newPosition % CanvasWFDesigner.GridSize <= CanvasWFDesigner.GridSize / 2)
                 {
@@ -651,7 +636,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners
 
             double newLeftXPosition = lastXPosition - (desireWidth - oldActualWidth);
 
-            if (this.designer.SnapingMode == SnapMode.SnapToGrid && !(this.selectedItem.RenderTransform is RotateTransform))
+            if (this.designer.SnappingMode == SnapMode.SnapToGrid && !(this.selectedItem.RenderTransform is RotateTransform))
             {
                 if (newLeftXPosition % CanvasWFDesigner.GridSize >= 0 && newLeftXPosition % CanvasWFDesigner.GridSize <= CanvasWFDesigner.GridSize / 2)
                 {
@@ -710,7 +695,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners
             // handle.
             double desireWidth = Math.Max(adornedElement.Width + args.HorizontalChange, hitThumb.DesiredSize.Width);
 
-            if (this.designer.SnapingMode == SnapMode.SnapToGrid && !(this.selectedItem.RenderTransform is RotateTransform))
+            if (this.designer.SnappingMode == SnapMode.SnapToGrid && !(this.selectedItem.RenderTransform is RotateTransform))
             {
                 if (desireWidth % CanvasWFDesigner.GridSize >= 0 && desireWidth % CanvasWFDesigner.GridSize <= CanvasWFDesigner.GridSize / 2)
                 {
@@ -782,7 +767,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners
         /// </summary>
         protected override void OnPreviewMouseUp(MouseButtonEventArgs e)
         {
-            ((this.designer.OwnerProjectItem.Project as WebWireframeProject)).PropertyGrid.ForceReload();
+            (this.designer.OwnerProjectItem.Project as WebWireframeProject).PropertyGrid.ForceReload();
         }
 
         private void BuildAdornerCorner(ref Thumb cornerThumb, Cursor customizedCursor)

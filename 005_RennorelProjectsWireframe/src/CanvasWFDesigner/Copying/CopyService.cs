@@ -14,15 +14,15 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Copying
 		private static List<CopyingItem> itemsToCopy = new List<CopyingItem>();
 
 		/// <summary>
-		/// Replaces any earlier copy set; with useNullPoints false each item starts from its
+		/// Replaces any earlier copy set; with useZeroPoints false each item starts from its
 		/// current canvas position.
 		/// </summary>
-		public static void AddCopyItems(List<SketchItemBase> items, bool useNullPoints = true)
+		public static void AddCopyItems(List<SketchItemBase> items, bool useZeroPoints = true)
 		{
 			ClearCopyItems();
 			foreach (SketchItemBase item in items)
 			{
-				if (useNullPoints)
+				if (useZeroPoints)
 				{
 					itemsToCopy.Add(new CopyingItem() { Item = item, LastPastePoint = new Point(0, 0) });
 				}

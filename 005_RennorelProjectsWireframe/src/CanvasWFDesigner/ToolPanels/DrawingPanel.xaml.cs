@@ -72,23 +72,23 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.ToolPanels
         private void RadioButton_Checked(object sender, RoutedEventArgs e)
         {
             CWFDMetadata metadata = TypeMetadata.GetMetadata<CWFDMetadata>(typeof(CanvasWFDesigner));
-            RadioButton sended = sender as RadioButton;
+            RadioButton radioButton = sender as RadioButton;
 
-            if (metadata != null && sended != null)
+            if (metadata != null && radioButton != null)
             {
-                if((string)sended.Tag == "draw")
+                if((string)radioButton.Tag == "draw")
                 {
                     metadata.DrawingMode = InkCanvasEditingMode.Ink;
                 }
-                else if ((string)sended.Tag == "erasepoint")
+                else if ((string)radioButton.Tag == "erasepoint")
                 {
                     metadata.DrawingMode = InkCanvasEditingMode.EraseByPoint;
                 }
-                else if ((string)sended.Tag == "erasestroke")
+                else if ((string)radioButton.Tag == "erasestroke")
                 {
                     metadata.DrawingMode = InkCanvasEditingMode.EraseByStroke;
                 }
-                else if ((string)sended.Tag == "select")
+                else if ((string)radioButton.Tag == "select")
                 {
                     metadata.DrawingMode = InkCanvasEditingMode.Select;
                 }

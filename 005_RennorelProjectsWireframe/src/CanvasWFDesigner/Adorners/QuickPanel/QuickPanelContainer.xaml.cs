@@ -150,7 +150,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners.QuickPanel
             { (config.TextToolsTarget as EditableRichLabel).editor.Focus(); }
         }
 
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void addVariableButton_Click(object sender, RoutedEventArgs e)
         {
             // The text boxes live inside the ComboBox template, so they are looked up by name. If
             // either is missing, the click does nothing.
@@ -183,7 +183,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners.QuickPanel
             }
         }
 
-        private void Button_Click_1(object sender, RoutedEventArgs e)
+        private void removeVariableButton_Click(object sender, RoutedEventArgs e)
         {
             var bs = sender as Button;
 
@@ -209,28 +209,4 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Adorners.QuickPanel
         }
 
 	}
-
-    public class SaveStateConverter : IValueConverter
-    {
-
-        #region IValueConverter Members
-
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            
-            return value;
-        }
-
-        /// <summary>
-        /// Any value written back through this converter marks the current project as changed. The
-        /// value itself passes through unchanged.
-        /// </summary>
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            SavingService.SetDocumentToChangedTable(ProjectsFactory.CurrentProject as ISaveableDocument);
-            return value;
-        }
-
-        #endregion
-    }
 }
