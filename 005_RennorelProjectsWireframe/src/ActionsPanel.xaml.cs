@@ -46,12 +46,12 @@ namespace Rennorel.Projects.Wireframe
                 {
                     // The holder's own event objects are listed, not copies, so edits made in the
                     // editor act on them directly.
-                    ObservableCollection<ItemEvent> actionGroups = (value as IEventsHolder).ObjectEvents;
-                    if (actionGroups != null)
+                    ObservableCollection<ItemEvent> objectEvents = (value as IEventsHolder).ObjectEvents;
+                    if (objectEvents != null)
                     {
-                        foreach (ItemEvent group in actionGroups)
+                        foreach (ItemEvent itemEvent in objectEvents)
                         {
-                            this.Events.Add(group);
+                            this.Events.Add(itemEvent);
                         }
                     }
                 }

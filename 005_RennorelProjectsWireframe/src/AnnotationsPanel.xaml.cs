@@ -19,15 +19,15 @@ namespace Rennorel.Projects.Wireframe
         WebWireframeProject project;
         protected ObservableCollection<AnnotationItem> internalSource = new ObservableCollection<AnnotationItem>();
 
-        object collToShow;
+        object objectToShow;
         public object ObjectToShow
         {
-            get { return collToShow; }
+            get { return objectToShow; }
             set
             {
                 // Setting this property always clears and rebuilds the list, so setting the same
                 // value again refreshes it.
-                collToShow = value;
+                objectToShow = value;
                 internalSource.Clear();
 
                 if (value != null) if (value is SketchItemBase)
@@ -97,7 +97,7 @@ namespace Rennorel.Projects.Wireframe
             // Any edit in an annotation cell marks the project as changed so it gets saved, and
             // the item's mark shows whether it still has annotations.
             SavingService.SetDocumentToChangedTable(project);
-            SketchItemBase item = collToShow as SketchItemBase;
+            SketchItemBase item = objectToShow as SketchItemBase;
             if (item != null)
             {
                 item.RefreshAnnotationMark();

@@ -52,18 +52,16 @@ namespace Rennorel.Projects.Wireframe.Panels
                     {
                         if (sketchObjects.Count > 0)
                         {
-                            // Every item in the list is cast to IStylable, so every item must
-                            // implement it.
-                            commonStyle = (sketchObjects[0] as IStylable).ObjectStyle;
+                            commonStyle = sketchObjects[0].ObjectStyle;
                         }
                         
-                        IStylable objectStyle;
+                        IStylable stylable;
                         foreach (SketchItemBase item in sketchObjects)
                         {
-                            objectStyle = item as IStylable;
-                            if (objectStyle.ObjectStyle == commonStyle)
+                            stylable = item;
+                            if (stylable.ObjectStyle == commonStyle)
                             {
-                                commonStyle = objectStyle.ObjectStyle;
+                                commonStyle = stylable.ObjectStyle;
                             }
                             else
                             {
@@ -145,15 +143,14 @@ namespace Rennorel.Projects.Wireframe.Panels
 
         private void SetObjectStyle(IStylable stylableObj)
         {
-            IStylable so = stylableObj as IStylable;
-            if (so != null)
+            if (stylableObj != null)
             {
                 // Index 0 clears the style rather than assigning the first entry as a style.
                 if (cbStyles.SelectedIndex == 0)
                 {
-                    so.ObjectStyle = null;
+                    stylableObj.ObjectStyle = null;
                 }
-                else so.ObjectStyle = cbStyles.SelectedItem as Style;
+                else stylableObj.ObjectStyle = cbStyles.SelectedItem as Style;
 
                 // Marks the project changed once for each styled object.
                 SavingService.SetDocumentToChangedTable(ProjectsFactory.CurrentProject as ISaveableDocument);

@@ -43,7 +43,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions
         {
             base.GetObjectInfo(info);
 
-            SerializationInfo actionGroupsInfo = new SerializationInfo();
+            SerializationInfo actionGroupInfo = new SerializationInfo();
 
             List<SerializationInfo> actionsCollection = new List<SerializationInfo>();
 
@@ -51,17 +51,17 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions
             // actions in collection order.
             foreach (Action a in this.Actions)
             {
-                SerializationInfo plt = new SerializationInfo();
-                a.GetObjectInfo(plt);
-                actionsCollection.Add(plt);
+                SerializationInfo actionInfo = new SerializationInfo();
+                a.GetObjectInfo(actionInfo);
+                actionsCollection.Add(actionInfo);
             }
 
-            actionGroupsInfo.AddItem("#Actions", actionsCollection);
+            actionGroupInfo.AddItem("#Actions", actionsCollection);
 
             // Name is written even when it is null.
-            actionGroupsInfo.AddItem("#Name", this.Name);
+            actionGroupInfo.AddItem("#Name", this.Name);
 
-            info.AddItem("ActionGroupInfo", actionGroupsInfo);
+            info.AddItem("ActionGroupInfo", actionGroupInfo);
         }
     }
 }

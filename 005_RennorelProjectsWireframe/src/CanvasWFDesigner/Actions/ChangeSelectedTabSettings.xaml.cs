@@ -25,13 +25,13 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions
 			{
 				// Only items whose exact type is TabPanel are listed, so subclasses are skipped; a
 				// missing current designer or owner item lands in the catch.
-				var tp = from SketchItemBase i in ((Designer.Current as CanvasWFDesigner).OwnerProjectItem as WFItem).DesignerItems
+				var tp = from i in ((Designer.Current as CanvasWFDesigner).OwnerProjectItem as WFItem).DesignerItems
 						 where i.GetType() == typeof(Items.TabPanel)
 						 select i;
 				panels.Clear();
 				foreach (SketchItemBase tabPanel in tp)
 				{
-					panels.Add(new TabPanelListItem() { Owner = (tabPanel) as Items.TabPanel });
+					panels.Add(new TabPanelListItem() { Owner = tabPanel as Items.TabPanel });
 				}
 				tabPanels.ItemsSource = panels;
 			}
@@ -43,13 +43,13 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions
 
 		private void tabPanels_SelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
-			TabPanelListItem ptli = tabPanels.SelectedValue as TabPanelListItem;
-			if (ptli != null)
+			TabPanelListItem selected = tabPanels.SelectedValue as TabPanelListItem;
+			if (selected != null)
 			{
-				panelItems.ItemsSource = ptli.Owner.Panels;
+				panelItems.ItemsSource = selected.Owner.Panels;
 			}
 			// Cleared to null when nothing is selected, as ChangeToItem is below.
-			Owner.TargetPanel = ptli != null ? ptli.Owner : null;
+			Owner.TargetPanel = selected != null ? selected.Owner : null;
 		}
 
 		private void panelItems_SelectionChanged(object sender, SelectionChangedEventArgs e)

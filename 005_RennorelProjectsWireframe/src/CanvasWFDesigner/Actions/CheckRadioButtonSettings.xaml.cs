@@ -29,11 +29,11 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions
             {
                 // Any failure here, such as no current canvas designer or owner item, leads to an
                 // error message and an empty list.
-                var items = (((Designer.Current as CanvasWFDesigner).OwnerProjectItem as Proj.WFItem).DesignerItems);
+                var designerItems = (((Designer.Current as CanvasWFDesigner).OwnerProjectItem as Proj.WFItem).DesignerItems);
 
                 desItems.Clear();
 
-                foreach (var item in items)
+                foreach (var item in designerItems)
                 {
                     if (item.GetType() == typeof(Items.RadioButton))
                     {

@@ -111,11 +111,11 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions
             {
                 // Finds the target among the items being loaded by its UniqueId. If none matches,
                 // TargetItem stays unset.
-                IEnumerable<SketchItemBase> plt = postLoadingItems.Keys.Where(i => i.UniqueId == (Guid)actionInfo.Items["#TargetItem"]);
+                IEnumerable<SketchItemBase> items = postLoadingItems.Keys.Where(i => i.UniqueId == (Guid)actionInfo.Items["#TargetItem"]);
 
-                if (plt.Any())
+                if (items.Any())
                 {
-                    this.TargetItem = plt.First();
+                    this.TargetItem = items.First();
                 }
             }
         }

@@ -31,7 +31,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions
             // list as built so far.
             try
             {
-                var items = ((Rennorel.Projects.Designers.Designer.Current as Wireframe.CanvasWFDesigner.CanvasWFDesigner)
+                var designerItems = ((Rennorel.Projects.Designers.Designer.Current as Wireframe.CanvasWFDesigner.CanvasWFDesigner)
                     .OwnerProjectItem as Wireframe.Proj.WFItem).DesignerItems;
 
                 desItems.Clear();
@@ -39,7 +39,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions
                 // offered for them; every other action lists all designer items.
                 if (this.owner is ToggleButtonOn || this.owner is ToggleButtonOff)
                 {
-                    foreach (var item in items)
+                    foreach (var item in designerItems)
                     {
                         if (item is Wireframe.CanvasWFDesigner.Items.Button)
                             desItems.Add(new SketchItemListboxItem() { Owner = item });
@@ -47,7 +47,7 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions
                 }
                 else
                 {
-                    foreach (var item in items)
+                    foreach (var item in designerItems)
                     {
                         desItems.Add(new SketchItemListboxItem() { Owner = item });
                     }

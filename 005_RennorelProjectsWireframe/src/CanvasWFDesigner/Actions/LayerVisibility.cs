@@ -105,24 +105,24 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions
                     //Найти проект в котором сейчас находится объект с его ParentItemUid
 
                     Guid parentItem = (Guid)actionInfo.Items["#ParentItem"];
-                    ProjectItem item = ProjectsFactory.CurrentProject.RootItem.FindProjectItemInTreeByUid(parentItem);
-                    if (item == null)
+                    ProjectItem parentPage = ProjectsFactory.CurrentProject.RootItem.FindProjectItemInTreeByUid(parentItem);
+                    if (parentPage == null)
                     {
                         // A parent not in the project tree is looked up among the master pages of
                         // the current web wireframe project.
                         var query = (ProjectsFactory.CurrentProject as Proj.WebWireframeProject).MasterPages.Where(m => m.UniqueId == parentItem);
                         if (query.Any())
                         {
-                            item = query.First();
+                            parentPage = query.First();
                         }
                     }
 
                     Guid itemGuid = (Guid)actionInfo.Items["#Item"];
                     // Item stays unset if the parent page is not found or is not a WFItem.
-                    if (item is Proj.WFItem)
+                    if (parentPage is Proj.WFItem)
                     {
                         // Stays unset when the page no longer has a layer with the saved Uid.
-                        Item = (item as Proj.WFItem).Layers.Where(i => i.UniqueId == itemGuid).FirstOrDefault();
+                        Item = (parentPage as Proj.WFItem).Layers.Where(i => i.UniqueId == itemGuid).FirstOrDefault();
                     }
                 }
             }
@@ -224,34 +224,23 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions
                     Guid parentItem = (Guid)actionInfo.Items["#ParentItem"];
                     // The parent is searched first in the project tree, then among the master
                     // pages.
-                    ProjectItem item = ProjectsFactory.CurrentProject.RootItem.FindProjectItemInTreeByUid(parentItem);
-                    if (item == null)
+                    ProjectItem parentPage = ProjectsFactory.CurrentProject.RootItem.FindProjectItemInTreeByUid(parentItem);
+                    if (parentPage == null)
                     {
                         var query = (ProjectsFactory.CurrentProject as Proj.WebWireframeProject).MasterPages.Where(m => m.UniqueId == parentItem);
                         if (query.Any())
                         {
-                            item = query.First();
+                            parentPage = query.First();
                         }
                     }
 
                     Guid itemGuid = (Guid)actionInfo.Items["#Item"];
-                    if (item is Proj.WFItem)
+                    if (parentPage is Proj.WFItem)
                     {
                         // Stays unset when the page has no layer with the saved Uid.
-                        Item = (item as Proj.WFItem).Layers.Where(i => i.UniqueId == itemGuid).FirstOrDefault();
+                        Item = (parentPage as Proj.WFItem).Layers.Where(i => i.UniqueId == itemGuid).FirstOrDefault();
                     }
                 }
-            }
-        }
-    }
-
-    public class KeyDownEvent : Actions.ItemEvent
-    {
-        public override string Name
-        {
-            get
-            {
-                return "On Key Down";
             }
         }
     }

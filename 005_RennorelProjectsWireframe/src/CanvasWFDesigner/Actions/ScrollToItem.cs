@@ -134,11 +134,11 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions
             {
                 // Finds the item among the items being loaded by its UniqueId. If none matches,
                 // ItemToShow stays unset.
-                IEnumerable<SketchItemBase> plt = postLoadingItems.Keys.Where(i => i.UniqueId == (Guid)actionInfo.Items["#ItemToShow"]);
+                IEnumerable<SketchItemBase> items = postLoadingItems.Keys.Where(i => i.UniqueId == (Guid)actionInfo.Items["#ItemToShow"]);
 
-                if (plt.Any())
+                if (items.Any())
                 {
-                    this.ItemToShow = plt.First();
+                    this.ItemToShow = items.First();
                 }
             }
         }

@@ -95,20 +95,20 @@ namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions
                 Guid parentItem = (Guid)actionInfo.Items["#ParentItem"];
                 // The owning page is looked up first in the project tree, then among master pages,
                 // because layers can belong to either.
-                ProjectItem item = ProjectsFactory.CurrentProject.RootItem.FindProjectItemInTreeByUid(parentItem);
+                ProjectItem parentPage = ProjectsFactory.CurrentProject.RootItem.FindProjectItemInTreeByUid(parentItem);
                 Guid itemGuid = (Guid)actionInfo.Items["#Item"];
 
-                if (item == null)//try to find its masterpage
+                if (parentPage == null)//try to find its masterpage
                 {
                     ObservableCollection<MasterPageItem> masterPages = (ProjectsFactory.CurrentProject as WebWireframeProject).MasterPages;
                     IEnumerable<MasterPageItem> masterPageItems = masterPages.Where(m => m.UniqueId == parentItem);
                     if (masterPageItems.Any())
-                        item = masterPageItems.First();
+                        parentPage = masterPageItems.First();
                 }
 
-                if (item is WFItem)
+                if (parentPage is WFItem)
                 {
-                    ObservableCollection<LayerItem> layerItems = ((WFItem)item).Layers;
+                    ObservableCollection<LayerItem> layerItems = ((WFItem)parentPage).Layers;
                     // Stays unset if the owning item has no layer with the saved id.
                     this.Item = layerItems.Where(i => i.UniqueId == itemGuid).FirstOrDefault();
                 }

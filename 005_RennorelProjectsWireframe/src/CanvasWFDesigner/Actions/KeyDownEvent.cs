@@ -1,0 +1,13 @@
+namespace Rennorel.Projects.Wireframe.CanvasWFDesigner.Actions
+{
+    public class KeyDownEvent : Actions.ItemEvent
+    {
+        public override string Name
+        {
+            get
+            {
+                return "On Key Down";
+            }
+        }
+    }
+}
