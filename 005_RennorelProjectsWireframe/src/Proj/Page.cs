@@ -200,8 +200,8 @@ namespace Rennorel.Projects.Wireframe.Proj
                 designer.Width = designerSize.Width;
                 designer.Height = designerSize.Height;
                 designer.EndInit();
-                designer.Measure(new Size(designerSize.Width, designerSize.Height));
-                designer.Arrange(new Rect(new Size(designerSize.Width, designerSize.Height)));
+                designer.Measure(designerSize);
+                designer.Arrange(new Rect(designerSize));
                 designer.UpdateLayout();
                 MasterPage = masterPage;
             }

@@ -101,23 +101,23 @@ namespace Rennorel.Projects.Wireframe.Proj
             using (Stream fileStream = File.Open(Path.Combine
                 (tempPath, subfolder, UniqueId.ToString()), FileMode.Create))
             {
-                SerializationInfo pageInfo = new SerializationInfo();
+                SerializationInfo styleInfo = new SerializationInfo();
                 // Subclass data goes in first; the item list is added after it under
                 // StyleItemsColl.
-                this.GetAdditionalSerializationInfo(pageInfo);
+                this.GetAdditionalSerializationInfo(styleInfo);
 
-                List<SerializationInfo> lisSer = new List<SerializationInfo>();
+                List<SerializationInfo> itemInfos = new List<SerializationInfo>();
                 SerializationInfo itemInfo;
                 foreach (PropertyGridItem item in this.StyleItems)
                 {
                     itemInfo = new SerializationInfo();
                     item.GetSerializationInfo(itemInfo);
-                    lisSer.Add(itemInfo);
+                    itemInfos.Add(itemInfo);
                 }
 
-                pageInfo.AddItem("StyleItemsColl", lisSer);
+                styleInfo.AddItem("StyleItemsColl", itemInfos);
 
-                SerializationInfo.Serialize(pageInfo, fileStream);
+                SerializationInfo.Serialize(styleInfo, fileStream);
             }
         }
         public void LoadFromHddVersion_1_0(string tempPath, string subfolder, Guid guid, string name)
@@ -143,7 +143,7 @@ namespace Rennorel.Projects.Wireframe.Proj
             }
         }
 
-        protected virtual void GetAdditionalSerializationInfo(SerializationInfo pageInfo)
+        protected virtual void GetAdditionalSerializationInfo(SerializationInfo styleInfo)
         {
         }
 

@@ -259,7 +259,7 @@ namespace Rennorel.Projects.Wireframe.Proj
                     // Files without LayersColl keep items where AddDesignItem placed them.
                     if (layers != null)
                     {
-                        int layerId = 0;
+                        int layerIndex = 0;
                         foreach (SerializationInfo innerInfo in layers)
                         {
                             string name = (string)innerInfo.Items["Name"];
@@ -272,15 +272,15 @@ namespace Rennorel.Projects.Wireframe.Proj
                             {
                                 if (val is int)
                                 {
-                                    layerId = (int)val;
+                                    layerIndex = (int)val;
                                 }
                             }))
                             {
-                                layerId++;
+                                layerIndex++;
                             }
                             Brush bkg = Converter.ConvertToWpf(innerInfo.Items["Bkg"]) as Brush;
 
-                            LayerItem layer = new LayerItem(layerId, name, designer as CanvasWFDesigner.CanvasWFDesigner, layerUid);
+                            LayerItem layer = new LayerItem(layerIndex, name, designer as CanvasWFDesigner.CanvasWFDesigner, layerUid);
                             layer.IsClickThru = isClickThru;
                             layer.Background = bkg;
                             Layers.Add(layer);

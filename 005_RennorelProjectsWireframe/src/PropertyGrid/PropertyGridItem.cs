@@ -181,23 +181,23 @@ namespace Rennorel.Projects.Wireframe.PropertyGrid
 
           Guid uid = (Guid)val;
 
-          var a = (ProjectsFactory.CurrentProject as WebWireframeProject).MasterPages.Where((i) =>
+          var matchingMasterPages = (ProjectsFactory.CurrentProject as WebWireframeProject).MasterPages.Where((i) =>
           {
             return i.UniqueId == uid;
           });
-          if (a.Any())
-            Value = a.First();
+          if (matchingMasterPages.Any())
+            Value = matchingMasterPages.First();
         }
       }
       else
         value = null;
       if (info.Items.ContainsKey("#CollectionLoaderMethod"))
       {
-        var t = Type.GetType(info.Items["#CollectionLoaderType"] as string);
-        var s = info.Items["#CollectionLoaderMethod"] as string;
-        if (t != null)
+        var loaderType = Type.GetType(info.Items["#CollectionLoaderType"] as string);
+        var loaderMethodName = info.Items["#CollectionLoaderMethod"] as string;
+        if (loaderType != null)
         {
-          var mi = t.GetMethod(s, BindingFlags.Static | BindingFlags.NonPublic);
+          var mi = loaderType.GetMethod(loaderMethodName, BindingFlags.Static | BindingFlags.NonPublic);
           CollectionLoader = Delegate.CreateDelegate(typeof(CollectionLoader), mi) as CollectionLoader;
         }
       }

@@ -121,11 +121,11 @@ namespace Rennorel.Projects.Wireframe.Proj.SaveFormators
                         #endregion
 
                         // Open tabs
-                        XElement loadOpenContent = new XElement("OpenContent");
+                        XElement openContent = new XElement("OpenContent");
 
-                        SaveOpenContent(loadOpenContent, project, temppath);
+                        SaveOpenContent(openContent, project, temppath);
 
-                        projectRoot.Add(loadOpenContent);
+                        projectRoot.Add(openContent);
 
                         // End of project items
                         doc.Save(file);
@@ -141,7 +141,7 @@ namespace Rennorel.Projects.Wireframe.Proj.SaveFormators
                         // Keys and values are converted to ordinary objects before serialization;
                         // loading converts them back with ConvertToWpf, so both directions must handle
                         // the same types.
-                        foreach (KeyValuePair<object, object> addRes in (project.AdditionalResources as Dictionary<object, object>))
+                        foreach (KeyValuePair<object, object> addRes in project.AdditionalResources)
                         {
                             addResources.Add(addRes.Key.ConvertToOrdinary(),
                                 addRes.Value.ConvertToOrdinary());
@@ -349,11 +349,11 @@ namespace Rennorel.Projects.Wireframe.Proj.SaveFormators
             {
                 // Unzip file
                 FastZip fastZip = new FastZip();
-                string filePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Rennorel", "temp", Guid.NewGuid().ToString());
+                string tempFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Rennorel", "temp", Guid.NewGuid().ToString());
                 string filename = Path.GetFileName(path);
                 // Set before extracting, so the cleanup below finds a partly extracted folder.
-                tempProjFilePath = Path.Combine(filePath, filename);
-                fastZip.ExtractZip(path, filePath, null);
+                tempProjFilePath = Path.Combine(tempFolder, filename);
+                fastZip.ExtractZip(path, tempFolder, null);
 
                 WebWireframeProject project = null;
                 
@@ -475,7 +475,7 @@ namespace Rennorel.Projects.Wireframe.Proj.SaveFormators
                         {
                             foreach (KeyValuePair<object, object> addRes in val as Dictionary<object, object>)
                             {
-                                (project.AdditionalResources as Dictionary<object, object>).Add(addRes.Key.ConvertToWpf(), addRes.Value.ConvertToWpf());
+                                project.AdditionalResources.Add(addRes.Key.ConvertToWpf(), addRes.Value.ConvertToWpf());
                             }
                         }
                     });
@@ -540,9 +540,9 @@ namespace Rennorel.Projects.Wireframe.Proj.SaveFormators
                 if (item.Attribute("Owner") == null) continue;
                 Guid id = Guid.Parse((String)item.Attribute("ID"));
                 bool? isSelected = (bool?)item.Attribute("IsSelected");
-                Guid? owner = Guid.Parse((String)item.Attribute("Owner")); // Find open designer
+                Guid owner = Guid.Parse((String)item.Attribute("Owner")); // Find open designer
 
-                ProjectItem pit = project.RootItem.FindProjectItemInTreeByUid(owner.Value) ?? project.MasterPages.FirstOrDefault(m => m.UniqueId == owner.Value);
+                ProjectItem pit = project.RootItem.FindProjectItemInTreeByUid(owner) ?? project.MasterPages.FirstOrDefault(m => m.UniqueId == owner);
                 if (pit != null)
                 {
                     // Only the selected tab gets its designer created in the normal way; others
@@ -570,10 +570,10 @@ namespace Rennorel.Projects.Wireframe.Proj.SaveFormators
             foreach (XElement item in items.Elements("Style"))
             {
                 String name = (String)item.Attribute("Name");
-                Guid? id = Guid.Parse((String)item.Attribute("ID"));
+                Guid id = Guid.Parse((String)item.Attribute("ID"));
 
                 Style style = new Style();
-                style.LoadFromHddVersion_1_0(project.TempPath, STYLES_FOLDER, id.Value, name);
+                style.LoadFromHddVersion_1_0(project.TempPath, STYLES_FOLDER, id, name);
 
                 project.Styles.Add(style);
             }
@@ -602,14 +602,14 @@ namespace Rennorel.Projects.Wireframe.Proj.SaveFormators
             foreach (XElement item in items.Elements("Item"))
             {
                 String name = (String)item.Attribute("Name");
-                Guid? id = Guid.Parse((String)item.Attribute("ID"));
+                Guid id = Guid.Parse((String)item.Attribute("ID"));
 
                 MasterPageItem masterPI = project.CreateChildItem<MasterPageItem>(name, id);
                 project.MasterPages.Add(masterPI);
 
-                var postLoadingSenseless = masterPI.LoadFromHddVersion_1_0(project.TempPath, LAYOUTS_FOLDER, postLoadingScreens);
+                var loadedItems = masterPI.LoadFromHddVersion_1_0(project.TempPath, LAYOUTS_FOLDER, postLoadingScreens);
 
-                foreach (KeyValuePair<SketchItemBase, SerializationInfo> pair in postLoadingSenseless)
+                foreach (KeyValuePair<SketchItemBase, SerializationInfo> pair in loadedItems)
                 {
                     // Item keys must be unique across all layouts and screens; a duplicate makes
                     // Dictionary.Add throw and the load is reported as broken.
@@ -623,7 +623,7 @@ namespace Rennorel.Projects.Wireframe.Proj.SaveFormators
             foreach (XElement item in items.Elements("Item"))
             {
                 String name = (String)item.Attribute("Name");
-                Guid? id = Guid.Parse((String)item.Attribute("ID"));
+                Guid id = Guid.Parse((String)item.Attribute("ID"));
                 Type type = StringToProjectItemType((String)item.Attribute("Type"));
                 // The type string decides the concrete item class; an unknown Type value throws
                 // and the file is reported as unsupported.
@@ -632,9 +632,9 @@ namespace Rennorel.Projects.Wireframe.Proj.SaveFormators
 
                 // Every item, folders included, is loaded as a WFItem, so the returned map lists
                 // the elements that still need styles and actions.
-                var postLoadingSenseless = (pi as WFItem).LoadFromHddVersion_1_0(project.TempPath, SCREENS_FOLDER, postLoadingScreens);
+                var loadedItems = (pi as WFItem).LoadFromHddVersion_1_0(project.TempPath, SCREENS_FOLDER, postLoadingScreens);
 
-                foreach (KeyValuePair<SketchItemBase, SerializationInfo> pair in postLoadingSenseless)
+                foreach (KeyValuePair<SketchItemBase, SerializationInfo> pair in loadedItems)
                 {
                     postLoadingItems.Add(pair.Key, pair.Value);
                 }

@@ -40,14 +40,14 @@ namespace Rennorel.Projects.Wireframe.PropertyGrid.Cmds
             {
                 // Only public properties whose name matches propertyName exactly (case-sensitive)
                 // are set. If none match, nothing changes and oldValue stays null.
-                foreach(var link in item.ItemLink.GetType().GetProperties())
+                foreach(var property in item.ItemLink.GetType().GetProperties())
                 {
-                    if (link.Name == propertyName)
+                    if (property.Name == propertyName)
                     {
                         // The current value is read before the write so that Undo has something to
                         // restore.
-                        oldValue = link.GetValue(item.ItemLink, null);
-                        link.SetValue(item.ItemLink, newValue, null);
+                        oldValue = property.GetValue(item.ItemLink, null);
+                        property.SetValue(item.ItemLink, newValue, null);
                     }
                 }
             }
@@ -56,12 +56,12 @@ namespace Rennorel.Projects.Wireframe.PropertyGrid.Cmds
                 // Every selected element gets the same newValue.
                 foreach(var link in item.ItemLinkColl)
                 {
-                    foreach (var res in link.GetType().GetProperties())
+                    foreach (var property in link.GetType().GetProperties())
                     {
-                        if (res.Name == propertyName)
+                        if (property.Name == propertyName)
                         {
-                            oldValues[link] = res.GetValue(link, null);
-                            res.SetValue(link, newValue, null);
+                            oldValues[link] = property.GetValue(link, null);
+                            property.SetValue(link, newValue, null);
                         }
                     }
                 }
@@ -74,15 +74,15 @@ namespace Rennorel.Projects.Wireframe.PropertyGrid.Cmds
         {
             if (item.ItemLink != null)
             {
-                foreach(var link in item.ItemLink.GetType().GetProperties())
+                foreach(var property in item.ItemLink.GetType().GetProperties())
                 {
-                    if (link.Name == propertyName)
+                    if (property.Name == propertyName)
                     {
                         // The flag is true only while the element and item.Value are written, so
                         // code that watches item.Value can tell this write comes from undo or
                         // redo.
                         item.IsUndoOrRedoing = true;
-                        link.SetValue(item.ItemLink, oldValue, null);
+                        property.SetValue(item.ItemLink, oldValue, null);
                         item.Value = oldValue;
                         item.IsUndoOrRedoing = false;
                     }
@@ -92,12 +92,12 @@ namespace Rennorel.Projects.Wireframe.PropertyGrid.Cmds
             {
                 foreach(var link in item.ItemLinkColl)
                 {
-                    foreach(var res in link.GetType().GetProperties())
+                    foreach(var property in link.GetType().GetProperties())
                     {
-                        if (res.Name == propertyName)
+                        if (property.Name == propertyName)
                         {
                             item.IsUndoOrRedoing = true;
-                            res.SetValue(link, oldValues[link], null);
+                            property.SetValue(link, oldValues[link], null);
                             item.Value = oldValues[link];
                             item.IsUndoOrRedoing = false;
                         }
@@ -113,12 +113,12 @@ namespace Rennorel.Projects.Wireframe.PropertyGrid.Cmds
         {
             if (item.ItemLink != null)
             {
-                foreach(var link in item.ItemLink.GetType().GetProperties())
+                foreach(var property in item.ItemLink.GetType().GetProperties())
                 {
-                    if (link.Name == propertyName)
+                    if (property.Name == propertyName)
                     {
                         item.IsUndoOrRedoing = true;
-                        link.SetValue(item.ItemLink, newValue, null);
+                        property.SetValue(item.ItemLink, newValue, null);
                         item.Value = newValue;
                         item.IsUndoOrRedoing = false;
                     }
@@ -128,12 +128,12 @@ namespace Rennorel.Projects.Wireframe.PropertyGrid.Cmds
             {
                 foreach(var link in item.ItemLinkColl)
                 {
-                    foreach(var res in link.GetType().GetProperties())
+                    foreach(var property in link.GetType().GetProperties())
                     {
-                        if (res.Name == propertyName)
+                        if (property.Name == propertyName)
                         {
                             item.IsUndoOrRedoing = true;
-                            res.SetValue(link, newValue, null);
+                            property.SetValue(link, newValue, null);
                             item.Value = newValue;
                             item.IsUndoOrRedoing = false;
                         }

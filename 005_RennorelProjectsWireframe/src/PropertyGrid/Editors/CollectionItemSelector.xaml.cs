@@ -37,9 +37,9 @@ namespace Rennorel.Projects.Wireframe.PropertyGrid.Editors
     /// <summary> Set runtime data </summary>
     public void SetRuntimeData(object data)
     {
-      CollectionLoader pldr = data as CollectionLoader;
+      CollectionLoader loader = data as CollectionLoader;
       // Data that is not a CollectionLoader is ignored, which leaves the list unbound and empty.
-      if (pldr != null) this.DataContext = pldr();
+      if (loader != null) this.DataContext = loader();
     }
 
     /// <summary> Return data for this dialog </summary>

@@ -65,7 +65,7 @@ namespace Rennorel.Projects.Wireframe.Proj.Export.Html
             Smart.Default.InsertExtension(0, (IFormatter)new BrushSmartFormatExtension());
             Smart.Default.InsertExtension(0, (IFormatter)new LBItemsCollectionSmartFormatExtension());
             Smart.Default.InsertExtension(0, (IFormatter)new DropdownListCollectionSmartFormatExtension());
-            Smart.Default.InsertExtension(0, (IFormatter)new GuidFormatorSmartFormatExtension());
+            Smart.Default.InsertExtension(0, (IFormatter)new CursorSmartFormatExtension());
             Smart.Default.InsertExtension(0, (IFormatter)new AnnotationsFieldsSmartFormatExtension());
             Smart.Default.InsertExtension(0, (IFormatter)new GlobalVariablesCollectionSmartFormatExtension());
             Smart.Default.InsertExtension(0, (IFormatter)new SketchItemsSmartFormatExtension());
@@ -73,27 +73,27 @@ namespace Rennorel.Projects.Wireframe.Proj.Export.Html
             // The templates load once per process. A missing resource makes the type initializer
             // throw, and every later use of HtmlExporter then fails with
             // TypeInitializationException.
-            StreamResourceInfo resource = Application.GetResourceStream(new Uri(string.Format(@"pack://application:,,,/WireframeProject;component/Resources/Export/Html/page.html")));
+            StreamResourceInfo resource = Application.GetResourceStream(new Uri(@"pack://application:,,,/WireframeProject;component/Resources/Export/Html/page.html"));
             using (StreamReader sr = new StreamReader(resource.Stream))
             {
                 screenTemplates.Add(typeof(Page), sr.ReadToEnd());
             }
-            resource = Application.GetResourceStream(new Uri(string.Format(@"pack://application:,,,/WireframeProject;component/Resources/Export/Html/smartphonescreen.html")));
+            resource = Application.GetResourceStream(new Uri(@"pack://application:,,,/WireframeProject;component/Resources/Export/Html/smartphonescreen.html"));
             using (StreamReader sr = new StreamReader(resource.Stream))
             {
                 screenTemplates.Add(typeof(SmartphoneScreen), sr.ReadToEnd());
             }
-            resource = Application.GetResourceStream(new Uri(string.Format(@"pack://application:,,,/WireframeProject;component/Resources/Export/Html/changelogpage.html")));
+            resource = Application.GetResourceStream(new Uri(@"pack://application:,,,/WireframeProject;component/Resources/Export/Html/changelogpage.html"));
             using (StreamReader sr = new StreamReader(resource.Stream))
             {
                 screenTemplates.Add(typeof(ChangelogPage), sr.ReadToEnd());
             }
-            resource = Application.GetResourceStream(new Uri(string.Format(@"pack://application:,,,/WireframeProject;component/Resources/Export/Html/layer.html")));
+            resource = Application.GetResourceStream(new Uri(@"pack://application:,,,/WireframeProject;component/Resources/Export/Html/layer.html"));
             using (StreamReader sr = new StreamReader(resource.Stream))
             {
                 layerTemplate = sr.ReadToEnd();
             }
-            resource = Application.GetResourceStream(new Uri(string.Format(@"pack://application:,,,/WireframeProject;component/Resources/Export/Html/annotationBox.html")));
+            resource = Application.GetResourceStream(new Uri(@"pack://application:,,,/WireframeProject;component/Resources/Export/Html/annotationBox.html"));
             using (StreamReader sr = new StreamReader(resource.Stream))
             {
                 annotationBoxTemplate = sr.ReadToEnd();
@@ -175,7 +175,7 @@ namespace Rennorel.Projects.Wireframe.Proj.Export.Html
 
         private static void CreateLeftPanel(WebWireframeProject project, string path)
         {
-            StreamResourceInfo resource = Application.GetResourceStream(new Uri(string.Format(@"pack://application:,,,/WireframeProject;component/Resources/Export/Html/files/leftpanel.html")));
+            StreamResourceInfo resource = Application.GetResourceStream(new Uri(@"pack://application:,,,/WireframeProject;component/Resources/Export/Html/files/leftpanel.html"));
             // The default screen is the first checked wrapper that is not the root, in the order
             // of the Wrappers list. If there are none, the export stops after index.html and the
             // folders have been made.
@@ -238,7 +238,7 @@ namespace Rennorel.Projects.Wireframe.Proj.Export.Html
                                 // layers.
                                 if (screen.MasterPage != null)
                                 {
-                                    var lh = new List<object>();
+                                    var masterLayerItems = new List<object>();
                                     // layers
                                     if (screen.MasterPage.Layers.Any())
                                     {
@@ -261,7 +261,7 @@ namespace Rennorel.Projects.Wireframe.Proj.Export.Html
                                                     // Items already rendered inside a layer are
                                                     // remembered, so the pass over designer items does
                                                     // not draw them a second time.
-                                                    lh.Add(sib);
+                                                    masterLayerItems.Add(sib);
                                                 }
                                             }
 
@@ -283,15 +283,15 @@ namespace Rennorel.Projects.Wireframe.Proj.Export.Html
 
                                         // Items in a container are left out here, presumably
                                         // because their container's template renders them.
-                                        if (sib.IsInContainer == false && !lh.Contains(sib))
+                                        if (sib.IsInContainer == false && !masterLayerItems.Contains(sib))
                                         { sbMasterPageItems.Append(GetHtmlForItem(sib, path)); }
                                     }
                                 }
                             }
 
-                            // Separate from lh, so a master page item is filtered only against
+                            // Separate from masterLayerItems, so a master page item is filtered only against
                             // master page layers.
-                            var lh1 = new List<object>();
+                            var layerItems = new List<object>();
                             
                             // layers
                             if (((item as WFItem).Layers.Any()))
@@ -310,7 +310,7 @@ namespace Rennorel.Projects.Wireframe.Proj.Export.Html
                                         if (sib != null)
                                         {
                                             sb.Append(GetHtmlForItem(sib, path));
-                                            lh1.Add(sib);
+                                            layerItems.Add(sib);
                                         }
                                     }
 
@@ -327,7 +327,7 @@ namespace Rennorel.Projects.Wireframe.Proj.Export.Html
                             {
                                 sbJS.Append(GetJScriptForItem(sib));
 
-                                if (sib.IsInContainer == false && !lh1.Contains(sib))
+                                if (sib.IsInContainer == false && !layerItems.Contains(sib))
                                 { sbItems.Append(GetHtmlForItem(sib, path)); }
                             }
                             if (item is ChangelogPage) 
@@ -352,9 +352,9 @@ namespace Rennorel.Projects.Wireframe.Proj.Export.Html
                                 // Annotations hold their items by weak reference. An item that has
                                 // been collected is skipped. A target that is not a sketch item
                                 // reaches the template as null.
-                                if (dr["_object_ref"] is WeakReference && (dr["_object_ref"] as WeakReference).IsAlive)
+                                if (dr[AnnotationsDB.OBJECT_REFERENCE_COLUMN_NAME] is WeakReference && (dr[AnnotationsDB.OBJECT_REFERENCE_COLUMN_NAME] as WeakReference).IsAlive)
                                 {
-                                    SketchItemBase sib = (dr["_object_ref"] as WeakReference).Target as SketchItemBase;
+                                    SketchItemBase sib = (dr[AnnotationsDB.OBJECT_REFERENCE_COLUMN_NAME] as WeakReference).Target as SketchItemBase;
 
                                     sbAnoDescrs.Append(Smart.Format(annotationBoxTemplate, new
                                     {
@@ -465,8 +465,8 @@ namespace Rennorel.Projects.Wireframe.Proj.Export.Html
                 (item.Parent as Panel).Children.Remove(item);
                 v.Child = item;
 
-                v.Measure(new Size(currentSize.Width, currentSize.Height));
-                v.Arrange(new Rect(new Size(currentSize.Width, currentSize.Height)));
+                v.Measure(currentSize);
+                v.Arrange(new Rect(currentSize));
                 v.UpdateLayout();
             }
             
@@ -540,7 +540,7 @@ namespace Rennorel.Projects.Wireframe.Proj.Export.Html
 
         private static string GetHtmlContainer(WebWireframeProject project)
         {
-            StreamResourceInfo resource = Application.GetResourceStream(new Uri(string.Format(@"pack://application:,,,/WireframeProject;component/Resources/Export/Html/index.html")));
+            StreamResourceInfo resource = Application.GetResourceStream(new Uri(@"pack://application:,,,/WireframeProject;component/Resources/Export/Html/index.html"));
             if (project.RootItem.Items.Count == 0)
             {
                 return string.Empty;
@@ -590,7 +590,7 @@ namespace Rennorel.Projects.Wireframe.Proj.Export.Html
         {
             if (!binary)
             {
-                StreamResourceInfo resource = Application.GetResourceStream(new Uri(string.Format(@"pack://application:,,,/WireframeProject;component/Resources/" + uriPart)));
+                StreamResourceInfo resource = Application.GetResourceStream(new Uri(@"pack://application:,,,/WireframeProject;component/Resources/" + uriPart));
 
                 using (StreamWriter sw = new StreamWriter(File.Open(realPath, FileMode.Create)))
                 {
@@ -602,17 +602,17 @@ namespace Rennorel.Projects.Wireframe.Proj.Export.Html
             }
             else
             {
-                StreamResourceInfo resource = Application.GetResourceStream(new Uri(string.Format(@"pack://application:,,,/WireframeProject;component/Resources/" + uriPart)));
+                StreamResourceInfo resource = Application.GetResourceStream(new Uri(@"pack://application:,,,/WireframeProject;component/Resources/" + uriPart));
 
-                using (BinaryWriter sr = new BinaryWriter(File.Open(realPath, FileMode.Create)))
+                using (BinaryWriter bw = new BinaryWriter(File.Open(realPath, FileMode.Create)))
                 {
                     using (BinaryReader br = new BinaryReader(resource.Stream))
                     {
                         // A single Read call is assumed to fill the buffer. The stream length must
                         // fit in an int.
                         byte[] bytes = new byte[resource.Stream.Length];
-                        br.Read(bytes, 0, (int)bytes.Length);
-                        sr.Write(bytes);
+                        br.Read(bytes, 0, bytes.Length);
+                        bw.Write(bytes);
                     }
                 }
             }
@@ -663,13 +663,13 @@ namespace Rennorel.Projects.Wireframe.Proj.Export.Html
                 IEnumerable<SketchItemBase> items = current as IEnumerable<SketchItemBase>;
 
                 StringBuilder html = new StringBuilder();
-                List<SketchItemBase> lh = new List<SketchItemBase>();
+                List<SketchItemBase> itemsCopy = new List<SketchItemBase>();
                 foreach (var v in items)
                 {
-                    lh.Add(v);
+                    itemsCopy.Add(v);
                 }
 
-                foreach (SketchItemBase sib in lh)
+                foreach (SketchItemBase sib in itemsCopy)
                 {
                     html.Append(HtmlExporter.GetHtmlForItem(sib, HtmlExporter.CurrentPath));
                 }

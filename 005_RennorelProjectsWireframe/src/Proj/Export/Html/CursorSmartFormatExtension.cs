@@ -2,7 +2,7 @@ using SmartFormat.Core.Extensions;
 
 namespace Rennorel.Projects.Wireframe.Proj.Export.Html
 {
-    class GuidFormatorSmartFormatExtension: IFormatter
+    class CursorSmartFormatExtension: IFormatter
     {
         public string Name { get; set; } = "cursor";
         public bool CanAutoDetect { get; set; } = true;
