@@ -121,7 +121,7 @@ namespace Rennorel
             window.ShowDialog();
         }
 
-        private void menu1_Click(object sender, RoutedEventArgs e)
+        private void appMenu_Click(object sender, RoutedEventArgs e)
         {
             // Every MenuItem click bubbles here, including the Help items that have their own
             // handlers. Items are dispatched by x:Name, and unmatched names do nothing.

@@ -28,7 +28,7 @@ namespace Rennorel.Projects.UI
                 this.Height = 100;
             }
             // load 'create project'-interface
-            this.button1.IsEnabled = false;
+            this.btnOk.IsEnabled = false;
             // Runs after OK is disabled. A preselection here leaves OK off because the name is
             // still empty.
             this.LoadProjectItems();
@@ -76,7 +76,7 @@ namespace Rennorel.Projects.UI
         /// <summary>
         /// create a new project
         /// </summary>
-        private void button1_Click(object sender, RoutedEventArgs e)
+        private void btnOk_Click(object sender, RoutedEventArgs e)
         {
             if (!string.IsNullOrWhiteSpace(txtProjectName.Text))
             {
@@ -102,11 +102,11 @@ namespace Rennorel.Projects.UI
             // OK needs both a non-blank name and a selected project type.
             if (!string.IsNullOrWhiteSpace(txtProjectName.Text) && this.lbItems.SelectedItem != null)
             {
-                button1.IsEnabled = true;
+                btnOk.IsEnabled = true;
             }
             else
             {
-                button1.IsEnabled = false;
+                btnOk.IsEnabled = false;
             }
         }
 
@@ -117,11 +117,11 @@ namespace Rennorel.Projects.UI
             // OK needs a selected type as well as a name, so clearing either disables it.
             if (selected != null && this.txtProjectName.Text != string.Empty)
             {
-                this.button1.IsEnabled = true;
+                this.btnOk.IsEnabled = true;
             }
             else
             {
-                this.button1.IsEnabled = false;
+                this.btnOk.IsEnabled = false;
             }
         }
     }
